@@ -1,0 +1,34 @@
+using UnityEngine;
+using Broadcast;
+
+public class JueJinItem : MonoBehaviour
+{
+    public UILabel gold;
+    public UILabel gem;
+
+    void OnEnable()
+    {
+         BroadcastMsg.Instance.AddListener(MSG_HUD.REFRESH_TOP_VIP.ToString(), Refresh);
+         Refresh();
+    }
+    void OnDisable()
+    {
+         BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REFRESH_TOP_VIP.ToString(), Refresh);
+    }
+
+    void Refresh()
+    {
+		int playLevel = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1);
+		bool vip = GameRunningData.LoadData(Pref_Key.HasVIP.ToString(), false);
+        float jiacheng = (1f + playLevel / 100f) * (vip ? 2 : 1);
+
+        int id = GetComponent<MainButton>().ButtonID;
+        JueJinData juejinData = DataManager.JueJinDatas.GetObject(id);
+        int GOLDLEVEL = (int)(juejinData.Gold * jiacheng);
+
+        gold.text = GOLDLEVEL.ToString();
+        int GEMLEVEL = (int)(juejinData.Gem * jiacheng);
+        gem.text = GEMLEVEL.ToString();
+    }
+
+}
