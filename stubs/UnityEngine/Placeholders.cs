@@ -1,0 +1,143 @@
+// Stand-in for the Unity engine: what scenes and prefabs would hold. Scenes and prefabs are not written;
+// an object built from one is a placeholder, and what its scripts expect from the inspector (a serialized
+// field of an engine or component type, a child, a component) is given blank, as missing art would be.
+// Serialized fields follow Unity's rules: strings are "", arrays and lists empty, [Serializable] classes made.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Placeholders
+    {
+        const int MaxDepth = 3;
+        static readonly Stack<Type> filling = new Stack<Type>();
+
+        internal static bool Serialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+        }
+
+        static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
+        }
+
+        /// <summary>A blank component for a placeholder that lacks one (none for abstract types or real objects).</summary>
+        internal static Component Blank(GameObject go, Type type)
+        {
+            if (!go.placeholder || go.destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
+            if (filling.Contains(type)) return null;
+            var c = (Component)Activator.CreateInstance(type, true);
+            go.Attach(c);
+            Fill(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>A blank child of a placeholder, itself a placeholder.</summary>
+        internal static Transform BlankChild(Transform parent, string name)
+        {
+            Engine.buildingAsset += parent.gameObject.isAsset ? 1 : 0;
+            GameObject child;
+            try { child = new GameObject(name); }
+            finally { Engine.buildingAsset -= parent.gameObject.isAsset ? 1 : 0; }
+            child.placeholder = true;
+            child.transform.SetParent(parent, false);
+            return child.transform;
+        }
+
+        /// <summary>Gives the placeholder scripts in a hierarchy what their serialized fields lack.</summary>
+        internal static void FillHierarchy(GameObject root)
+        {
+            foreach (Transform t in root.transform.Walk(true).ToArray())
+                foreach (Component c in t.gameObject.components.ToArray())
+                    if (t.gameObject.placeholder && !(c is Transform)) Fill(c);
+        }
+
+        static void Fill(Component c)
+        {
+            Type type = c.GetType();
+            if (type.Assembly == typeof(Object).Assembly || filling.Count >= MaxDepth) return;
+            filling.Push(type);
+            try
+            {
+                foreach (FieldInfo f in Fields(type))
+                {
+                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
+                    object value = BlankValue(c, f.FieldType, f.Name);
+                    if (value != null) f.SetValue(c, value);
+                }
+            }
+            finally { filling.Pop(); }
+        }
+
+        static object BlankValue(Component owner, Type type, string name)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (type == typeof(GameObject)) return BlankChild(owner.transform, name).gameObject;
+            if (type == typeof(Transform)) return BlankChild(owner.transform, name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || filling.Contains(type)) return null;
+                return Blank(BlankChild(owner.transform, name).gameObject, type);
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object value = Activator.CreateInstance(type);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (f.GetValue(value) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
+                        f.SetValue(value, BlankValue(owner, f.FieldType, f.Name));
+                return value;
+            }
+            return null;
+        }
+
+        /// <summary>Copies the serialized fields of a component to its copy, as Instantiate does.</summary>
+        internal static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            if (from is Behaviour fb && to is Behaviour tb) tb.enabledSilently = fb.enabled;
+            IEnumerable<FieldInfo> fields = from.GetType().Assembly == typeof(Object).Assembly
+                ? Fields(from.GetType()).Where(f => !f.IsStatic && f.Name != "m_GameObject" && f.DeclaringType != typeof(Object))
+                : Fields(from.GetType()).Where(Serialized);
+            foreach (FieldInfo f in fields)
+            {
+                if (from is Transform) break;
+                f.SetValue(to, CopyValue(f.GetValue(from), map));
+            }
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            if (value is Array array)
+            {
+                Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);
+                return copy;
+            }
+            if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            return value;
+        }
+    }
+}
