@@ -40,6 +40,26 @@ namespace UnityEngine
         /// <summary>All root objects of the running scene, in creation order.</summary>
         public static IList<GameObject> Roots { get { return roots.Where(r => !r.destroyed).ToList(); } }
 
+        /// <summary>The object at a path of names from its root ("UI Root/Panel/Button"), active ones first; null when none.</summary>
+        public static Transform FindPath(string path)
+        {
+            string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+            foreach (GameObject root in roots.Where(r => !r.destroyed && r.name == parts[0]).OrderBy(r => r.activeInHierarchy ? 0 : 1).ToArray())
+            {
+                Transform t = parts.Length == 1 ? root.transform : root.transform.FindExisting(parts[1]);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        /// <summary>The names from the root down to this object, joined by '/'.</summary>
+        public static string PathOf(Transform t)
+        {
+            if (t.parent == null) return t.name;
+            int same = t.parent.children.Where(c => c.name == t.name).ToList().IndexOf(t);
+            return PathOf(t.parent) + "/" + t.name + (same > 0 ? "#" + (same + 1) : "");
+        }
+
         /// <summary>Forgets every object, timer, prefab and setting: a new start (the lists stay).</summary>
         public static void Reset()
         {
@@ -208,21 +228,18 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            foreach (Transform t in go.transform.Walk(true).ToArray())
+            foreach (Component c in go.components.ToArray())
             {
-                GameObject g = t.gameObject;
-                if (nowActive ? !g.activeInHierarchy : !g.active) continue;
-                foreach (Component c in g.components.ToArray())
+                if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
+                if (nowActive) Wake(mb);
+                else
                 {
-                    if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-                    if (nowActive) Wake(mb);
-                    else
-                    {
-                        Sleep(mb);
-                        mb.StopAllCoroutines();
-                    }
+                    Sleep(mb);
+                    mb.StopAllCoroutines();
                 }
             }
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.active && !child.gameObject.destroyed) ActiveChanged(child.gameObject, nowActive);
         }
 
         internal static void EnabledChanged(Behaviour b)

@@ -112,7 +112,13 @@ namespace UnityEngine
             foreach (string part in path.Split('/'))
             {
                 if (part == "..") { t = t.m_Parent; }
-                else if (part.Length > 0) t = t.children.FirstOrDefault(c => c.name == part);
+                else if (part.Length > 0)
+                {
+                    int hash = part.LastIndexOf('#'), nth;
+                    if (hash > 0 && int.TryParse(part.Substring(hash + 1), out nth))
+                        t = t.children.Where(c => c.name == part.Substring(0, hash)).Skip(nth - 1).FirstOrDefault();
+                    else t = t.children.FirstOrDefault(c => c.name == part);
+                }
                 if (t == null) return null;
             }
             return t;
