@@ -21,5 +21,3 @@ public class GameRunningData                            // state
     public float soundVolume = 1f;
     public float musicVolume = 1f;
 }
-
-public class UIRoot : MonoBehaviour { }                 // ngui

@@ -4,7 +4,7 @@ using Broadcast;
 
 /// <summary>
 /// Hud窗口管理：窗口是预制 Resources/Hud/{HudType}，根节点挂 HudBase 和界面脚本（BaseWin），
-/// 打开时创建在 UI Root 下的 ShowHudRoot 中；关闭时按 HudDestroyType 销毁，或移到（不激活的）HideHudRoot 中隐藏
+/// 打开时创建在 UI Root（场景中名为 "UI Root" 的物体，没有则在场景根上）下的 ShowHudRoot 中；关闭时按 HudDestroyType 销毁，或移到（不激活的）HideHudRoot 中隐藏
 /// </summary>
 public class HudManager : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class HudManager : MonoBehaviour
         {
             if (m_pIns == null)
             {
-                UIRoot uiRoot = FindObjectOfType<UIRoot>();
+                GameObject uiRoot = GameObject.Find("UI Root");
                 GameObject obj = new GameObject("HudManager");
                 if (uiRoot != null)
                 {
