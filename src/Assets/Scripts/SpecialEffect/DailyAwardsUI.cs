@@ -6,7 +6,7 @@ public class DailyAwardsUI : MonoBehaviour
     public Sprite SpQuailty1;
     public Sprite SpQuailty2;
 
-    public void Init(DailyAwardsData _slotData, DailyAwardsUIControler _DailyAwardsUIControler = null, int _vipId = 0)
+    public void Init(DailyAwardsData _slotData = null, DailyAwardsUIControler _DailyAwardsUIControler = null, int _vipId = 0)
     {
         int currDay = DailyAwardsControler.Instance.CurrDay(_vipId);
 
