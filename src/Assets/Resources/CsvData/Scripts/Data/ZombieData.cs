@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// 怪物
+/// </summary>
+public class ZombieData : CharacterData
+{
+    [CsvColumn(PathPrefix = "Prefab/Zombie/", IsResource = true)]
+    public string PrefabPath { get; set; }
+
+    //远程怪的子弹
+    [CsvColumn(PathPrefix = "Prefab/Bullet/", IsResource = true)]
+    public string BulletPath { get; set; }
+
+    //出场
+    [CsvColumn(PathPrefix = "Sound/", IsResource = true)]
+    public string StartChastSoundPath { get; set; }
+
+    //Boss血条分段
+    [CsvColumn]
+    public int LifeSplit { get; set; }
+
+    //传送门怪：所在街道ID
+    [CsvColumn]
+    public int ZombieLevel { get; set; }
+}
