@@ -34,7 +34,6 @@ public static class DataManager
     public static CsvTable<GuideData> GuideDatas { get { return Get<GuideData>("Guide"); } }
     public static CsvTable<GuideCameraData> GuideCameraDatas { get { return Get<GuideCameraData>("GuideCamera"); } }
     public static CsvTable<GuideCharacterData> GuideCharacterDatas { get { return Get<GuideCharacterData>("GuideCharacter"); } }
-    public static CsvTable<BuyData> BuyDatas { get { return Get<BuyData>("BuyData"); } }
     public static CsvTable<ShopData> ShopDatas { get { return Get<ShopData>("Shop"); } }
     public static CsvTable<GiftData> GiftDatas { get { return Get<GiftData>("Gift"); } }
     public static CsvTable<GiftPopData> GiftPopDatas { get { return Get<GiftPopData>("GiftPop"); } }
@@ -93,7 +92,7 @@ public static class DataManager
 
     public static BuyData GetBuyDataByID(int id)
     {
-        return BuyDatas.GetObject(id);
+        return Get<BuyData>("BuyData").GetObject(id);
     }
 
     private static CsvTable<T> Get<T>(string name) where T : Data, new()

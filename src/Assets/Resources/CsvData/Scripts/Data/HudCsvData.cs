@@ -13,5 +13,8 @@ public class HudCsvData : Data
     public int OpenLevel { get; set; }
 
     [CsvColumn(PathPrefix = "Sound/", IsResource = true)]
+    public string OpenSound { get; set; }
+
+    [CsvColumn(PathPrefix = "Sound/", IsResource = true)]
     public string CloseSound { get; set; }
 }
