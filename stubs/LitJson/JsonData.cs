@@ -14,15 +14,11 @@ namespace LitJson
             this.node = node;
         }
 
-        /// <summary>The value as a node of System.Text.Json (null for JSON null).</summary>
+        /// <summary>The value of a node (null for JSON null).</summary>
         internal static JsonData Wrap(JsonNode node)
         {
             return node == null ? null : new JsonData(node);
         }
-
-        public bool IsArray { get { return node is JsonArray; } }
-
-        public bool IsObject { get { return node is JsonObject; } }
 
         public int Count
         {
@@ -67,16 +63,6 @@ namespace LitJson
             JsonValue value = node as JsonValue;
             if (value != null && value.GetValueKind() == JsonValueKind.String) return value.GetValue<string>();
             return node.ToJsonString();
-        }
-
-        public static explicit operator string(JsonData data)
-        {
-            return data.ToString();
-        }
-
-        public static explicit operator int(JsonData data)
-        {
-            return data.node.GetValue<int>();
         }
 
         public static explicit operator bool(JsonData data)

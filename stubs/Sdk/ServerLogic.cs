@@ -3,6 +3,7 @@
 // answers at once through its success or fail callback with "<code>|<payload>": code 1 and a JSON
 // payload computed from that state on success; on a wrong input a negative code and the reason
 // (-10 name taken, -11 name malformed, -1 anything else: no user id, unknown mail id or code, ...).
+// A new ServerLogic is a server just started (a test may set Instance to one).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +11,8 @@ using LitJson;
 
 public class ServerLogic
 {
+    static readonly string[] Surnames = { "王", "李", "张", "刘", "陈", "杨", "赵", "黄" };
+    static readonly string[] GivenNames = { "小明", "铁柱", "晓雪", "子龙", "飞虎", "无忌", "雨涵", "大壮" };
     public static ServerLogic Instance = new ServerLogic();
 
     // 客户端缓存的最近一次返回
@@ -56,8 +59,6 @@ public class ServerLogic
     const int RankListSize = 20;
     const int SeasonDays = 7;
     const int RivalCount = 12;
-    static readonly string[] Surnames = { "王", "李", "张", "刘", "陈", "杨", "赵", "黄" };
-    static readonly string[] GivenNames = { "小明", "铁柱", "晓雪", "子龙", "飞虎", "无忌", "雨涵", "大壮" };
 
     readonly Random random = new Random(1);
     readonly Dictionary<string, string> names = new Dictionary<string, string>(); // uid -> 名字
@@ -193,14 +194,14 @@ public class ServerLogic
 
     void RemoveMails(string uid, string ids, Action<string> success, Action<string> fail)
     {
-        if (string.IsNullOrEmpty(uid) || string.IsNullOrEmpty(ids))
+        if (string.IsNullOrEmpty(uid))
         {
-            Answer(fail, -1, "no user or no mail");
+            Answer(fail, -1, "no user");
             return;
         }
         List<Mail> box = Mailbox(uid);
         List<Mail> found = new List<Mail>();
-        foreach (string id in ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+        foreach (string id in (ids ?? string.Empty).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
         {
             Mail mail = box.Find(m => m.EmailID.ToString() == id);
             if (mail == null)
