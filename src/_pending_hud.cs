@@ -8,3 +8,8 @@ public class GameRunningData                            // state
     public float soundVolume = 1f;
     public float musicVolume = 1f;
 }
+
+public static class TransformExtension                  // state (LoadingMaskPanel)
+{
+    public static UnityEngine.Transform SetChildActive(this UnityEngine.Transform parent, string childName) { return null; }
+}
