@@ -94,14 +94,12 @@ public class HudManager : MonoBehaviour
         }
         else
         {
-            if (hud.transform.parent != ShowHudRoot.transform)
-            {
-                hud.transform.SetParent(ShowHudRoot.transform, false);
-            }
+            //隐藏的窗口移回 ShowHudRoot（重新激活，OnEnable）
+            hud.transform.SetParent(ShowHudRoot.transform, false);
             Show(hud, lastHud);
         }
 
-        if (playSound && hud.hcd != null && !string.IsNullOrEmpty(hud.hcd.OpenSound))
+        if (playSound && hud.hcd != null)
         {
             AudioManager.PlaySound(hud.hcd.OpenSound);
         }
