@@ -56,9 +56,9 @@ public static class Player
             switch (words[0])
             {
                 case "show": return Show(words.Length > 1 ? Find(words[1]) : null);
-                case "click": UICamera.Notify(Find(Arg(words, 1)).gameObject, "OnClick", null); break;
-                case "press": UICamera.Notify(Find(Arg(words, 1)).gameObject, "OnPress", true); break;
-                case "release": UICamera.Notify(Find(Arg(words, 1)).gameObject, "OnPress", false); break;
+                case "click": UICamera.Notify(Touchable(Arg(words, 1)), "OnClick", null); break;
+                case "press": UICamera.Notify(Touchable(Arg(words, 1)), "OnPress", true); break;
+                case "release": UICamera.Notify(Touchable(Arg(words, 1)), "OnPress", false); break;
                 case "type":
                     UIInput input = Find(Arg(words, 1)).GetComponent<UIInput>();
                     if (input == null) return "error: no UIInput at " + words[1] + "\n";
@@ -94,6 +94,16 @@ public static class Player
         Transform found = Engine.FindPath(path);
         if (found == null) throw new ArgumentException("no object at " + path);
         return found;
+    }
+
+    /// <summary>An object that NGUI's touch reaches: active, and not with all its colliders switched off.</summary>
+    static GameObject Touchable(string path)
+    {
+        GameObject go = Find(path).gameObject;
+        if (!go.activeInHierarchy) throw new ArgumentException(path + " is not active");
+        Collider2D[] colliders = go.GetComponents<Collider2D>();
+        if (colliders.Length > 0 && colliders.All(c => !c.enabled)) throw new ArgumentException(path + " does not take touches (its collider is off)");
+        return go;
     }
 
     static string Call(Transform target, string componentMethod, string[] args)

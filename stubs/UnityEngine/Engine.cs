@@ -201,7 +201,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && !c.gameObject.isAsset)
             {
                 behaviours.Add(mb);
-                if (c.gameObject.activeInHierarchy) Wake(mb);
+                if (c.gameObject.activeInHierarchy && buildingScene == 0) Wake(mb);
             }
         }
 
