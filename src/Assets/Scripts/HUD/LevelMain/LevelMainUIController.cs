@@ -284,7 +284,7 @@ public class LevelMainUIController : BaseWin
         m_RankPromot.SetActive(false);
         if (!m_EndlessPrompt.transform.parent.GetComponent<HudButton>().lockFlag)
         {
-            m_EndlessPrompt.SetActive(GameRunningData.Instance.GetTJLTypeCount((int)TJLType.ENDLESS)>0);
+            m_EndlessPrompt.SetActive(GameRunningData.GetTJLTypeCount((int)TJLType.ENDLESS)>0);
         }
         else
         {
