@@ -60,8 +60,8 @@ public class PoolManager { public static PoolManager Instance; public GameObject
 public class HeroAnimShow : MonoBehaviour { public void Init(bool autoRandom) { } }
 public class HeroControler
 {
-    public static HeroControler Instance;
-    public List<HeroData> GetAllHeroDataShouldShow(int _heroType = 100) { return null; }
+    public static HeroControler Instance = new HeroControler();
+    public List<HeroData> GetAllHeroDataShouldShow(int _heroType = 100) { return new List<HeroData>(); }
     public enum TeamPos { TeamLeader = 1, Teammate = 0, NotInTeam = -1 }
 }
 public class PartnerControler { public static PartnerControler Instance; public void AddNewPartner(int heroId) { } }

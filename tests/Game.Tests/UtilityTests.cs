@@ -1,7 +1,7 @@
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 using System.Reflection;
 using Xunit;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 public class UtilityTests
 {
