@@ -50,8 +50,6 @@ namespace Broadcast
     }
 }
 
-// ngui
-public class UIPanel : MonoBehaviour { }
 
 // first-commit classes not yet in the build
 public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } }
