@@ -60,7 +60,7 @@ public enum Opportunity
 /// <summary> 主界面推荐展示的类型 </summary>
 public enum Gift_Type
 {
-    Equip = (int)Opportunity.UnLock,
+    Equip = (int)Opportunity.Strengthen,
     Hero = (int)Opportunity.Hero,
     Slot = 4,//老虎机
 }
@@ -69,17 +69,17 @@ public enum Gift_Type
 public enum Gifting
 {
     Lucky = 1,//新手礼包
-    FuhuoFirst = 2,
-    Fuhuo900 = 3,
-    Fuhuo = 4,
-    ShouChong = 5,//首冲
+    FuhuoFirst = 2,//复活并回满血
+    Fuhuo900 = 3,//复活并获得金币
+    Fuhuo = 4,//复活
+    ShouChong = 5,//首充礼包
     Jianshi = 11,//角色礼包
-    Wuqi = 29,//武器皮肤礼包
+    ExpH = 19,//经验礼包
+    BuildingAd = 28,//神秘礼盒
+    Wuqi = 29,//黄金武器
+    Zunxiang = 31,//尊享礼包
     Banjia = 32,//搬家礼包
-    ExpH = 33,
-    ExpL = 34,
-    Zunxiang = 35,
-    BuildingAd = 36,
+    ExpL = 33,//经验礼包
 }
 
 /// <summary> 礼包弹窗位置（GiftPopData.Type） </summary>
