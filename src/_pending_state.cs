@@ -4,29 +4,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// server
-public class BuyData { public int Id; public int Gem; public int Gold; }
-public class ServerInfo { }
-
-// data
-public class Data<T> { public List<T> Objects = new List<T>(); public T GetObject(int id) { return default(T); } }
-public class HeroData { public int Id; public int Type; public int DisplayIndex; public int FavoriteWeaponID; public int MaxStar; public string UIPrefabPath; }
-public class WeaponData { public int Id; public int DefaultStar; public int MaxStar; }
-public class LevelData { public int Id; public int Type; public int ZoneId; }
-public class ShopData { public int Gift1Type; public int BuyID; }
-public class SlotData { public int Type; public int ExtraData; public int Amount; }
-public class PlayerUpgradesData { public int Experience; }
-public class DataManager
-{
-    public static Data<HeroData> Heroes = new Data<HeroData>();
-    public static Data<LevelData> Levels = new Data<LevelData>();
-    public static Data<ShopData> ShopDatas = new Data<ShopData>();
-    public static Data<PlayerUpgradesData> PlayerUpgrades = new Data<PlayerUpgradesData>();
-    public static HeroData GetBaseHeroData(int id) { return null; }
-    public static WeaponData GetBaseWeaponData(int id) { return null; }
-    public static BuyData GetBuyDataByID(int id) { return null; }
-}
-
 // hud
 public class BaseWin : MonoBehaviour { }
 public class HudBase { public BaseWin BaseWin; }

@@ -13,6 +13,28 @@ public class StateTests
     }
 
     [Fact]
+    public void TheHeroTrialChoiceOfANewPlayerIsSavedAndReadBackAfterReload()
+    {
+        NewPlayer();
+        ShiYongWFZ trial = new GameObject("ShiYongWFZ").AddComponent<ShiYongWFZ>();
+        trial.countLeft = new GameObject("Count").AddComponent<UILabel>();
+        trial.selectGameObject = new GameObject("Select");
+
+        trial.InitData(DataManager.Levels.GetObject(10));
+        Assert.True(trial.gameObject.activeSelf);
+        Assert.Equal("3", trial.countLeft.text);
+        trial.SendMessage("OnClick");
+
+        GameRunningData.Instance = null;
+        Assert.False(GameRunningData.LoadData(Pref_Key.ShiYongWFZF.ToString(), true));
+        Util.GetItem(Item_Type.Character, 4, 1);
+        GameRunningData.Instance = null;
+        Assert.True(Util.IsHaveHero(4));
+        trial.InitData(DataManager.Levels.GetObject(10));
+        Assert.False(trial.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void APlayersChangesAreSavedAndReadBackAfterReload()
     {
         NewPlayer();
