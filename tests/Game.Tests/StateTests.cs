@@ -141,6 +141,16 @@ public class StateTests
     }
 
     [Fact]
+    public void ExperienceLevelsThePlayerUpByThePlayerUpgradesTable()
+    {
+        NewPlayer();
+        int need = DataManager.PlayerUpgrades.GetObject(1).Experience + DataManager.PlayerUpgrades.GetObject(2).Experience;
+        Util.GetItem(Item_Type.Experience, 0, need + 10);
+        Assert.Equal(3, GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1));
+        Assert.Equal(10, GameRunningData.LoadData(Pref_Key.Player_Experience.ToString(), 0));
+    }
+
+    [Fact]
     public void TextHelpersFormatTimesAndChineseNumbers()
     {
         Assert.Equal("02:05", Util.ToTimeMinutes(125));
