@@ -379,6 +379,10 @@ public enum HeroState
     /// </summary>
     Breaking = 1006,
     /// <summary>
+    /// 武器技能
+    /// </summary>
+    WeaponSkill = 1007,
+    /// <summary>
     /// 近体攻击
     /// </summary>
     MeleeAttack = 1008,

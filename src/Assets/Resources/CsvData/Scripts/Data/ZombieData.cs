@@ -20,6 +20,25 @@ public class ZombieData : CharacterData
     [CsvColumn]
     public int LifeSplit { get; set; }
 
+    //生命
+    [CsvColumn]
+    public float Life { get; set; }
+
+    //攻击伤害
+    [CsvColumn]
+    public float Damage { get; set; }
+
+    [CsvColumn]
+    public float MoveSpeed { get; set; }
+
+    //近身攻击的距离
+    [CsvColumn]
+    public float AttackRange { get; set; }
+
+    //护甲：被枪和刀削减，打空时破甲（0 为没有护甲）
+    [CsvColumn]
+    public float Armor { get; set; }
+
     //传送门怪：所在街道ID
     [CsvColumn]
     public int ZombieLevel { get; set; }

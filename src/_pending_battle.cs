@@ -1,0 +1,42 @@
+// Pending declarations for the battle group (issue 13): the members the battle files call of first-commit
+// classes that do not compile yet (guide: issue 15; gifts: issue 10; battle results: issue 14; the Level
+// scene's controller: issue 7; partner gift button: issue 8). Signatures only, trivial bodies; the
+// coordinator drops each one when the real type lands.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GuideUIControler : BaseWin
+{
+    public GuideData currGuide;
+    public List<GuideData> currZoneGuides;
+    public static bool IsGuideProcess() { return false; }
+    public bool StartGuideZoneByID(int ZoneID) { return false; }
+}
+
+public class Gift : BaseWin
+{
+    public void Show(GiftData giftData, System.Action sucessCallback = null, System.Action closeCallback = null) { }
+}
+
+// 没有复活礼包时：放弃复活
+public class GiftControler
+{
+    public static GiftControler Instance = new GiftControler();
+    public void ShowFuHuoGift(System.Action _sucessCallback = null, System.Action _closeCallback = null) { if (_closeCallback != null) _closeCallback(); }
+}
+
+public class BattleStatsPanelController : BaseWin
+{
+    public void Show() { }
+}
+
+public class GameUIControler : MonoBehaviour
+{
+    public static GameUIControler m_pIns;
+    public float hudButtonTime;
+}
+
+public class PartnerGiftButton : MonoBehaviour
+{
+    public void OnClick() { }
+}
