@@ -32,13 +32,13 @@ public class EditNameDialogBean : DialogBean {
 
     public void Invoke_Regist(string userName) {
         if (userName.Equals (string.Empty)) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsNull));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsNull);
         } else if (userName.Length > 8) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsToLong));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsToLong);
         } else if (userName.Contains (" ")) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameHasSpace));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameHasSpace);
         } else if (isAllNum(userName)) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsAllNum));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsAllNum);
         } else {
             ServerLogic.Instance.Regist (userName, string.Empty, registSuccess, registFail);
         }
@@ -69,7 +69,7 @@ public class EditNameDialogBean : DialogBean {
     void registSuccess(string _param) {
         JsonData _jsb = JsonMapper.ToObject (_param.Split ('|') [1]);
         UserAccount.Instance.RegistSuccess (_jsb);
-        ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.RegistSuccess));
+        (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.RegistSuccess);
         Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REGIST_SUCCESS.ToString());
         base.OnOkClick ();
     }
@@ -77,15 +77,15 @@ public class EditNameDialogBean : DialogBean {
         int ERROR_CODE = JsonUtil.GetErrorCode (_param);
 
         if (ERROR_CODE == -10) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameHasUsed));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameHasUsed);
         } else if (ERROR_CODE == -11) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.FormatError));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.FormatError);
         }else if (ERROR_CODE == -12) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsDisharmony));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NameIsDisharmony);
         } else if (ERROR_CODE == 0) {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed);
         } else {
-            ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed));
+            (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed);
         }
     }
 
@@ -101,6 +101,6 @@ public class EditNameDialogBean : DialogBean {
         }
     }
     void getRndNameFail(string _param) {
-        ((HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed));
+        (HudManager.Instance.OpenHud (HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips (GlobalText.NetworkConnectionFailed);
     }    
 }

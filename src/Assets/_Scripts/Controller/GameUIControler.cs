@@ -609,8 +609,8 @@ public class GameUIControler : BaseWin
 		{
 			if(topLayerHud.HudType == HudType.Level_PanelMain)
 			{
-				((HudManager.Instance.OpenHud(HudType.PanelLoading, false).BaseWin as Loading)
-				 .ApplicationLoadLevel(SceneName.MainMenu));
+				(HudManager.Instance.OpenHud(HudType.PanelLoading, false).BaseWin as Loading)
+				 .ApplicationLoadLevel(SceneName.MainMenu);
 				return;
 			}
 			else

@@ -1,22 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// 每日任务
+/// 每日任务（与成就同样显示和领取，大厅的红点把两者放在一起数）
 /// </summary>
-public class DailyData : Data
+public class DailyData : AchievementData
 {
-    [CsvColumn]
-    public int Id { get; set; }
-
-    //DailyData_Type
-    [CsvColumn]
-    public int Category { get; set; }
-
-    [CsvColumn]
-    public int Target { get; set; }
-
-    [CsvColumn]
-    public int OpenLevel { get; set; }
-
-    public int Progress { get; set; }
+    //Category: DailyData_Type
 }
