@@ -19,6 +19,16 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelLoading: Loading, HudBase LevelType=DialogUI HudType=PanelLoading",
+        "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable",
+        "Hud/SimpleDialogItem/: UILabel",
+        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean",
+        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root",
+        "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF",
+        "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
+        "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
+        "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
+        "Prefab/UI/HeroHead/: UI2DSprite",
     };
 
     public static void Register()

@@ -83,12 +83,16 @@ namespace UnityEngine
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (type == typeof(GameObject)) return BlankChild(owner.transform, name).gameObject;
-            if (type == typeof(Transform)) return BlankChild(owner.transform, name);
+            // an object of that name that the prefab already holds below it is the one the inspector wired
+            Transform child = Descendant(owner.transform, name);
+            if (type == typeof(GameObject)) return (child ?? BlankChild(owner.transform, name)).gameObject;
+            if (type == typeof(Transform)) return child ?? BlankChild(owner.transform, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
+                Component wired = child != null ? child.gameObject.components.FirstOrDefault(type.IsInstanceOfType) : null;
+                if (wired != null) return wired;
                 if (type.IsAbstract || filling.Contains(type)) return null;
-                return Blank(BlankChild(owner.transform, name).gameObject, type);
+                return Blank((child ?? BlankChild(owner.transform, name)).gameObject, type);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
@@ -104,6 +108,19 @@ namespace UnityEngine
                     if (f.GetValue(value) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
                         f.SetValue(value, BlankValue(owner, f.FieldType, f.Name));
                 return value;
+            }
+            return null;
+        }
+
+        /// <summary>The nearest object of this name below a transform (breadth first), or null.</summary>
+        static Transform Descendant(Transform root, string name)
+        {
+            var queue = new Queue<Transform>(root.children);
+            while (queue.Count > 0)
+            {
+                Transform t = queue.Dequeue();
+                if (t.name == name) return t;
+                foreach (Transform c in t.children) queue.Enqueue(c);
             }
             return null;
         }
