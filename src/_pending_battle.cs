@@ -15,7 +15,7 @@ public class GuideUIControler : BaseWin
 
 public class Gift : BaseWin
 {
-    public void Show(GiftData giftData, System.Action sucessCallback = null, System.Action closeCallback = null) { }
+    public virtual Transform Show(GiftData _giftData = null, System.Action _sucessCallback = null, System.Action _closeCallback = null) { return transform; }
 }
 
 // 没有复活礼包时：放弃复活
@@ -23,17 +23,13 @@ public class GiftControler
 {
     public static GiftControler Instance = new GiftControler();
     public void ShowFuHuoGift(System.Action _sucessCallback = null, System.Action _closeCallback = null) { if (_closeCallback != null) _closeCallback(); }
+    public bool ShowGiftWhenOpen() { return false; }
+    public void GetGiftTip(int needGold, System.Action _sucessCallback = null, System.Action _closeCallback = null) { }
 }
 
 public class BattleStatsPanelController : BaseWin
 {
     public void Show() { }
-}
-
-public class GameUIControler : MonoBehaviour
-{
-    public static GameUIControler m_pIns;
-    public float hudButtonTime;
 }
 
 public class PartnerGiftButton : MonoBehaviour
