@@ -53,7 +53,7 @@ public class PanelHeroInfoControler : BaseWin
         else if (_heroData == null)
             return;
 
-        if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             foreach (var heroData in GameRunningData.Instance.BattleAllPartners)
             {
@@ -63,7 +63,7 @@ public class PanelHeroInfoControler : BaseWin
                 }
             }
         }
-        else if (_heroData.Type == CharacterType.MAINHERO)
+        else if (_heroData.Type == HeroData.TYPE_HERO)
         {
             mWeapons = GameRunningData.Instance.BattleHero.Weapons;
         }
@@ -102,7 +102,7 @@ public class PanelHeroInfoControler : BaseWin
 		if(mInitFlag && _lastWith == which)
 			return;
 		
-		string headTitle = _heroData.Type == CharacterType.MAINHERO ? GlobalText.Hero : GlobalText.Partner;
+		string headTitle = _heroData.Type == HeroData.TYPE_HERO ? GlobalText.Hero : GlobalText.Partner;
 		string footTitle = string.Empty;
 		switch(which)
 		{
@@ -141,7 +141,7 @@ public class PanelHeroInfoControler : BaseWin
 	{
 		panelHeroInfoUI.RightRoot.SetChildActive("EquipWeapon");
 
-        if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             foreach (var heroData in GameRunningData.Instance.BattleAllPartners)
             {
@@ -151,12 +151,12 @@ public class PanelHeroInfoControler : BaseWin
                 }
             }
         }
-        else if (_heroData.Type == CharacterType.MAINHERO)
+        else if (_heroData.Type == HeroData.TYPE_HERO)
         {
             mWeapons = GameRunningData.Instance.BattleHero.Weapons;
         }
 
-        if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             panelHeroInfoUI.weaponItems[0].gameObject.SetActive(false);
             panelHeroInfoUI.weaponItems[2].gameObject.SetActive(false);
@@ -237,7 +237,7 @@ public class PanelHeroInfoControler : BaseWin
     public void RefreshEquip()
     {
         mEquip = false;
-        if (_heroData.Type == CharacterType.MAINHERO)
+        if (_heroData.Type == HeroData.TYPE_HERO)
         {
             if (Util.GetOriginalIDEqual(GameRunningData.Instance.BattleHero.HeroId, _heroData.Id))
             {
@@ -247,7 +247,7 @@ public class PanelHeroInfoControler : BaseWin
             panelHeroInfoUI.btn_Remove.SetActive(false);
             panelHeroInfoUI.icon_Equiped.SetActive(mEquip);
         }
-        else if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        else if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             mEquip = PartnerControler.Instance.GetPartnerEquip(_heroData.Id);
             panelHeroInfoUI.btn_Remove.SetActive(mEquip);
@@ -305,7 +305,7 @@ public class PanelHeroInfoControler : BaseWin
 
     public void Invoke_Equip()
     {
-        if (_heroData.Type == CharacterType.MAINHERO)
+        if (_heroData.Type == HeroData.TYPE_HERO)
         {
             var weapons = GameRunningData.Instance.BattleHero.Weapons;
             GameRunningData.Instance.BattleHero = new BattleHeroData {HeroId = _heroData.Id, Weapons = weapons};
@@ -325,7 +325,7 @@ public class PanelHeroInfoControler : BaseWin
 
     public void Invoke_Remove()
     {
-        if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             PartnerControler.Instance.SetPartnerEquip(false ,_heroData.Id);
             RefreshEquip();

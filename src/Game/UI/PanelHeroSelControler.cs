@@ -38,9 +38,9 @@ public class PanelHeroSelControler : BaseWin
     public void InitHeros(int heroType)
     {
         mCharacterType = heroType;
-        if (mCharacterType == CharacterType.PLAYABEL_HERO)
+        if (mCharacterType == HeroData.TYPE_TEAMMATE)
             GameUIControler.SetTitle(GlobalText.Partner);
-        else if (mCharacterType == CharacterType.MAINHERO)
+        else if (mCharacterType == HeroData.TYPE_HERO)
             GameUIControler.SetTitle(GlobalText.Hero);
 
         heroIconList = new List<HeroIconScript>();
@@ -146,12 +146,12 @@ public class PanelHeroSelControler : BaseWin
             }
         }
         
-        if(mCharacterType == CharacterType.PLAYABEL_HERO && GameUIControler.m_pIns.mShowPartnerGift)
+        if(mCharacterType == HeroData.TYPE_TEAMMATE && GameUIControler.m_pIns.mShowPartnerGift)
         {
             return;
         }
         
-        if(mCharacterType == CharacterType.MAINHERO && GameUIControler.m_pIns.mShowHeroGift)
+        if(mCharacterType == HeroData.TYPE_HERO && GameUIControler.m_pIns.mShowHeroGift)
         {
             return;
         }
@@ -159,12 +159,12 @@ public class PanelHeroSelControler : BaseWin
         if(PGIAPManager.sharedInstance.ShowOpenGift == 1)
         {
             GiftData giftData = null;
-            if(mCharacterType == CharacterType.PLAYABEL_HERO)
+            if(mCharacterType == HeroData.TYPE_TEAMMATE)
             {
                 giftData = DataManager.GiftDatas.GetObject(12);
                 GameUIControler.m_pIns.mShowPartnerGift = true;
             }
-            else if(mCharacterType == CharacterType.MAINHERO)
+            else if(mCharacterType == HeroData.TYPE_HERO)
             {
                 int index = 10;
                 int index_1 = 10;

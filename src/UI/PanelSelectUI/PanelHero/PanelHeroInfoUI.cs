@@ -25,7 +25,7 @@ public class PanelHeroInfoUI : MonoBehaviour {
         quality.SetChildActiveForStar(mStarId);
         starBg.SetChildActiveForStar(Util.GetMaxStar(false, _heroData.Id));
         var weapId = _heroData.FavoriteWeaponID;
-        if (_heroData.Type == CharacterType.PLAYABEL_HERO)
+        if (_heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             foreach (var heroData in GameRunningData.Instance.BattleAllPartners)
             {
