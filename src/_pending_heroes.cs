@@ -11,6 +11,7 @@ public class GameUIControler : BaseWin
     public static GameUIControler m_pIns;
     public bool mShowPartnerGift;
     public bool mShowHeroGift;
+    void Awake() { m_pIns = this; }
     public static void SetTitle(string title = "") { }
     public void InvokeOpenShopFragment() { }
     public void CloseAllHudToMain() { }

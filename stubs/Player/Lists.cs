@@ -19,6 +19,18 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
+        "Hud/PanelChangeHero: PanelHeroSelControler, HudBase LevelType=DialogUI HudType=PanelChangeHero",
+        "Hud/PanelHeroInfo: PanelHeroInfoControler, HudBase LevelType=DialogUI HudType=PanelHeroInfo",
+        "Hud/PanelRole: PanelRoleController, HudBase HudType=PanelRole",
+        "Hud/PanelTeam: TeamUIControler, HudBase HudType=PanelTeam",
+        "Hud/PanelTeamPos: PanelHeroTeamPosController, HudBase LevelType=DialogUI HudType=PanelTeamPos",
+        "Hud/PanelBuyRole: PanelBuyRoleController, HudBase LevelType=DialogUI HudType=PanelBuyRole",
+        "Hud/PanelGetHero: PanelGetHeroControler, HudBase LevelType=DialogUI HudType=PanelGetHero",
+        "Prefab/UI/Shop/HeroIconScrollView: HeroIconScript",
+        "Prefab/UI/HeroIcon/: ",
+        "Prefab/UI/HeroSlot/: ",
+        "Prefab/Hero/: Hero",
     };
 
     public static void Register()

@@ -235,7 +235,7 @@ public class Util
         {
             data.WeaponsBuyFlag.Add(GetOriginalID(heroData.FavoriteWeaponID));
         }
-        BroadcastMsg.Instance.Broadcast(MSG_HUD.HERO_BUY_SUCCESS.ToString());
+        BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.HERO_BUY_SUCCESS.ToString(), heroData.Id);
     }
 
     /// <summary> 玩家经验：满了升级（最高 70 级） </summary>
