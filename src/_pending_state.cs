@@ -5,5 +5,3 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // first-commit classes not yet in the build
-public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } public void ShowTips(string tips) { } }
-public class GuideUIControler : BaseWin { public GuideData currGuide; public bool StartGuideZoneByID(int ZoneID) { return false; } public static bool IsGuiding() { return false; } }

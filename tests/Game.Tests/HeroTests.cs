@@ -28,6 +28,7 @@ public class HeroTests
         // 对话框在开始界面一组（issue 7）到来之前
         Engine.Prefabs["Hud/PanelDialog"] = go => { go.AddComponent<HudBase>().LevelType = HudLevelType.DialogUI; go.AddComponent<DialogUIControl>(); };
         Engine.Prefabs["Hud/PanelSimpleDialog"] = go => { go.AddComponent<HudBase>().LevelType = HudLevelType.DialogUI; go.AddComponent<SimpleDialog>(); };
+        Engine.Prefabs["Hud/SimpleDialogItem/"] = go => { };
         Player.Run("scene Level");
     }
 
