@@ -29,6 +29,18 @@ public static class Lists
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
         "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
         "Prefab/UI/HeroHead/: UI2DSprite",
+        "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
+        "Hud/PanelChangeHero: PanelHeroSelControler, HudBase LevelType=DialogUI HudType=PanelChangeHero",
+        "Hud/PanelHeroInfo: PanelHeroInfoControler, HudBase LevelType=DialogUI HudType=PanelHeroInfo",
+        "Hud/PanelRole: PanelRoleController, HudBase HudType=PanelRole",
+        "Hud/PanelTeam: TeamUIControler, HudBase HudType=PanelTeam",
+        "Hud/PanelTeamPos: PanelHeroTeamPosController, HudBase LevelType=DialogUI HudType=PanelTeamPos",
+        "Hud/PanelBuyRole: PanelBuyRoleController, HudBase LevelType=DialogUI HudType=PanelBuyRole",
+        "Hud/PanelGetHero: PanelGetHeroControler, HudBase LevelType=DialogUI HudType=PanelGetHero",
+        "Prefab/UI/Shop/HeroIconScrollView: HeroIconScript",
+        "Prefab/UI/HeroIcon/: ",
+        "Prefab/UI/HeroSlot/: ",
+        "Prefab/Hero/: Hero",
     };
 
     public static void Register()
