@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // first-commit classes not yet in the build
-public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } }
+public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } public void ShowTips(string tips) { } }
 public class GuideUIControler : BaseWin { public bool StartGuideZoneByID(int ZoneID) { return false; } }
 public class HeroAnimShow : MonoBehaviour { public void Init(bool autoRandom) { } }
 public class HeroControler
@@ -14,4 +14,4 @@ public class HeroControler
     public List<HeroData> GetAllHeroDataShouldShow(int _heroType = 100) { return new List<HeroData>(); }
     public enum TeamPos { TeamLeader = 1, Teammate = 0, NotInTeam = -1 }
 }
-public class PartnerControler { public static PartnerControler Instance; public void AddNewPartner(int heroId) { } }
+public class PartnerControler { public static PartnerControler Instance; public void AddNewPartner(int heroId) { } public void SetPartnerChangeWeapon(int heroId, int weaponId) { } }

@@ -19,6 +19,15 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelWeapon: PanelWeaponSelControler, HudBase HudType=PanelWeapon",
+        "Hud/PanelWeaponInfo: PanelWeaponInfoControler, HudBase LevelType=DialogUI HudType=PanelWeaponInfo",
+        "Hud/PanelChangeWeapon: PanelHeroWeaponChangeControler, HudBase LevelType=DialogUI HudType=PanelChangeWeapon",
+        "Hud/PanelWeaponInherit: PanelWeaponInheritControler, HudBase LevelType=DialogUI HudType=PanelWeaponInherit",
+        "Hud/PanelGetWeapon: PanelGetWeaponControler, HudBase LevelType=DialogUI HudType=PanelGetWeapon; GetWays/0: UIButton; GetWays/1: UIButton; GetWays/2: UIButton",
+        "Hud/PanelJueJin: PanelJueJinControler, HudBase HudType=PanelJueJin; JueJin1: MainButton Group=53 ButtonID=1 startsActive=true, JueJinItem; JueJin2: MainButton Group=53 ButtonID=2, JueJinItem; JueJin3: MainButton Group=53 ButtonID=3, JueJinItem",
+        "Hud/PanelJueJining: PanelJueJiningControler, HudBase HudType=PanelJueJining",
+        "Prefab/UI/Shop/WeaponIconScrollView: WeaponIconScript",
+        "Prefab/WeaponIcon/: Weapon_Hero",
     };
 
     public static void Register()

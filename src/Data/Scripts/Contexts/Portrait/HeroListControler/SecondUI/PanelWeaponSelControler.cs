@@ -1,0 +1,52 @@
+using UnityEngine;
+using Broadcast;
+
+/// <summary>
+/// 武器界面（PanelWeapon）：所有武器，按攻击属性筛选（allButton 为全部）
+/// </summary>
+public class PanelWeaponSelControler : BaseWin
+{
+    public MainButton allButton;
+    public Transform weaponUIGrid;
+
+    private int _lastWitch = -2;
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        MainButton.OnGroupButtonClick += OnButtonClick;
+        BroadcastMsg.Instance.AddListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+        _lastWitch = -2;
+    }
+
+    public override void OnDisable()
+    {
+        base.OnDisable();
+        MainButton.OnGroupButtonClick -= OnButtonClick;
+        BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+    }
+
+    public void OnButtonClick(int Group, int which)
+    {
+        if (Group != (int)MainButton.MainButton_Type.PanelWeaponSelControler) return;
+        if (_lastWitch == which) return;
+        _lastWitch = which;
+        RefreshUI();
+    }
+
+    void RefreshUI()
+    {
+        weaponUIGrid.DestroyAllChild();
+
+        int index = 0;
+        foreach (WeaponData weaponData in WeaponControler.Instance.GetAllWeaponDataShouldShow())
+        {
+            if (_lastWitch != -1 && weaponData.AttackType != _lastWitch)
+                continue;
+
+            Transform tempTransform = PoolManager.Instance.BorrowResource(PoolManager.WeaponIconScrollViewFilePath).transform;
+            weaponUIGrid.AttachChild(tempTransform, true);
+            tempTransform.GetComponent<WeaponIconScript>().InitData(index++, weaponData, true);
+        }
+    }
+}
