@@ -1,0 +1,108 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WeaponTests
+{
+    const string Huds = "HudManager/ShowHudRoot/";
+
+    /// <summary>A player past level 3 with this team level and gold, owning these weapons; at the start screen.</summary>
+    static void Start(int playerLevel, int gold, params int[] weapons)
+    {
+        PlayerPrefs.FilePath = null;
+        PlayerPrefs.DeleteAll();
+        GameRunningData.Instance = null;
+        Player.Boot(null);
+        GameRunningData.Instance.CurrLevel = 5;
+        if (GameRunningData.Instance.BattleHero == null)//新玩家的队长（HeroControler 到来之前）
+            GameRunningData.Instance.BattleHero = new BattleHeroData { HeroId = 2, Weapons = new BattleWeapon[] { new BattleWeapon { WeaponId = 1 }, null, null } };
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), playerLevel);
+        Util.GetGoldAndGem(gold, 0);
+        foreach (int weapon in weapons)
+            Util.GetItem(Item_Type.Weapon, weapon);
+        HudManager.Instance.OpenHud(HudType.PanelWeapon);
+        Engine.Run(1);
+    }
+
+    static string Run(string command)
+    {
+        string output = Player.Run(command);
+        Assert.DoesNotContain("error", output);
+        return output;
+    }
+
+    /// <summary>The path of the weapon's icon in a list.</summary>
+    static string Icon(string weaponName)
+    {
+        WeaponIconScript icon = Object.FindObjectsOfType<WeaponIconScript>().First(i => i.gameObject.activeInHierarchy && i.mWeaponData.Name == weaponName);
+        return Engine.PathOf(icon.transform);
+    }
+
+    static string Label(string path) { return Engine.FindPath(path).GetComponent<UILabel>().text; }
+
+    static void Reload()
+    {
+        GameRunningData.Instance = null;
+        GameRunningData.Load();
+    }
+
+    [Fact]
+    public void TheWeaponPanelListsEveryWeaponWithLevelsOwnedAndEquipped()
+    {
+        Start(10, 0, 21, 22);
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2207;
+        GameRunningData.Instance.BattleHero.Weapons[1] = new BattleWeapon { WeaponId = 21 };
+        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
+
+        Assert.Equal(10, Object.FindObjectsOfType<WeaponIconScript>().Length);
+        string smg = Icon("冲锋枪"), gatling = Icon("加特林"), sniper = Icon("狙击枪");
+        Assert.Equal("1", Label(smg + "/weaponLevel"));
+        Assert.Equal("7", Label(gatling + "/weaponLevel"));
+        Assert.True(Engine.FindPath(smg + "/Equip").gameObject.activeSelf);
+        Assert.False(Engine.FindPath(gatling + "/Equip").gameObject.activeSelf);
+        Assert.False(Engine.FindPath(gatling + "/lockIcon").gameObject.activeSelf);
+        Assert.True(Engine.FindPath(sniper + "/lockIcon").gameObject.activeSelf);
+        Assert.False(Engine.FindPath(sniper + "/weaponLevel").gameObject.activeSelf);
+
+        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 2");
+        Assert.Equal(new[] { "加特林", "武士刀", "火箭筒", "屠尸者" }.OrderBy(n => n), Object.FindObjectsOfType<WeaponIconScript>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.mWeaponData.Name).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void UpgradingAWeaponSpendsItsGoldAndRaisesItsLevel()
+    {
+        Start(10, 1000, 21);
+        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
+        Run("click " + Icon("冲锋枪"));
+        Assert.Equal("1/70", Label(Huds + "PanelWeaponInfo/levelText"));
+        Assert.Equal("80", Label(Huds + "PanelWeaponInfo/priceText"));
+
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
+
+        Assert.Equal("2/70", Label(Huds + "PanelWeaponInfo/levelText"));
+        Assert.Equal("120", Label(Huds + "PanelWeaponInfo/priceText"));
+        Reload();
+        Assert.Equal(920, GameRunningData.Instance.GoldSize);
+        Assert.Equal(2, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
+    }
+
+    [Fact]
+    public void ChangingAHerosWeaponEquipsItInTheSavedBattleTeam()
+    {
+        Start(10, 0, 21, 22, 24);
+        GameRunningData.Instance.BattleHero.Weapons[2] = new BattleWeapon { WeaponId = 24 };
+        PanelHeroWeaponChangeControler panel = HudManager.Instance.OpenHud(HudType.PanelChangeWeapon).BaseWin as PanelHeroWeaponChangeControler;
+        panel.InitUI(1, DataManager.GetBaseHeroData(2));
+        Engine.Run(1);
+        Assert.Equal(new[] { "冲锋枪", "加特林", "狙击枪" }, panel.weaponDatas_own.Select(w => w.Name));
+
+        Run("click " + Icon("狙击枪"));
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon));
+        Run("click " + Icon("加特林"));
+
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon));
+        Reload();
+        Assert.Equal(22, GameRunningData.Instance.BattleHero.Weapons[1].WeaponId);
+        Assert.Equal(1, WeaponControler.Instance.IsWeaponEquip(22));
+    }
+}
