@@ -41,6 +41,15 @@ public static class Lists
         "Prefab/UI/HeroIcon/: ",
         "Prefab/UI/HeroSlot/: ",
         "Prefab/Hero/: Hero",
+        "Hud/PanelWeapon: PanelWeaponSelControler, HudBase HudType=PanelWeapon",
+        "Hud/PanelWeaponInfo: PanelWeaponInfoControler, HudBase LevelType=DialogUI HudType=PanelWeaponInfo",
+        "Hud/PanelChangeWeapon: PanelHeroWeaponChangeControler, HudBase LevelType=DialogUI HudType=PanelChangeWeapon",
+        "Hud/PanelWeaponInherit: PanelWeaponInheritControler, HudBase LevelType=DialogUI HudType=PanelWeaponInherit",
+        "Hud/PanelGetWeapon: PanelGetWeaponControler, HudBase LevelType=DialogUI HudType=PanelGetWeapon; GetWays/0: UIButton; GetWays/1: UIButton; GetWays/2: UIButton",
+        "Hud/PanelJueJin: PanelJueJinControler, HudBase HudType=PanelJueJin; JueJin1: MainButton Group=53 ButtonID=1 startsActive=true, JueJinItem; JueJin2: MainButton Group=53 ButtonID=2, JueJinItem; JueJin3: MainButton Group=53 ButtonID=3, JueJinItem",
+        "Hud/PanelJueJining: PanelJueJiningControler, HudBase HudType=PanelJueJining",
+        "Prefab/UI/Shop/WeaponIconScrollView: WeaponIconScript",
+        "Prefab/WeaponIcon/: Weapon_Hero",
     };
 
     public static void Register()
