@@ -5,13 +5,20 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // first-commit classes not yet in the build
-public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } }
-public class GuideUIControler : BaseWin { public bool StartGuideZoneByID(int ZoneID) { return false; } }
+public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } public void ShowTips(string tips) { } }
+public class GuideUIControler : BaseWin
+{
+    public bool StartGuideZoneByID(int ZoneID) { return false; }
+    public GuideData currGuide;
+    public List<GuideData> currZoneGuides = new List<GuideData>();
+    public static bool IsGuideProcess() { return false; }
+}
 public class HeroAnimShow : MonoBehaviour { public void Init(bool autoRandom) { } }
 public class HeroControler
 {
     public static HeroControler Instance = new HeroControler();
     public List<HeroData> GetAllHeroDataShouldShow(int _heroType = 100) { return new List<HeroData>(); }
+    public List<HeroData> GetAllBuyHeroData(int _heroType = 100) { return new List<HeroData>(); }
     public enum TeamPos { TeamLeader = 1, Teammate = 0, NotInTeam = -1 }
 }
 public class PartnerControler { public static PartnerControler Instance; public void AddNewPartner(int heroId) { } }

@@ -19,6 +19,20 @@ public class MainButton : MonoBehaviour {
         PanelRoleUpgradeAndUpstar = 15,//角色升级与升星
     }
 
+    // 按钮组（Group）
+    public enum Tag_Group {
+        GIFT = MainButton_Type.GiftUIControler,// 礼包
+    }
+
+    // 组内按钮（ButtonID）
+    public enum Tag_Button {
+        Gift_Hero = 1,// 角色礼包
+        Gift_Weapon = 2,// 武器礼包
+        Gift_FreeGift = 3,// 新手/特惠礼包
+        Gift_FuHuo = 4,// 复活礼包
+        Gift_ShouCong = 5,// 首充礼包
+    }
+
     public int ButtonID = 0;// 主面板按钮ID
     public UIWidget activeSprite;
     public UIWidget UNactiveSprite;

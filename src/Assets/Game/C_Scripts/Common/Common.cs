@@ -122,6 +122,11 @@ public enum Item_Type
 
     VIP = 21,
     GoldWeaponSkin = 22,
+
+    Weapon_Fragment = WeaponFragment,//武器碎片（商城）
+    WeaponInEndless = 23,//无尽商店的武器（商城类型/100）
+    Shen = 29,//神器：屠尸者
+    Gift = 400,//商城碎片货架（类型为 400+登录天）
 }
 
 /// <summary>

@@ -34,7 +34,7 @@ public class WuQiBuyGift : Gift
                 if (data.ZoneId == 402)
                 {
 
-                    Util.OpenGuide((int)GuideData.Id.购买武器皮肤燕无伤引导标题6);
+                    Util.OpenGuide((int)GuideData.Zone.购买武器皮肤燕无伤引导标题6);
                 }
             }
         }

@@ -138,4 +138,10 @@ public class GuideData : Data
 
     [CsvColumn(PathPrefix = "Sound/", IsResource = true)]
     public string SoundPath { get; set; }
+
+    /// <summary>指引区（ZoneId）：只有代码直接打开的才列出</summary>
+    public enum Zone
+    {
+        购买武器皮肤燕无伤引导标题6 = 403,
+    }
 }
