@@ -19,6 +19,29 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelShop: PanelShopControler, HudBase; mainTabBtn/Gem: MainButton Group=5 ButtonID=1 startsActive=true; mainTabBtn/Gold: MainButton Group=5 ButtonID=2; mainTabBtn/Gift: MainButton Group=5 ButtonID=5; mainTabBtn/Fragment: MainButton Group=5 ButtonID=3; mainTabBtn/Weapon: MainButton Group=5 ButtonID=4; boxesRoot/gemBox; boxesRoot/goldBox; boxesRoot/GiftBox; boxesRoot/FragmentBox: ShopFragmentControler; boxesRoot/WeaponBox: ShopWeaponControler",
+        "Prefab/UI/Shop/BuyBox_Gem: ShopBoxItemGem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/Shop/BuyBox_Gold: ShopBoxItem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Fragment: ShopBoxItem_Fragment; Name: UILabel; WeaponRoot; HeroRoot; AttributeRestraint; HaveBought; MaxWeapon; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Weapon: ShopBoxItem_Weapon; Name: UILabel; WeaponRoot; AttributeRestraint; HaveBought; Quality; Fighting: UILabel; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Gift: ShopGiftItem; Price: UILabel; GiftRoot/ShopGift1: ShopGiftController; GiftRoot/ShopGift2: ShopGiftController; GiftRoot/ShopGift3: ShopGiftController; GiftRoot/ShopGift4: ShopGiftController; GiftRoot/ShopGift5: ShopGiftController",
+        "Prefab/WeaponIcon/: Weapon",
+        "Prefab/UI/HeroHead/: ",
+        "Hud/PanelGift: GiftUIControler, HudBase; tabs/defaultBtn: MainButton Group=11 ButtonID=1; tabs/Weapon: MainButton Group=11 ButtonID=2; tabs/Free: MainButton Group=11 ButtonID=3; tabs/FuHuo: MainButton Group=11 ButtonID=4; tabs/ShouChong: MainButton Group=11 ButtonID=5; giftRoot/GiftHero: HeroGift; giftRoot/GiftHero/Ok_B: UIButton; giftRoot/GiftWeapon: WuQiBuyGift; giftRoot/GiftWeapon/Ok_B: UIButton; giftRoot/GiftDailyFree: XinShouGift; giftRoot/GiftDailyFree/Ok_B: UIButton",
+        "Hud/GiftFirst: XinShouGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftShouChong: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftWeapon: WuQiBuyGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftJueSe: HeroGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftExp: TeamExpGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftBanJia: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftZunXiang: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftVip: VIPGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftXinBing: BeginnerGift, HudBase LevelType=DialogUI; Ok: UIButton",
+        "Hud/GiftFuHuo: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftFuHuoFirst: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftFuHuoEndless: FuHuoGiftEndless, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel",
+        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem",
+        "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI",
     };
 
     public static void Register()

@@ -78,16 +78,27 @@ namespace UnityEngine
             finally { filling.Pop(); }
         }
 
+        /// <summary>An object below that the prefab list declares under a field's name is what the inspector wired to
+        /// that field; an array of components takes those on that object's children, in order.</summary>
         static object BlankValue(Component owner, Type type, string name)
         {
+            Transform wired = owner.transform.Walk(true).Skip(1).FirstOrDefault(t => t.name == name);
             if (type == typeof(string)) return "";
+            if (type.IsArray && wired != null && typeof(Component).IsAssignableFrom(type.GetElementType()))
+            {
+                Component[] found = wired.children.Select(c => c.gameObject.components.FirstOrDefault(type.GetElementType().IsInstanceOfType)).Where(c => c != null).ToArray();
+                Array array = Array.CreateInstance(type.GetElementType(), found.Length);
+                Array.Copy(found, array, found.Length);
+                return array;
+            }
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (type == typeof(GameObject)) return BlankChild(owner.transform, name).gameObject;
-            if (type == typeof(Transform)) return BlankChild(owner.transform, name);
+            if (type == typeof(GameObject)) return (wired ?? BlankChild(owner.transform, name)).gameObject;
+            if (type == typeof(Transform)) return wired ?? BlankChild(owner.transform, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || filling.Contains(type)) return null;
+                if (wired != null) return wired.gameObject.components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(wired.gameObject, type);
                 return Blank(BlankChild(owner.transform, name).gameObject, type);
             }
             if (typeof(Object).IsAssignableFrom(type))
