@@ -19,7 +19,7 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
-        "Hud/PanelShop: PanelShopControler, HudBase; mainTabBtn/Gem: MainButton Group=5 ButtonID=1 startsActive=true; mainTabBtn/Gold: MainButton Group=5 ButtonID=2; mainTabBtn/Gift: MainButton Group=5 ButtonID=5; mainTabBtn/Fragment: MainButton Group=5 ButtonID=3; mainTabBtn/Weapon: MainButton Group=5 ButtonID=4; boxesRoot/gemBox; boxesRoot/goldBox; boxesRoot/GiftBox; boxesRoot/FragmentBox: ShopFragmentControler; boxesRoot/WeaponBox: ShopWeaponControler",
+        "Hud/PanelShop: PanelShopControler, HudBase; mainTabBtn/Gem: MainButton Group=5 ButtonID=1 startsActive=true; mainTabBtn/Gold: MainButton Group=5 ButtonID=2; mainTabBtn/Gift: MainButton Group=5 ButtonID=5; mainTabBtn/Fragment: MainButton Group=5 ButtonID=3; mainTabBtn/Weapon: MainButton Group=5 ButtonID=4; boxesRoot/gemBox; boxesRoot/goldBox; boxesRoot/GiftBox; FragmentPage: ShopFragmentControler; WeaponPage: ShopWeaponControler",
         "Prefab/UI/Shop/BuyBox_Gem: ShopBoxItemGem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/Shop/BuyBox_Gold: ShopBoxItem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/BuyBox_Fragment: ShopBoxItem_Fragment; Name: UILabel; WeaponRoot; HeroRoot; AttributeRestraint; HaveBought; MaxWeapon; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",

@@ -1,0 +1,270 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static void Start(int gold = 0, int gems = 0, int level = -1)
+    {
+        Player.Boot(null);
+        PlayerPrefs.DeleteAll();
+        PGIAPManager.sharedInstance = new PGIAPManager();
+        GameRunningData.Instance = null;
+        GameRunningData.Instance.GoldSize = gold;
+        GameRunningData.Instance.GemSize = gems;
+        GameRunningData.Instance.CurrLevel = level;
+        GameRunningData.Save();
+    }
+
+    /// <summary>The saved state, read back from the preferences.</summary>
+    static GameRunningData Saved()
+    {
+        GameRunningData.Instance = null;
+        return GameRunningData.Instance;
+    }
+
+    static string Open(HudType type)
+    {
+        HudBase hud = HudManager.Instance.OpenHud(type, false, HudType.None, true);
+        Engine.Run(1f);
+        return Engine.PathOf(hud.transform);
+    }
+
+    static string Show(string path) { return Player.Show(Engine.FindPath(path)); }
+
+    static int Count(string text, string what) { return Regex.Matches(text, Regex.Escape(what)).Count; }
+
+    static int OpenGift(HudType type) { return ((Gift)HudManager.Instance.GetOpenHud(type).BaseWin)._giftData.Id; }
+
+    [Fact]
+    public void ShopTabsListTheirItemsAndPricesFromTheData()
+    {
+        Start();
+        string shop = Open(HudType.PanelShop);
+        string gems = Show(shop + "/boxesRoot");
+        Assert.Equal(6, Count(gems, "(ShopBoxItemGem)"));
+        Assert.Contains("label: \"钻石 60\"", gems);
+        Assert.Contains("label: \"648元\"", gems);
+
+        Player.Run("click " + shop + "/mainTabBtn/Gold");
+        string golds = Show(shop + "/boxesRoot");
+        Assert.Equal(5, Count(golds, "(ShopBoxItem)"));
+        Assert.Equal(0, Count(golds, "gemBox"));
+        Assert.Contains("label: \"140000金币\"", golds);
+        Assert.Contains("label: \"1000\"", golds);
+
+        Player.Run("click " + shop + "/mainTabBtn/Gift");
+        string gifts = Show(shop + "/boxesRoot/GiftBox");
+        Assert.Equal(5, Count(gifts, "(ShopGiftItem)"));
+        Assert.Contains("label: \"98元\"", gifts);
+        Assert.Contains("label: \"金币x20000\"", gifts);
+
+        Player.Run("call " + shop + "/FragmentPage ShopFragmentControler.RefreshUIGrid");
+        string fragments = Show(shop + "/FragmentPage");
+        Assert.Contains("label: \"丁婷碎片\"", fragments);
+        Assert.Contains("label: \"小唐碎片\"", fragments);
+        Assert.Contains("label: \"50\"", fragments);
+
+        Player.Run("call " + shop + "/WeaponPage ShopWeaponControler.RefreshUIGrid");
+        string weapons = Show(shop + "/WeaponPage");
+        Assert.Contains("label: \"加特林 碎片x5\"", weapons);
+        Assert.Contains("label: \"5000\"", weapons);
+    }
+
+    [Fact]
+    public void BuyingWithGoldOrGemsTakesThePriceAndGivesTheItem()
+    {
+        Start(gold: 6000, gems: 100);
+        string shop = Open(HudType.PanelShop);
+        Player.Run("click " + shop + "/mainTabBtn/Gold");
+        Player.Run("call " + shop + "/boxesRoot/goldBox/BuyBox_Gold(Clone) ShopBoxItem.Click");
+        Assert.Equal(80, Saved().GemSize);
+        Assert.Equal(8000, Saved().GoldSize);
+
+        Player.Run("call " + shop + "/WeaponPage ShopWeaponControler.RefreshUIGrid");
+        Player.Run("call " + shop + "/WeaponPage/boxTrans/BuyBox_Weapon(Clone) ShopBoxItem.Click");
+        Assert.Equal(3000, Saved().GoldSize);
+        Assert.Equal(5, Saved().WeaponFragments[2201]);
+    }
+
+    [Fact]
+    public void NotEnoughTakesNothingAndTurnsToTheTabThatSellsWhatIsMissing()
+    {
+        Start(gems: 10);
+        string shop = Open(HudType.PanelShop);
+        Player.Run("click " + shop + "/mainTabBtn/Gold");
+        Player.Run("call " + shop + "/boxesRoot/goldBox/BuyBox_Gold(Clone) ShopBoxItem.Click");
+        Assert.Equal(10, Saved().GemSize);
+        Assert.Equal(0, Saved().GoldSize);
+        string boxes = Show(shop + "/boxesRoot");
+        Assert.Contains("gemBox/BuyBox_Gem(Clone)", boxes);
+        Assert.DoesNotContain("goldBox", boxes);
+
+        Player.Run("call " + shop + "/WeaponPage ShopWeaponControler.RefreshUIGrid");
+        Player.Run("call " + shop + "/WeaponPage/boxTrans/BuyBox_Weapon(Clone) ShopBoxItem.Click");
+        Assert.Empty(Saved().WeaponFragments);
+        Assert.Contains("goldBox/BuyBox_Gold(Clone)", Show(shop + "/boxesRoot"));
+    }
+
+    [Fact]
+    public void RealMoneyPurchaseIsAnsweredUnpaidAndGivesNothing()
+    {
+        Start();
+        string shop = Open(HudType.PanelShop);
+        Player.Run("click " + shop + "/boxesRoot/gemBox/BuyBox_Gem(Clone)");
+        Assert.Equal(0, Saved().GemSize);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+
+        PGIAPManager.sharedInstance.SetPaidForTest(1);
+        Player.Run("click " + shop + "/boxesRoot/gemBox/BuyBox_Gem(Clone)");
+        Assert.Equal(60, Saved().GemSize);
+    }
+
+    [Fact]
+    public void GiftWindowBuysThroughBillingAndGivesItsContentsOnlyWhenPaid()
+    {
+        Start();
+        GiftControler.Instance.GetGiftTip(5000);
+        Assert.Equal(1, OpenGift(HudType.GiftFirst));
+        string first = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftFirst).transform);
+        Player.Run("click " + first + "/Ok_B");
+        Assert.False(Saved().LuckyGiftIsBuy);
+        Assert.Equal(0, Saved().GoldSize);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+
+        PGIAPManager.sharedInstance.SetPaidForTest(12);
+        Player.Run("click " + first + "/Ok_B");
+        GameRunningData data = Saved();
+        Assert.True(data.LuckyGiftIsBuy);
+        Assert.Equal(5000, data.GoldSize);
+        Assert.Equal(100, data.GemSize);
+        Assert.Contains(21, data.WeaponsBuyFlag);
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftFirst));
+
+        // 新手礼包买过后，金币不足推荐首充礼包
+        GiftControler.Instance.GetGiftTip(5000);
+        Assert.Equal(5, OpenGift(HudType.GiftShouChong));
+    }
+
+    [Fact]
+    public void EachGiftWindowOpensWithItsGiftWhenItsRuleSays()
+    {
+        Start();
+        Open(HudType.PanelShop);
+        Assert.Equal(32, OpenGift(HudType.GiftBanJia));
+        GiftControler.Instance.ShowHeroGift(100);
+        Assert.Equal(11, OpenGift(HudType.GiftJueSe));
+        GiftControler.Instance.ShowGiftDialogByID(29);
+        Assert.IsType<WuQiBuyGift>(HudManager.Instance.GetOpenHud(HudType.GiftWeapon).BaseWin);
+        GiftControler.Instance.ShowExpGift();
+        Assert.Equal(19, OpenGift(HudType.GiftExp));
+        GiftControler.Instance.GetGiftTip(7000);
+        Assert.Equal(5, OpenGift(HudType.GiftShouChong));
+        ((PanelShopControler)HudManager.Instance.GetOpenHud(HudType.PanelShop).BaseWin).InvokeOpenVip();
+        Assert.Equal(30, OpenGift(HudType.GiftVip));
+
+        // 搬家礼包买过后，打开商城弹经验礼包
+        GameRunningData.Instance.BanjiaGiftIsBuy = true;
+        HudManager.Instance.CloseHud(HudType.GiftExp);
+        Open(HudType.PanelShop);
+        Assert.Equal(19, OpenGift(HudType.GiftExp));
+    }
+
+    [Fact]
+    public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
+    {
+        Start();
+        string path = Open(HudType.GiftXinBing);
+        ((Gift)HudManager.Instance.GetOpenHud(HudType.GiftXinBing).BaseWin).Show(DataManager.GiftDatas.GetObject(31));
+        Assert.Equal(8, OpenGift(HudType.GiftXinBing));
+        Player.Run("click " + path + "/Ok");
+        Assert.Equal(3000, Saved().GoldSize);
+        Assert.Equal(50, Saved().GemSize);
+    }
+
+    [Fact]
+    public void GiftListShowsTheGiftOfEachTabAndBuysThroughBilling()
+    {
+        Start();
+        string list = Open(HudType.PanelGift);
+        Assert.Equal(11, ((Gift)Engine.FindPath(list + "/giftRoot/GiftHero").GetComponent<Gift>())._giftData.Id);
+        Player.Run("click " + list + "/tabs/Weapon");
+        string shown = Show(list + "/giftRoot");
+        Assert.Contains("GiftWeapon", shown);
+        Assert.DoesNotContain("GiftHero", shown);
+        Assert.Equal(7, Engine.FindPath(list + "/giftRoot/GiftWeapon").GetComponent<Gift>()._giftData.Id);
+
+        Player.Run("click " + list + "/tabs/Free");
+        Assert.Equal(1, Engine.FindPath(list + "/giftRoot/GiftDailyFree").GetComponent<Gift>()._giftData.Id);
+        Player.Run("click " + list + "/giftRoot/GiftDailyFree/Ok_B");
+        Assert.False(Saved().LuckyGiftIsBuy);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+    }
+
+    [Fact]
+    public void FragmentPriceRisesWithEachPurchase()
+    {
+        Start(gems: 200);
+        string shop = Open(HudType.PanelShop);
+        Player.Run("call " + shop + "/FragmentPage ShopFragmentControler.RefreshUIGrid");
+        string item = shop + "/FragmentPage/boxTrans/BuyBox_Fragment(Clone)";
+        Player.Run("call " + item + " ShopBoxItem.Click");
+        Assert.Equal(150, Saved().GemSize);
+        Assert.Contains("label: \"57\"", Show(item + "/Price"));
+        Player.Run("call " + item + " ShopBoxItem.Click");
+        Assert.Equal(93, Saved().GemSize);
+        Assert.Equal(10, Saved().HeroFragments[301]);
+    }
+
+    [Fact]
+    public void BiggestGoldPackDoublesOnlyTheFirstTime()
+    {
+        Start(gems: 2000);
+        string shop = Open(HudType.PanelShop);
+        Player.Run("click " + shop + "/mainTabBtn/Gold");
+        string golds5 = shop + "/boxesRoot/goldBox/BuyBox_Gold(Clone)#5";
+        Player.Run("call " + golds5 + " ShopBoxItem.Click");
+        Assert.Equal(280000, Saved().GoldSize);
+        Player.Run("call " + golds5 + " ShopBoxItem.Click");
+        Assert.Equal(420000, Saved().GoldSize);
+        Assert.Equal(0, Saved().GemSize);
+    }
+
+    [Fact]
+    public void ShopGiftTabHidesTheOneTimeGiftsAlreadyBought()
+    {
+        Start();
+        GameRunningData.Instance.LuckyGiftIsBuy = true;
+        GameRunningData.Instance.BanjiaGiftIsBuy = true;
+        string shop = Open(HudType.PanelShop);
+        Player.Run("click " + shop + "/mainTabBtn/Gift");
+        string gifts = Show(shop + "/boxesRoot/GiftBox");
+        Assert.Equal(3, Count(gifts, "(ShopGiftItem)"));
+        Assert.DoesNotContain("ShopGift1", gifts);
+        Assert.DoesNotContain("ShopGift5", gifts);
+    }
+
+    [Fact]
+    public void MainHubGiftShowRecommendsByLevelAndOpensTheGift()
+    {
+        Start(level: 2);
+        // 主界面上的推荐礼包（主界面预制的一部分）：英雄、武器各在自己的节点下
+        Engine.Prefabs["Hud/Level_PanelMain"] = go =>
+        {
+            go.AddComponent<LevelMainGiftShow>();
+            go.transform.Find("Hero/heroRoot");
+            go.transform.Find("Weapon/weaponRoot");
+        };
+        GameObject show = Object.Instantiate(Resources.Load<GameObject>("Hud/Level_PanelMain"));
+        Engine.Run(1f);
+        Assert.Equal("屠尸者", show.GetComponent<LevelMainGiftShow>().weaponName.text);
+        Assert.False(show.transform.Find("Hero").gameObject.activeSelf);
+
+        GameRunningData.Instance.CurrLevel = 0;
+        show.SetActive(false);
+        show.SetActive(true);
+        Engine.Run(1f);
+        show.GetComponent<LevelMainGiftShow>().Invoke_OpenShowGift();
+        Assert.Equal(5, OpenGift(HudType.GiftShouChong));
+    }
+}
