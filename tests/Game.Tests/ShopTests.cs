@@ -160,6 +160,10 @@ public class ShopTests
         Assert.Equal(19, OpenGift(HudType.GiftExp));
         GiftControler.Instance.GetGiftTip(7000);
         Assert.Equal(5, OpenGift(HudType.GiftShouChong));
+        GameRunningData.Instance.LuckyGiftIsBuy = GameRunningData.Instance.ShouChongGiftIsBuy = GameRunningData.Instance.BanjiaGiftIsBuy = true;
+        GiftControler.Instance.GetGiftTip(5000);
+        Assert.Equal(31, OpenGift(HudType.GiftZunXiang));
+        GameRunningData.Instance.BanjiaGiftIsBuy = false;
         ((PanelShopControler)HudManager.Instance.GetOpenHud(HudType.PanelShop).BaseWin).InvokeOpenVip();
         Assert.Equal(30, OpenGift(HudType.GiftVip));
 
