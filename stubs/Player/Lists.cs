@@ -19,6 +19,16 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelLoading: Loading, HudBase LevelType=DialogUI HudType=PanelLoading",
+        "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable",
+        "Hud/SimpleDialogItem/: UILabel",
+        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem",
+        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root",
+        "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF",
+        "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
+        "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
+        "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
+        "Prefab/UI/HeroHead/: UI2DSprite",
         "Hud/PanelShop: PanelShopControler, HudBase; mainTabBtn/Gem: MainButton Group=5 ButtonID=1 startsActive=true; mainTabBtn/Gold: MainButton Group=5 ButtonID=2; mainTabBtn/Gift: MainButton Group=5 ButtonID=5; mainTabBtn/Fragment: MainButton Group=5 ButtonID=3; mainTabBtn/Weapon: MainButton Group=5 ButtonID=4; boxesRoot/gemBox; boxesRoot/goldBox; boxesRoot/GiftBox; FragmentPage: ShopFragmentControler; WeaponPage: ShopWeaponControler",
         "Prefab/UI/Shop/BuyBox_Gem: ShopBoxItemGem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/Shop/BuyBox_Gold: ShopBoxItem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
@@ -26,7 +36,6 @@ public static class Lists
         "Prefab/UI/BuyBox_Weapon: ShopBoxItem_Weapon; Name: UILabel; WeaponRoot; AttributeRestraint; HaveBought; Quality; Fighting: UILabel; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/BuyBox_Gift: ShopGiftItem; Price: UILabel; GiftRoot/ShopGift1: ShopGiftController; GiftRoot/ShopGift2: ShopGiftController; GiftRoot/ShopGift3: ShopGiftController; GiftRoot/ShopGift4: ShopGiftController; GiftRoot/ShopGift5: ShopGiftController",
         "Prefab/WeaponIcon/: Weapon",
-        "Prefab/UI/HeroHead/: ",
         "Hud/PanelGift: GiftUIControler, HudBase; tabs/defaultBtn: MainButton Group=11 ButtonID=1; tabs/Weapon: MainButton Group=11 ButtonID=2; tabs/Free: MainButton Group=11 ButtonID=3; tabs/FuHuo: MainButton Group=11 ButtonID=4; tabs/ShouChong: MainButton Group=11 ButtonID=5; giftRoot/GiftHero: HeroGift; giftRoot/GiftHero/Ok_B: UIButton; giftRoot/GiftWeapon: WuQiBuyGift; giftRoot/GiftWeapon/Ok_B: UIButton; giftRoot/GiftDailyFree: XinShouGift; giftRoot/GiftDailyFree/Ok_B: UIButton",
         "Hud/GiftFirst: XinShouGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftShouChong: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
@@ -40,8 +49,6 @@ public static class Lists
         "Hud/GiftFuHuo: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftFuHuoFirst: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftFuHuoEndless: FuHuoGiftEndless, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel",
-        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem",
-        "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI",
     };
 
     public static void Register()

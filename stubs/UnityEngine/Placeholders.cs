@@ -78,28 +78,30 @@ namespace UnityEngine
             finally { filling.Pop(); }
         }
 
-        /// <summary>An object below that the prefab list declares under a field's name is what the inspector wired to
-        /// that field; an array of components takes those on that object's children, in order.</summary>
         static object BlankValue(Component owner, Type type, string name)
         {
-            Transform wired = owner.transform.Walk(true).Skip(1).FirstOrDefault(t => t.name == name);
             if (type == typeof(string)) return "";
-            if (type.IsArray && wired != null && typeof(Component).IsAssignableFrom(type.GetElementType()))
+            // an array of components: those on the children of the object of that name the prefab holds, in order
+            Transform list = type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) ? Descendant(owner.transform, name) : null;
+            if (list != null)
             {
-                Component[] found = wired.children.Select(c => c.gameObject.components.FirstOrDefault(type.GetElementType().IsInstanceOfType)).Where(c => c != null).ToArray();
+                Component[] found = list.children.Select(c => c.gameObject.components.FirstOrDefault(type.GetElementType().IsInstanceOfType)).Where(c => c != null).ToArray();
                 Array array = Array.CreateInstance(type.GetElementType(), found.Length);
                 Array.Copy(found, array, found.Length);
                 return array;
             }
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-            if (type == typeof(GameObject)) return (wired ?? BlankChild(owner.transform, name)).gameObject;
-            if (type == typeof(Transform)) return wired ?? BlankChild(owner.transform, name);
+            // an object of that name that the prefab already holds below it is the one the inspector wired
+            Transform child = Descendant(owner.transform, name);
+            if (type == typeof(GameObject)) return (child ?? BlankChild(owner.transform, name)).gameObject;
+            if (type == typeof(Transform)) return child ?? BlankChild(owner.transform, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
+                Component wired = child != null ? child.gameObject.components.FirstOrDefault(type.IsInstanceOfType) : null;
+                if (wired != null) return wired;
                 if (type.IsAbstract || filling.Contains(type)) return null;
-                if (wired != null) return wired.gameObject.components.FirstOrDefault(type.IsInstanceOfType) ?? Blank(wired.gameObject, type);
-                return Blank(BlankChild(owner.transform, name).gameObject, type);
+                return Blank((child ?? BlankChild(owner.transform, name)).gameObject, type);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
@@ -115,6 +117,19 @@ namespace UnityEngine
                     if (f.GetValue(value) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
                         f.SetValue(value, BlankValue(owner, f.FieldType, f.Name));
                 return value;
+            }
+            return null;
+        }
+
+        /// <summary>The nearest object of this name below a transform (breadth first), or null.</summary>
+        static Transform Descendant(Transform root, string name)
+        {
+            var queue = new Queue<Transform>(root.children);
+            while (queue.Count > 0)
+            {
+                Transform t = queue.Dequeue();
+                if (t.name == name) return t;
+                foreach (Transform c in t.children) queue.Enqueue(c);
             }
             return null;
         }
