@@ -113,7 +113,8 @@ public class ShopTests
         string shop = Open(HudType.PanelShop);
         Player.Run("click " + shop + "/boxesRoot/gemBox/BuyBox_Gem(Clone)");
         Assert.Equal(0, Saved().GemSize);
-        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+        string dialog = Show(Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform));
+        Assert.Contains("Buy_Fail/root/Title (UILabel) label: \"购买失败\"", dialog);
 
         PGIAPManager.sharedInstance.SetPaidForTest(1);
         Player.Run("click " + shop + "/boxesRoot/gemBox/BuyBox_Gem(Clone)");
@@ -252,23 +253,19 @@ public class ShopTests
     public void MainHubGiftShowRecommendsByLevelAndOpensTheGift()
     {
         Start(level: 2);
-        // 主界面上的推荐礼包（主界面预制的一部分）：英雄、武器各在自己的节点下
-        Engine.Prefabs["Hud/Level_PanelMain"] = go =>
-        {
-            go.AddComponent<LevelMainGiftShow>();
-            go.transform.Find("Hero/heroRoot");
-            go.transform.Find("Weapon/weaponRoot");
-        };
-        GameObject show = Object.Instantiate(Resources.Load<GameObject>("Hud/Level_PanelMain"));
-        Engine.Run(1f);
-        Assert.Equal("屠尸者", show.GetComponent<LevelMainGiftShow>().weaponName.text);
-        Assert.False(show.transform.Find("Hero").gameObject.activeSelf);
+        Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
+        Player.Run("wait 2");
+        string giftShow = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain).transform) + "/GiftShow";
+        string shown = Show(giftShow);
+        Assert.Contains("weaponName (UILabel) label: \"屠尸者\"", shown);
+        Assert.DoesNotContain("/Hero", shown);
 
+        // 第一关前推荐首充礼包，点击打开
         GameRunningData.Instance.CurrLevel = 0;
-        show.SetActive(false);
-        show.SetActive(true);
-        Engine.Run(1f);
-        show.GetComponent<LevelMainGiftShow>().Invoke_OpenShowGift();
+        Engine.FindPath(giftShow).gameObject.SetActive(false);
+        Engine.FindPath(giftShow).gameObject.SetActive(true);
+        Player.Run("wait 1");
+        Player.Run("call " + giftShow + " LevelMainGiftShow.Invoke_OpenShowGift");
         Assert.Equal(5, OpenGift(HudType.GiftShouChong));
     }
 }
