@@ -122,6 +122,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void BuyGemsDialogOffersThePackThatCoversTheShortageThroughBilling()
+    {
+        Start(gems: 20);
+        bool bought = false;
+        DialogUIControl.ShowBuyGemsDialog(true, 0, 300, delegate() { bought = true; });
+        string dialog = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform) + "/OtherTransform/BuyGem/root";
+        Assert.Contains("label: \"当前水晶不足，是否花费30元购买300水晶?\"", Show(dialog));
+        Player.Run("click " + dialog + "/Ok");
+        Assert.Equal(20, Saved().GemSize);
+        Assert.False(bought);
+
+        PGIAPManager.sharedInstance.SetPaidForTest(2);
+        Player.Run("click " + dialog + "/Ok");
+        Assert.Equal(320, Saved().GemSize);
+        Assert.True(bought);
+    }
+
+    [Fact]
     public void GiftWindowBuysThroughBillingAndGivesItsContentsOnlyWhenPaid()
     {
         Start();
