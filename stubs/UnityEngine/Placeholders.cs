@@ -81,6 +81,15 @@ namespace UnityEngine
         static object BlankValue(Component owner, Type type, string name)
         {
             if (type == typeof(string)) return "";
+            // an array of components: those on the children of the object of that name the prefab holds, in order
+            Transform list = type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()) ? Descendant(owner.transform, name) : null;
+            if (list != null)
+            {
+                Component[] found = list.children.Select(c => c.gameObject.components.FirstOrDefault(type.GetElementType().IsInstanceOfType)).Where(c => c != null).ToArray();
+                Array array = Array.CreateInstance(type.GetElementType(), found.Length);
+                Array.Copy(found, array, found.Length);
+                return array;
+            }
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             // an object of that name that the prefab already holds below it is the one the inspector wired

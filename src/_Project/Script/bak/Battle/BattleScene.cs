@@ -50,6 +50,7 @@ public class BattleScene : MonoBehaviour
     //战斗誓死场景的曝光陷阱
     public Trap_LightScreen lightScreen;
     public int heroDieTime = 0;
+    public const int LEVEL_TYPE_BOSS = LevelData.TYPE_BOSS_ASSIGN;//Boss关（复活礼包按此区分）
     private GameObject _heroFighting;   //当前出战的英雄
     private GameObject _heroRest;       //休息中的英雄
 
