@@ -93,7 +93,7 @@ public class HeroTests
         Run("call " + panel + " PanelHeroSelControler.OnClickOpenGetHero");
         string buy = PathOf(HudType.PanelBuyRole);
         Assert.Equal("小唐", Label(buy + "heroName"));
-        Assert.Equal("680", Label(buy + "price/Num"));
+        Assert.Equal("680", Label(buy + "price/price"));
 
         Run("call " + buy + " PanelBuyRoleController.OnClickBuy");
         Assert.False(Util.IsHaveHero(4));
