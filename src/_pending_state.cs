@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // first-commit classes not yet in the build
-public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } }
+public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } public void ShowTips(string tips) { } }
 public class GuideUIControler : BaseWin { public bool StartGuideZoneByID(int ZoneID) { return false; } }
 public class HeroAnimShow : MonoBehaviour { public void Init(bool autoRandom) { } }
 public class HeroControler

@@ -9,7 +9,7 @@ public class DialogGetLottery : DialogBean {
         List<LevelRewardData> lotteryLevels = new List<LevelRewardData>();
         foreach(LevelRewardData levelRewardData in DataManager.LevelRewads.Objects) {
             LevelData levelData = DataManager.Levels.GetObject(levelRewardData.LevelId);
-            if(levelData.Type != (int)Level_Type.Main) {
+            if(levelData.Type != (int)Level_Type.Level_normal) {
                 continue;
             }
             if (levelRewardData.LootLotteryAmount > 0) {

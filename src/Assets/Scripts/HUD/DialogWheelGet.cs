@@ -14,7 +14,7 @@ public class DialogWheelGet : DialogBean {
         go.localScale = Vector3.one;
         go.GetComponent<ItemUIShow>().Init (itemData);
         //礼盒
-        if (itemData.Type == Item_Type.BoxWow) {
+        if ((Item_Type)itemData.Type == Item_Type.BoxWow) {
             go.FindChild("Root/"+(int)(itemData.Type)).SetChildActive("Root");
         }
         countText.text ="x"+ itemData.Amount;

@@ -122,6 +122,7 @@ public enum Item_Type
 
     VIP = 21,
     GoldWeaponSkin = 22,
+    BoxWow = 23,//礼盒（转盘奖励）
 }
 
 /// <summary>

@@ -9,6 +9,8 @@ public static class TransformExtension
     public static Transform SetChildActive(this Transform parent, string childName)
     {
         Transform active = null;
+        if (childName.Length > 0)
+            parent.Find(childName); // prefab 的占位物体按名字补出这个子节点
         for (int i = 0; i < parent.childCount; i++)
         {
             Transform child = parent.GetChild(i);
