@@ -19,6 +19,10 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelDailyAwards: DailyAwardsUIControler, HudBase HudType=PanelDailyAwards",
+        "Prefab/UI/DailyAward: DailyAwardsUI; Get; CurrDay: UI2DSprite; Count: UILabel; Text: UILabel; DayItem; Name: UILabel; Quality",
+        "Prefab/UI/HeroHead/: UI2DSprite",
+        "Prefab/WeaponIcon/: Weapon",
     };
 
     public static void Register()
