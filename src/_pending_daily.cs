@@ -44,5 +44,5 @@ public class Weapon : MonoBehaviour { public virtual void updateUI(WeaponSimpleD
 public class WeaponControler
 {
     public static WeaponControler Instance = new WeaponControler();
-    public WeaponUpgrades GetOwnMaxWeaponOtherData(int weaponID, bool max = true) { return null; }
+    public WeaponUpgrades GetOwnMaxWeaponOtherData(int weaponID, bool max = true) { return new WeaponUpgrades(); }
 }

@@ -22,6 +22,10 @@ public static class Lists
         "Hud/PanelDailyAwards: DailyAwardsUIControler, HudBase HudType=PanelDailyAwards",
         "Prefab/UI/DailyAward: DailyAwardsUI; Get; CurrDay: UI2DSprite; Count: UILabel; Text: UILabel; DayItem; Name: UILabel; Quality",
         "Prefab/UI/HeroHead/: UI2DSprite",
+        "Hud/PanelMail: MailUIControler, HudBase HudType=PanelMail",
+        "Prefab/UI/MailItem: MailItem",
+        "Hud/PanelMailInfo: MailInfoUIControler, HudBase HudType=PanelMailInfo LevelType=DialogUI",
+        "Hud/GiftVipBox: PanelVipControler, HudBase HudType=GiftVipBox; Text1: UILabel; Text2: UILabel; Price1: UILabel; Price2: UILabel; XQ; Btn_Buy; VipRewardCountdown: VipRewardCountdown showHour=true; VIP1: MainButton Group=6 ButtonID=1 startsActive=true; VIP2: MainButton Group=6 ButtonID=2; VIP3: MainButton Group=6 ButtonID=3; VIP4: MainButton Group=6 ButtonID=4",
         "Prefab/WeaponIcon/: Weapon",
     };
 
