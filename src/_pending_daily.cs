@@ -17,6 +17,8 @@ public class DialogUIControl : BaseWin
     public Transform ShowDailyAward(bool now = true) { return null; }
     public static void ShowBuyGemsDialog(bool showDialog, int gold, int gem, System.Action _buyCallback = null) { }
     public void ShowBuyFail(string title, string content) { }
+    public Transform ShowGetLottery() { return null; }
+    public Transform ShowWheelGet(SlotData itemData) { return null; }
 }
 public class ServerBaseWin : BaseWin
 {

@@ -1,22 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// 每日任务
+/// 每日任务：列同成就（Category 为 DailyData_Type），每天从每类中随机一个
 /// </summary>
-public class DailyData : Data
+public class DailyData : AchievementData
 {
-    [CsvColumn]
-    public int Id { get; set; }
-
-    //DailyData_Type
-    [CsvColumn]
-    public int Category { get; set; }
-
-    [CsvColumn]
-    public int Target { get; set; }
-
-    [CsvColumn]
-    public int OpenLevel { get; set; }
-
-    public int Progress { get; set; }
 }
