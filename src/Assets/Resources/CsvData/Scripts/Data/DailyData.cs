@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// 每日任务：列同成就（Category 为 DailyData_Type），每天从每类中随机一个
+/// 每日任务（与成就同样显示和领取，大厅的红点把两者放在一起数）
 /// </summary>
 public class DailyData : AchievementData
 {
+    //Category: DailyData_Type
 }
