@@ -29,9 +29,9 @@ public static class Lists
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
         "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
         "Prefab/UI/HeroHead/: UI2DSprite",
-        "Hud/PanelDailyAwards: DailyAwardsUIControler, HudBase HudType=PanelDailyAwards",
+        "Hud/PanelDailyAwards: DailyAwardsUIControler, HudBase HudType=PanelDailyAwards; prompts/0; prompts/1; prompts/2; prompts/3; prompts/4",
         "Prefab/UI/DailyAward: DailyAwardsUI; Get; CurrDay: UI2DSprite; Count: UILabel; Text: UILabel; DayItem; Name: UILabel; Quality",
-        "Hud/PanelSlot: SlotUIControler, HudBase HudType=PanelSlot; FreeTime: OneSlotCountdownTime showHour=true",
+        "Hud/PanelSlot: SlotUIControler, HudBase HudType=PanelSlot; slot: Slot item_Space=100; FreeTime: OneSlotCountdownTime showHour=true",
         "Hud/PanelBig_Wheel: BigWheelUIControler, HudBase HudType=PanelBig_Wheel",
         "Prefab/UI/BigWheelItem: ItemUIShow",
         "Hud/PanelMedal: MedalUIControler, HudBase HudType=PanelMedal",
@@ -40,7 +40,7 @@ public static class Lists
         "Hud/PanelMail: MailUIControler, HudBase HudType=PanelMail",
         "Prefab/UI/MailItem: MailItem",
         "Hud/PanelMailInfo: MailInfoUIControler, HudBase HudType=PanelMailInfo LevelType=DialogUI",
-        "Hud/GiftVipBox: PanelVipControler, HudBase HudType=GiftVipBox; Text1: UILabel; Text2: UILabel; Price1: UILabel; Price2: UILabel; XQ; Btn_Buy; VipRewardCountdown: VipRewardCountdown showHour=true; VIP1: MainButton Group=6 ButtonID=1 startsActive=true; VIP2: MainButton Group=6 ButtonID=2; VIP3: MainButton Group=6 ButtonID=3; VIP4: MainButton Group=6 ButtonID=4",
+        "Hud/GiftVipBox: PanelVipControler, HudBase HudType=GiftVipBox; Text1: UILabel; Text2: UILabel; Price1: UILabel; Price2: UILabel; XQ; Btn_Buy; dailyget/Gold: SimpleItemUI; dailyget/Gem: SimpleItemUI; dailyget/Exp: SimpleItemUI; VipRewardCountdown: VipRewardCountdown showHour=true; VIP1: MainButton Group=6 ButtonID=1 startsActive=true; VIP2: MainButton Group=6 ButtonID=2; VIP3: MainButton Group=6 ButtonID=3; VIP4: MainButton Group=6 ButtonID=4",
         "Prefab/WeaponIcon/: Weapon",
     };
 

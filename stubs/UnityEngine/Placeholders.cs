@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: what scenes and prefabs would hold. Scenes and prefabs are not written;
 // an object built from one is a placeholder, and what its scripts expect from the inspector (a serialized
 // field of an engine or component type, a child, a component) is given blank, as missing art would be.
-// Serialized fields follow Unity's rules: strings are "", arrays and lists empty, [Serializable] classes made.
+// Serialized fields follow Unity's rules: strings are "", arrays and lists empty (or the objects the prefab holds under one
+// named after the field), [Serializable] classes made.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,8 +82,8 @@ namespace UnityEngine
         static object BlankValue(Component owner, Type type, string name)
         {
             if (type == typeof(string)) return "";
-            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (type.IsArray || isList) return Elements(owner, type, isList ? type.GetGenericArguments()[0] : type.GetElementType(), name);
             // an object of that name that the prefab already holds below it is the one the inspector wired
             Transform child = Descendant(owner.transform, name);
             if (type == typeof(GameObject)) return (child ?? BlankChild(owner.transform, name)).gameObject;
@@ -110,6 +111,28 @@ namespace UnityEngine
                 return value;
             }
             return null;
+        }
+
+        /// <summary>An array or list field: the children of the object of its name that the prefab holds are the
+        /// elements the inspector wired (objects, or their component of the element type); else empty.</summary>
+        static object Elements(Component owner, Type type, Type element, string name)
+        {
+            Transform holder = Descendant(owner.transform, name);
+            var items = new List<object>();
+            bool wirable = element == typeof(GameObject) || element == typeof(Transform) || typeof(Component).IsAssignableFrom(element);
+            if (holder != null && wirable)
+                foreach (Transform c in holder.children)
+                    items.Add(element == typeof(GameObject) ? c.gameObject : element == typeof(Transform) ? c
+                        : c.gameObject.components.FirstOrDefault(element.IsInstanceOfType) ?? Blank(c.gameObject, element));
+            if (!type.IsArray)
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (object item in items) list.Add(item);
+                return list;
+            }
+            Array array = Array.CreateInstance(element, items.Count);
+            for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+            return array;
         }
 
         /// <summary>The nearest object of this name below a transform (breadth first), or null.</summary>

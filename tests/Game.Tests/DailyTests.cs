@@ -18,24 +18,6 @@ public class DailyTests
         ServerTime.Instance.SetTime(Morning);
         Player.Boot(null);
         UnityEngine.Random.InitState(7);
-        // 对话框（start 组的）还不在播放器的预制表里时
-        if (!Engine.Prefabs.ContainsKey("Hud/PanelDialog"))
-            Engine.Prefabs["Hud/PanelDialog"] = go => { go.AddComponent<DialogUIControl>(); go.AddComponent<HudBase>().LevelType = HudLevelType.DialogUI; };
-        if (!Engine.Prefabs.ContainsKey("Hud/PanelSimpleDialog"))
-            Engine.Prefabs["Hud/PanelSimpleDialog"] = go => { go.AddComponent<SimpleDialog>(); go.AddComponent<HudBase>().LevelType = HudLevelType.DialogUI; };
-        // 每日奖励界面的 5 个 VIP 页签红点（预制里连好的数组）
-        Action<GameObject> build = Engine.Prefabs["Hud/PanelDailyAwards"];
-        Engine.Prefabs["Hud/PanelDailyAwards"] = go =>
-        {
-            build(go);
-            DailyAwardsUIControler c = go.GetComponent<DailyAwardsUIControler>();
-            c.prompts = new GameObject[5];
-            for (int i = 0; i < 5; i++)
-            {
-                c.prompts[i] = new GameObject("Prompt" + i);
-                c.prompts[i].transform.SetParent(go.transform, false);
-            }
-        };
     }
 
     static T Open<T>(HudType type) where T : BaseWin
@@ -106,11 +88,13 @@ public class DailyTests
         PanelVipControler panel = Open<PanelVipControler>(HudType.GiftVipBox);
         Assert.Equal("青铜至尊", Text(panel, "Text1"));
         Assert.Equal("12元购买", panel.buttonText.text);
+        Assert.Equal("x1000", panel.dailyget[0].count.text);
         Assert.Matches("^钻石领取倒计时:(14:00:00|13:59:..)$", Text(panel, "VipRewardCountdown/showTime"));
 
         Click(panel.transform.Find("VIP3"));
         Assert.Equal("黄金至尊", Text(panel, "Text1"));
         Assert.Equal("68元购买", panel.buttonText.text);
+        Assert.Equal("x300", panel.dailyget[2].count.text);
         Assert.True(panel.transform.Find("aloneRoot/3").gameObject.activeSelf);
 
         PGIAPManager.sharedInstance.SetPaidForTest(33);
