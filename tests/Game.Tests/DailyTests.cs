@@ -17,6 +17,7 @@ public class DailyTests
         Application.platform = RuntimePlatform.LinuxPlayer;
         ServerTime.Instance.SetTime(Morning);
         Player.Boot(null);
+        Player.Run("scene Level");
         UnityEngine.Random.InitState(7);
     }
 
@@ -43,10 +44,11 @@ public class DailyTests
     }
 
     [Fact]
-    public void TheDaysAwardIsShownClaimedOnceAndRefusedTheSecondTimeThatDay()
+    public void TheDaysAwardIsShownClaimedOnceRefusedTheSecondTimeAndTheNextOneComesTheNextDay()
     {
         Start();
-        DailyAwardsUIControler panel = Open<DailyAwardsUIControler>(HudType.PanelDailyAwards);
+        Click(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain).transform.Find("BtnDaily"));
+        DailyAwardsUIControler panel = (DailyAwardsUIControler)HudManager.Instance.GetOpenHud(HudType.PanelDailyAwards).BaseWin;
         Transform day1 = panel.dailyAwardBoxUIGrid.GetChild(0);
         Assert.Equal(30, panel.dailyAwardBoxUIGrid.childCount);
         Assert.Equal("金币", Text(day1, "Name"));
@@ -65,6 +67,14 @@ public class DailyTests
         Assert.Equal(1000, GameRunningData.Instance.GoldSize);
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelDailyAwards));
         Assert.False(DailyAwardsUIControler.CanReceive(0));
+
+        ServerTime.Instance.SetTime(Morning.AddDays(1));
+        Player.Run("scene Level");
+        panel = Open<DailyAwardsUIControler>(HudType.PanelDailyAwards);
+        Assert.Equal("签到领取", panel.ReceiveButton.text);
+        panel.OnDailyReceiveClick();
+        Assert.Equal(20, GameRunningData.Instance.GemSize);
+        Assert.Equal(1000, GameRunningData.Instance.GoldSize);
     }
 
     [Fact]
@@ -96,6 +106,10 @@ public class DailyTests
         Assert.Equal("68元购买", panel.buttonText.text);
         Assert.Equal("x300", panel.dailyget[2].count.text);
         Assert.True(panel.transform.Find("aloneRoot/3").gameObject.activeSelf);
+
+        panel.OnBuyClick();
+        Assert.Equal(0, VipControler.Instance.GetVIPLeft(VIPFLAG.VIP3));
+        Assert.True(HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform.Find("OtherTransform/Buy_Fail").gameObject.activeSelf);
 
         PGIAPManager.sharedInstance.SetPaidForTest(33);
         panel.OnBuyClick();
@@ -205,15 +219,18 @@ public class DailyTests
         Start();
         GameRunningData.Instance.CurrLevel = 4;
         MedalControler.RefreshDailyData();
-        GameRunningData.SaveData(Pref_Key.BigWheelTimes.ToString(), 5);
         BigWheelUIControler wheel = Open<BigWheelUIControler>(HudType.PanelBig_Wheel);
         wheel.OnSpinClick();
         Assert.Equal(5, GameRunningData.LoadData(Pref_Key.BigWheelTimes.ToString(), 0));
+        Assert.True(HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform.Find("OtherTransform/GetLottery").gameObject.activeSelf);
 
         Util.GetItem(Item_Type.Lottery, 0, 1);
         wheel.OnSpinClick();
         Assert.Equal(4, GameRunningData.LoadData(Pref_Key.BigWheelTimes.ToString(), 0));
         Assert.Equal(0, GameRunningData.LoadData(Pref_Key.BigWheelLottery.ToString(), 0));
+        SlotData prize = DataManager.SlotDatas.GetObject(wheel.wheel.m_SlotData[wheel.wheel.Result].id);
+        Transform got = HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform.Find("OtherTransform/WheelGet");
+        Assert.Equal("x" + prize.Amount, got.GetComponent<DialogWheelGet>().countText.text);
         int gold = GameRunningData.Instance.GoldSize;
 
         MedalUIControler medal = Open<MedalUIControler>(HudType.PanelMedal);
