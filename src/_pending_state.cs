@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // first-commit classes not yet in the build
-public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } }
-public class GuideUIControler : BaseWin { public bool StartGuideZoneByID(int ZoneID) { return false; } }
+public class SimpleDialog : BaseWin { public void ShowItem(Item_Type type, int ExtraData, int Num) { } public void ShowTips(string tips) { } }
+public class GuideUIControler : BaseWin { public bool StartGuideZoneByID(int ZoneID) { return false; } public GuideData currGuide; public static bool IsGuideProcess() { return false; } }
 public class HeroAnimShow : MonoBehaviour { public void Init(bool autoRandom) { } }
 public class HeroControler
 {

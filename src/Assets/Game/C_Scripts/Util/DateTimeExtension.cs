@@ -20,7 +20,7 @@ public static class DateTimeExtension
 public static class EnumHelper
 {
     /// <summary> 枚举值上 [Description] 的文字，没有则是名字 </summary>
-    public static string GetDescription(Enum value)
+    public static string GetDescription(this Enum value)
     {
         System.Reflection.FieldInfo field = value.GetType().GetField(value.ToString());
         if (field != null)
