@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
 // An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
-// wired: "Child/Path: Script field=value ...". Objects built from them are placeholders (see Placeholders).
+// wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
+// array items). Objects built from them are placeholders (see Placeholders).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -19,6 +20,27 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelMap: MapUIControler mainTabBtn=Tabs/1|Tabs/3 NormalUIGrid=Normal/Grid HardUIGrid=Hard/Grid titleRoot=Title GoRewards=Rewards/0|Rewards/1|Rewards/2, HudBase HudType=PanelMap; Tabs/1: MainButton Group=8 ButtonID=1; Tabs/3: MainButton Group=8 ButtonID=3; Title/1: UILabel; Title/3: UILabel",
+        "Prefab/Scene/Map/ZoneScrollView: ZoneItem",
+        "Prefab/Scene/Map/Map_TargetEffect_Survive: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/Map_TargetEffect_Escape: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/Map_TargetEffect_Boss: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/: ",
+        "Hud/PanelQuest: QuestUIControler, HudBase HudType=PanelQuest LevelType=DialogUI",
+        "Hud/PanelTJL: MapTJLUIControler mainButs=Zones/1|Zones/2, HudBase HudType=PanelTJL; Zones/1: MainButton Group=10 ButtonID=1; Zones/2: MainButton Group=10 ButtonID=2",
+        "Prefab/Scene/Map/TJL_TargetEffect: StreetItem_TJL; Type/1/Lock; Type/1/Unlock; Type/1/Count; Type/1/Point; Type/1/Unlock/Time: TJLCountdownTime TJLType=1; Type/2/Lock; Type/2/Unlock; Type/2/Count; Type/2/Point; Type/2/Unlock/Time: TJLCountdownTime TJLType=2; Type/3/Lock; Type/3/Unlock; Type/3/Count; Type/3/Point; Type/3/Unlock/Time: TJLCountdownTime TJLType=3; Type/4/Lock; Type/4/Unlock; Type/4/Count; Type/4/Point; Type/4/Unlock/Time: TJLCountdownTime TJLType=4; Type/5/Lock; Type/5/Unlock; Type/5/Count; Type/5/Point; Type/5/Unlock/Time: TJLCountdownTime TJLType=5; Type/6/Lock; Type/6/Unlock; Type/6/Count; Type/6/Point; Type/6/Unlock/Time: TJLCountdownTime TJLType=6",
+        "Hud/PanelTJLQuest: QuestTJLUIControler mbs=Degree/1|Degree/2|Degree/3, HudBase HudType=PanelTJLQuest LevelType=DialogUI; Degree/1: MainButton Group=4 ButtonID=1; Degree/2: MainButton Group=4 ButtonID=2; Degree/3: MainButton Group=4 ButtonID=3",
+        "Hud/PanelEndLess: EndlessUIControler RankGridparent=Rank/Grid, HudBase HudType=PanelEndLess",
+        "Prefab/UI/RankItem: RankItem",
+        "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
+        "Prefab/UI/CengSelect: EndlessCengSelect",
+        "Prefab/UI/DianTiCeng: Ceng",
+        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
+        "Prefab/UI/BuyBox_Weapon: ShopBoxItem",
+        "Hud/PanelSimpleDialog: SimpleDialog, HudBase HudType=PanelSimpleDialog LevelType=DialogUI",
+        "Hud/PanelDialog: DialogUIControl, HudBase HudType=PanelDialog LevelType=DialogUI",
+        "Hud/PanelLoading: Loading, HudBase HudType=PanelLoading",
+        "Hud/GiftWeapon: Gift, HudBase HudType=GiftWeapon LevelType=DialogUI",
     };
 
     public static void Register()
@@ -73,8 +95,23 @@ public static class Lists
             {
                 string[] kv = assignment.Split('=');
                 FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                if (typeof(UnityEngine.Object).IsAssignableFrom(item))
+                    f.SetValue(c, References(go.transform, kv[1], item, f.FieldType.IsArray));
+                else
+                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
+    }
+
+    /// <summary>An inspector reference: "a/b" (a child path from the object) or, for an array, "a|b|c".</summary>
+    static object References(Transform from, string paths, Type item, bool array)
+    {
+        object[] found = paths.Split('|').Select(p => from.Find(p))
+            .Select(t => item == typeof(GameObject) ? t.gameObject : item == typeof(Transform) ? (object)t : t.GetComponent(item)).ToArray();
+        if (!array) return found[0];
+        Array items = Array.CreateInstance(item, found.Length);
+        Array.Copy(found, items, found.Length);
+        return items;
     }
 }

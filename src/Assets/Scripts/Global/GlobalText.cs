@@ -165,7 +165,8 @@ public class GlobalText
                 { "Kill", "扫荡" },
                 { "Boss", "Boss" },
                 { "Escape", "逃脱" },
-                { "Survive", "生存" }
+                { "Survive", "生存" },
+                { "EndLess", "无尽" }
             };
 
     public static string TipsText
