@@ -38,6 +38,7 @@ public static class Lists
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
         "Prefab/UI/BuyBox_Weapon: ShopBoxItem",
         "Hud/PanelSimpleDialog: SimpleDialog, HudBase HudType=PanelSimpleDialog LevelType=DialogUI",
+        "Hud/SimpleDialogItem/: UILabel",
         "Hud/PanelDialog: DialogUIControl, HudBase HudType=PanelDialog LevelType=DialogUI",
         "Hud/PanelLoading: Loading, HudBase HudType=PanelLoading",
         "Hud/GiftWeapon: Gift, HudBase HudType=GiftWeapon LevelType=DialogUI",

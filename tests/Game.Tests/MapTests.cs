@@ -33,6 +33,19 @@ public class MapTests
         Assert.Equal("", Player.Run("click " + Engine.PathOf(path == null ? t : t.Find(path))));
     }
 
+    /// <summary>A click whose answer is a tip that shows for a second: read it at once.</summary>
+    static string TipOf(Transform t)
+    {
+        UICamera.Notify(t.gameObject, "OnClick", null);
+        return Tip();
+    }
+
+    static string Tip()
+    {
+        HudBase dialog = HudManager.Instance.GetOpenHud(HudType.PanelSimpleDialog);
+        return dialog == null ? null : string.Join("|", dialog.GetComponentsInChildren<UILabel>().Select(l => l.text));
+    }
+
     static string Label(Transform t, string path)
     {
         return t.Find(path).GetComponent<UILabel>().text;
@@ -66,8 +79,7 @@ public class MapTests
         Assert.Equal(2, Enumerable.Range(0, 3).Count(i => Shown(zone, "2/Stars/" + i)));
         Assert.Equal("2/15", Label(Hud(HudType.PanelMap), "Rewards/0/StarsSize"));
 
-        Click(zone, "14");
-        Assert.NotNull(Hud(HudType.PanelSimpleDialog));
+        Assert.Equal(GlobalText.MainLineLockTips, TipOf(zone.Find("14")));
         Assert.Null(Hud(HudType.PanelQuest));
     }
 
@@ -103,8 +115,7 @@ public class MapTests
         Assert.Equal("重置副本", Label(streets, "10002/Type/2/Count"));
         Assert.False(Shown(streets, "10002/Type/2/Unlock/Time"));
 
-        Click(streets, "10002/Type/2/Unlock");
-        Assert.NotNull(Hud(HudType.PanelSimpleDialog));
+        Assert.Equal(GlobalText.NotEnoughTimes, TipOf(streets.Find("10002/Type/2/Unlock")));
         Assert.Null(Hud(HudType.PanelTJLQuest));
 
         Click(streets, "10001/Type/1/Unlock");
@@ -193,14 +204,12 @@ public class MapTests
         QuestUIControler endless = HudManager.Instance.OpenHud(HudType.PanelEndlessQuest).BaseWin as QuestUIControler;
         endless.InitData(DataManager.Levels.GetObject(3000001));
         endless.Invoke_AcceptTask();
-        Assert.NotNull(Hud(HudType.PanelSimpleDialog));
+        Assert.Equal(GlobalText.NotEnoughTimes, Tip());
         Assert.Null(Hud(HudType.PanelLoading));
 
         GameRunningData.SaveHardLevelCount(2000101, -3);
         Click(Open(HudType.PanelMap).Find("Tabs/3"));
-        HudManager.Instance.CloseHud(HudType.PanelSimpleDialog);
-        Click(Hud(HudType.PanelMap), "Hard/Grid/1/2000101");
-        Assert.NotNull(Hud(HudType.PanelSimpleDialog));
+        Assert.Equal(GlobalText.NotEnoughTimes, TipOf(Hud(HudType.PanelMap).Find("Hard/Grid/1/2000101")));
         Assert.Null(Hud(HudType.PanelQuest));
     }
 }
