@@ -20,6 +20,16 @@ public static class Lists
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelLoading: Loading, HudBase LevelType=DialogUI HudType=PanelLoading",
+        "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable",
+        "Hud/SimpleDialogItem/: UILabel",
+        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean",
+        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root",
+        "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF",
+        "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
+        "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
+        "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
+        "Prefab/UI/HeroHead/: UI2DSprite",
         "Hud/PanelMap: MapUIControler mainTabBtn=Tabs/1|Tabs/3 NormalUIGrid=Normal/Grid HardUIGrid=Hard/Grid titleRoot=Title GoRewards=Rewards/0|Rewards/1|Rewards/2, HudBase HudType=PanelMap; Tabs/1: MainButton Group=8 ButtonID=1; Tabs/3: MainButton Group=8 ButtonID=3; Title/1: UILabel; Title/3: UILabel",
         "Prefab/Scene/Map/ZoneScrollView: ZoneItem",
         "Prefab/Scene/Map/Map_TargetEffect_Survive: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
@@ -37,10 +47,6 @@ public static class Lists
         "Prefab/UI/DianTiCeng: Ceng",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
         "Prefab/UI/BuyBox_Weapon: ShopBoxItem",
-        "Hud/PanelSimpleDialog: SimpleDialog, HudBase HudType=PanelSimpleDialog LevelType=DialogUI",
-        "Hud/SimpleDialogItem/: UILabel",
-        "Hud/PanelDialog: DialogUIControl, HudBase HudType=PanelDialog LevelType=DialogUI",
-        "Hud/PanelLoading: Loading, HudBase HudType=PanelLoading",
         "Hud/GiftWeapon: Gift, HudBase HudType=GiftWeapon LevelType=DialogUI",
     };
 
