@@ -72,7 +72,9 @@ public class MapTests
     {
         Start(12);
         GameRunningData.Instance.LevelScore[2] = new bool[] { true, false, true };
-        Transform zone = Open(HudType.PanelMap).Find("Normal/Grid/1");
+        Assert.Equal("", Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame") + Player.Run("wait 5"));
+        Click(Hud(HudType.Level_PanelMain), "BtnMap");
+        Transform zone = Hud(HudType.PanelMap).Find("Normal/Grid/1");
 
         Assert.Equal("第一章 市区", Label(Hud(HudType.PanelMap), "Title/1"));
         Assert.True(Shown(zone, "2/Type/Pass") && Shown(zone, "13/Type/Cur") && Shown(zone, "14/Type/Lock"));
