@@ -6,3 +6,7 @@ using UnityEngine;
 // daily (issue 11)
 // map (issue 12)
 public class MapTJLUIControler : BaseWin { public MainButton[] mainButs; }
+public class DailyAwardsUIControler : BaseWin { public static bool CanReceive(int vipId) { return false; } }
+public class DailyAwardsUI : MonoBehaviour { public void Init(DailyAwardsData _slotData = null, DailyAwardsUIControler _DailyAwardsUIControler = null, int _vipId = 0) { } }
+public class DialogDailyAward : DialogBean { public bool now = true; public void RefreshUI() { } }
+public class DialogWheelGet : DialogBean { public void Show(SlotData itemData) { } }
