@@ -57,7 +57,6 @@ public static class Lists
         "Prefab/UI/BuyBox_Fragment: ShopBoxItem_Fragment; Name: UILabel; WeaponRoot; HeroRoot; AttributeRestraint; HaveBought; MaxWeapon; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/BuyBox_Weapon: ShopBoxItem_Weapon; Name: UILabel; WeaponRoot; AttributeRestraint; HaveBought; Quality; Fighting: UILabel; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
         "Prefab/UI/BuyBox_Gift: ShopGiftItem; Price: UILabel; GiftRoot/ShopGift1: ShopGiftController; GiftRoot/ShopGift2: ShopGiftController; GiftRoot/ShopGift3: ShopGiftController; GiftRoot/ShopGift4: ShopGiftController; GiftRoot/ShopGift5: ShopGiftController",
-        "Prefab/WeaponIcon/: Weapon",
         "Hud/PanelGift: GiftUIControler, HudBase; tabs/defaultBtn: MainButton Group=11 ButtonID=1; tabs/Weapon: MainButton Group=11 ButtonID=2; tabs/Free: MainButton Group=11 ButtonID=3; tabs/FuHuo: MainButton Group=11 ButtonID=4; tabs/ShouChong: MainButton Group=11 ButtonID=5; giftRoot/GiftHero: HeroGift; giftRoot/GiftHero/Ok_B: UIButton; giftRoot/GiftWeapon: WuQiBuyGift; giftRoot/GiftWeapon/Ok_B: UIButton; giftRoot/GiftDailyFree: XinShouGift; giftRoot/GiftDailyFree/Ok_B: UIButton",
         "Hud/GiftFirst: XinShouGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftShouChong: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
@@ -99,8 +98,6 @@ public static class Lists
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
-        "Prefab/UI/BuyBox_Weapon: ShopBoxItem",
-        "Hud/GiftWeapon: Gift, HudBase HudType=GiftWeapon LevelType=DialogUI",
     };
 
     public static void Register()
