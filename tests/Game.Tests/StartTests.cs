@@ -203,4 +203,28 @@ public class StartTests
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelSetting));
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
     }
+
+    [Fact]
+    public void ALockedTabTipsWhatUnlocksItAndOnlyAnOpenTabSwitches()
+    {
+        StartInHub(1);
+        int clicked = 0;
+        MainButton.EventGroupButton handler = (group, id) => clicked = id;
+        MainButton.OnGroupButtonClick += handler;
+        MainButtonLock tab = new GameObject("Tab").AddComponent<MainButtonLock>();
+        tab.transform.SetParent(new GameObject("Tabs").transform);
+        tab.ButtonID = 7;
+        tab.openLevel = 2;
+        tab.OnClick();
+        Assert.Equal("通过 1-2 后解锁", Tip());
+        tab.openLevel = 0;
+        tab.openHeroLevel = 5;
+        tab.OnClick();
+        Assert.Equal(string.Format(GlobalText.UnLockTips2, 5), Tip());
+        Assert.Equal(0, clicked);
+        tab.openHeroLevel = 0;
+        tab.OnClick();
+        MainButton.OnGroupButtonClick -= handler;
+        Assert.Equal(7, clicked);
+    }
 }
