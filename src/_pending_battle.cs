@@ -13,25 +13,8 @@ public class GuideUIControler : BaseWin
     public static bool IsGuiding() { return false; }
     public bool StartGuideZoneByID(int ZoneID) { return false; }
 }
-
-public class Gift : BaseWin
-{
-    public void Show(GiftData giftData, System.Action sucessCallback = null, System.Action closeCallback = null) { }
-}
-
-// 没有复活礼包时：放弃复活
-public partial class GiftControler
-{
-    public static GiftControler Instance = new GiftControler();
-    public void ShowFuHuoGift(System.Action _sucessCallback = null, System.Action _closeCallback = null) { if (_closeCallback != null) _closeCallback(); }
-}
-
 public class BattleStatsPanelController : BaseWin
 {
     public void Show() { }
 }
 
-public class PartnerGiftButton : MonoBehaviour
-{
-    public void OnClick() { }
-}
