@@ -17,16 +17,46 @@ using UnityEngine;
 public static class Player
 {
     /// <summary>Seconds that pass after a command that acts, as a person reads the screen before the next.</summary>
-    public const float Settle = 1f;
+    public const float Settle = 0.8f;
 
     /// <summary>Starts the game at MainMenu with the preferences kept in this file (null: in memory).</summary>
     public static void Boot(string prefsFile)
     {
         Engine.Reset();
+        FreshStatics();
         Lists.Register();
         PlayerPrefs.FilePath = prefsFile;
         Engine.LoadScene("MainMenu");
         Engine.Run(Settle);
+    }
+
+    /// <summary>A player starts the scripts with their static fields as the initializers set them, as a new process does.</summary>
+    static void FreshStatics()
+    {
+        foreach (Type type in typeof(BaseWin).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters || type.IsEnum) continue;
+            FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .Where(f => !f.IsLiteral).ToArray();
+            if (fields.Length == 0) continue;
+            try
+            {
+                foreach (FieldInfo f in fields.Where(f => !f.IsInitOnly))
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
+            }
+            catch (Exception e) { Console.Error.WriteLine("static fields of " + type.FullName + ": " + (e.InnerException ?? e).Message); }
+        }
+    }
+
+    /// <summary>Runs a class's static initializers again (reflection's Invoke does nothing once they have run).</summary>
+    static void Rerun(ConstructorInfo typeInitializer)
+    {
+        var method = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, typeInitializer.Module, true);
+        System.Reflection.Emit.ILGenerator il = method.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Call, typeInitializer);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        ((Action)method.CreateDelegate(typeof(Action)))();
     }
 
     public static void Main(string[] args)

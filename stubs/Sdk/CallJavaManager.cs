@@ -9,7 +9,7 @@ public class CallJavaManager
     public static CallJavaManager Instance = new CallJavaManager();
 
     /// <summary>The calls made, oldest first.</summary>
-    public static readonly List<string> Calls = new List<string>();
+    public static List<string> Calls = new List<string>();
 
     static void Record(string call, params object[] args)
     {

@@ -7,7 +7,7 @@ using System.Linq;
 public class TalkingDataGA
 {
     /// <summary>The calls made, oldest first.</summary>
-    public static readonly List<string> Calls = new List<string>();
+    public static List<string> Calls = new List<string>();
 
     internal static void Record(string call, params object[] args)
     {

@@ -9,14 +9,11 @@ public class DailyTests
 
     static void Start()
     {
-        PlayerPrefs.FilePath = null;
+        Player.Boot(null);
         PlayerPrefs.DeleteAll();
         GameRunningData.Instance = null;
-        ServerLogic.Instance = new ServerLogic();
-        TalkingDataGA.Calls.Clear();
         Application.platform = RuntimePlatform.LinuxPlayer;
         ServerTime.Instance.SetTime(Morning);
-        Player.Boot(null);
         Player.Run("scene Level");
         UnityEngine.Random.InitState(7);
     }
@@ -49,6 +46,7 @@ public class DailyTests
         Start();
         Click(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain).transform.Find("BtnDaily"));
         DailyAwardsUIControler panel = (DailyAwardsUIControler)HudManager.Instance.GetOpenHud(HudType.PanelDailyAwards).BaseWin;
+        Engine.Run(0.5f);
         Transform day1 = panel.dailyAwardBoxUIGrid.GetChild(0);
         Assert.Equal(30, panel.dailyAwardBoxUIGrid.childCount);
         Assert.Equal("金币", Text(day1, "Name"));
