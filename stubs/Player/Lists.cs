@@ -13,12 +13,35 @@ public static class Lists
     {
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
-        "Battle: BattleScene, BattleUIController",
+        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
     static readonly string[] Prefabs =
     {
+        "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
+        "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
+        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
+        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
+        "Prefab/Hero/: Hero",
+        "Prefab/Zombie/: Zombie",
+        "Prefab/Zombie/LifeBar/: LifeBar",
+        "Prefab/Weapon/: Weapon_Hero",
+        "Prefab/Weapon/Dao/: Weapon_Dagger",
+        "Prefab/WeaponIcon/: Weapon_Hero",
+        "Prefab/Bullet/: Bullet, Weapon_ColliderForBullet",
+        "Prefab/Loot/Gold: Loot_Gold",
+        "Prefab/Loot/Gem: Loot_Gem",
+        "Prefab/Loot/Random: Loot_Random",
+        "Prefab/Loot/Weapon_Slayer: Loot_Weapon weaponId=29",
+        "Prefab/Effect/: ",
+        "Prefab/Effect/NewDamageText: NewDamageText",
+        "Prefab/Effect/ResurrectionFighter: ResurrectionFighter",
+        "Prefab/Weapons/GunHit/: ",
+        "Prefab/UI/HeroHead/: ",
+        "Prefab/UI/WinLight: PlayOnceAnimation",
+        "Prefab/UI/GJJB: PlayOnceAnimation",
+        "Prefab/UI/CompleteAircraft: ",
     };
 
     public static void Register()

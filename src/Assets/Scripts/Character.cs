@@ -96,7 +96,7 @@ public abstract class Character : SceneObject
         }
     }
 
-    /// <summary>可移动范围：纵向为关卡的移动范围，横向为当前阶段的镜头范围</summary>
+    /// <summary>可移动范围：纵向为关卡的移动范围，横向为镜头范围（英雄只能到当前阶段的边界）</summary>
     public Rect moveRange
     {
         get
@@ -108,7 +108,7 @@ public abstract class Character : SceneObject
             if (scene.quest != null && scene.quest.objectives_stage != null)
             {
                 xMin = scene.quest.objectives_stage.rangeXMin;
-                xMax = scene.quest.objectives_stage.rangeXMax;
+                xMax = this is Hero ? scene.quest.objectives_stage.rangeXMax : scene.quest.objectives_stage.levelXMax;
             }
             return new Rect(xMin, scene.moveRangeYMin, xMax - xMin, scene.moveRangeYMax - scene.moveRangeYMin);
         }
@@ -134,14 +134,13 @@ public abstract class Character : SceneObject
         target = null;
         if (animator != null)
             animator.speed = 1;
-        InitData();
-        life = lifeMax;
-
         //角色的碰撞框只占脚下一条，和同一条线上的角色、子弹、攻击框相交
         BoxCollider2D box = GetComponent<BoxCollider2D>();
         box.enabled = true;
         box.size = new Vector2(0.8f, 0.4f);
         colliderBorder = box.size / 2;
+        InitData();
+        life = lifeMax;
 
         if (lifeBar != null)
         {
@@ -165,11 +164,14 @@ public abstract class Character : SceneObject
     /// <summary>挂上一把武器（按ID命名，先隐藏，UpdateWeapon 时显示）</summary>
     public virtual void AttachWeapon(WeaponSimpleData weaponData)
     {
-        Transform old = weaponMount.Find(weaponData.Id.ToString());
-        if (old != null && old.GetComponents<Weapon>().Length > 0)
+        for (int i = weaponMount.childCount - 1; i >= 0; i--)
         {
-            old.parent = null;
-            Destroy(old.gameObject);
+            Transform old = weaponMount.GetChild(i);
+            if (old.name == weaponData.Id.ToString())
+            {
+                old.parent = null;
+                Destroy(old.gameObject);
+            }
         }
         Transform weaponTrans = PoolManager.Instance.BorrowResource(weaponData.PrefabPath).transform;
         weaponTrans.name = weaponData.Id.ToString();
@@ -217,8 +219,9 @@ public abstract class Character : SceneObject
         Weapon_Collider[] colliders = weapon.GetComponentsInChildren<Weapon_Collider>(true);
         if (colliders.Length == 0)
             return null;
+        //攻击框在身前，不碰到自己的碰撞框
         BoxCollider2D box = colliders[0].GetComponent<BoxCollider2D>();
-        box.offset = new Vector2((box.size.x / 2 + colliderBorder.x) * (Flipped ? -1 : 1), 0);
+        box.offset = new Vector2((box.size.x / 2 + colliderBorder.x + 0.05f) * (Flipped ? -1 : 1), 0);
         return colliders[0].gameObject;
     }
 
@@ -336,8 +339,30 @@ public abstract class Character : SceneObject
         Vector3 pos = transform.position + dir.normalized * speed * Time.deltaTime;
         pos.x = Mathf.Clamp(pos.x, range.xMin, range.xMax);
         pos.y = Mathf.Clamp(pos.y, range.yMin, range.yMax);
+        if (Blocked(pos))
+            pos.x = transform.position.x;
         transform.position = pos;
         return true;
+    }
+
+    /// <summary>走进敌人的身体（刚体相撞）；翻滚时碰撞框为触发器，可以穿过</summary>
+    bool Blocked(Vector3 pos)
+    {
+        BattleScene scene = BattleScene.Instance;
+        if (scene == null || scene.hero == null || GetComponent<BoxCollider2D>().isTrigger)
+            return false;
+        Character[] others = this is Hero ? scene.GetEnemies() : new Character[] { scene.hero };
+        foreach (Character other in others)
+        {
+            if (other == this || other.Dying || !(other is Zombie || other is Hero))
+                continue;
+            Vector3 now = other.transform.position - transform.position;
+            Vector3 next = other.transform.position - pos;
+            if (Mathf.Abs(next.y) < colliderBorder.y + other.colliderBorder.y && Mathf.Abs(next.x) < colliderBorder.x + other.colliderBorder.x
+                && Mathf.Abs(next.x) < Mathf.Abs(now.x))
+                return true;
+        }
+        return false;
     }
 
     #region 受伤与死亡

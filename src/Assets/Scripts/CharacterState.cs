@@ -175,14 +175,14 @@ public class ZombieRunState : CharacterState
         Vector3 goal;
         if (z.attackMode == ZombieAttackMode.Static || !z.GetGoal(out goal))
             return;
-        Vector3 delta = goal - z.transform.position;
-        z.UpdateFlipping(delta);
+        z.UpdateFlipping(goal - z.transform.position);
         if (z.target != null)
         {
-            //站到目标前方攻击距离处
-            float stand = z.AttackReach(z.target) * 0.8f;
-            delta.x -= Mathf.Sign(delta.x) * Mathf.Min(stand, Mathf.Abs(delta.x));
+            //站到目标身前攻击距离处（太近时退开）
+            float side = z.transform.position.x != goal.x ? Mathf.Sign(z.transform.position.x - goal.x) : (z.Flipped ? 1 : -1);
+            goal.x += side * z.AttackReach(z.target) * 0.8f;
         }
+        Vector3 delta = goal - z.transform.position;
         delta.z = 0;
         if (delta.magnitude > 0.05f)
             z.Move(delta, z.moveSpeed * speedScale);

@@ -124,6 +124,8 @@ public class HeroControlState : CharacterState
     public override void Update()
     {
         base.Update();
+        if (BattleScene.Instance.isComplete)
+            return;
         Vector3 dir = new Vector3(SimInput.GetAxis("Horizontal"), SimInput.GetAxis("Vertical"));
         bool moving = character.Move(dir, character.moveSpeed);
         character.animator.SetBool("run", moving);
@@ -472,6 +474,7 @@ public class HeroSkillState : CharacterState
     const float SkillTime = 0.6f;
     const float UniqueSlash = 0.4f;
     const int UniqueSlashCount = 3;
+    const float UniqueRange = 6f;
 
     bool fired;
     int slashes;
@@ -494,8 +497,9 @@ public class HeroSkillState : CharacterState
             {
                 BoxCollider2D box = hitBox.GetComponent<BoxCollider2D>();
                 hitBoxSize = box.size;
-                box.size = new Vector2(12f, 3f);
-                box.offset = Vector2.zero;
+                //横扫身前半个屏幕
+                box.size = new Vector2(UniqueRange, 3f);
+                box.offset = new Vector2((UniqueRange / 2 + hero.colliderBorder.x + 0.05f) * (hero.Flipped ? -1 : 1), 0);
             }
             Play("UniqueSkill");
         }

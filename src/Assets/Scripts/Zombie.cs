@@ -104,7 +104,7 @@ public class Zombie : Character
             _attackCollider = go.AddComponent<Weapon_ColliderForZombie>();
             _attackCollider.zombie = this;
         }
-        _attackCollider.GetComponent<BoxCollider2D>().size = new Vector2(attackRange, 0.5f);
+        _attackCollider.GetComponent<BoxCollider2D>().size = new Vector2(attackRange + colliderBorder.x, 0.5f);
         _attackCollider.damageScale = 1;
         _attackCollider.gameObject.SetActive(false);
     }
@@ -114,7 +114,8 @@ public class Zombie : Character
         if (on)
         {
             BoxCollider2D box = _attackCollider.GetComponent<BoxCollider2D>();
-            box.offset = new Vector2((attackRange / 2 + colliderBorder.x) * (Flipped ? -1 : 1) / Mathf.Abs(transform.localScale.x), 0);
+            //从身体中间向前 attackRange
+            box.offset = new Vector2(box.size.x / 2 * (Flipped ? -1 : 1), 0);
             _attackCollider.Clear();
         }
         _attackCollider.gameObject.SetActive(on);
@@ -126,10 +127,11 @@ public class Zombie : Character
         return (attackRange + colliderBorder.x) * Mathf.Abs(transform.localScale.x) + c.colliderBorder.x;
     }
 
+    /// <summary>在攻击距离内（贴在身上时要先退开）</summary>
     public bool InAttackRange(Character c)
     {
         Vector3 delta = c.transform.position - transform.position;
-        return Mathf.Abs(delta.x) <= AttackReach(c) && Mathf.Abs(delta.y) <= 0.3f;
+        return Mathf.Abs(delta.x) <= AttackReach(c) && Mathf.Abs(delta.x) >= colliderBorder.x + c.colliderBorder.x - 0.2f && Mathf.Abs(delta.y) <= 0.3f;
     }
 
     public bool CanShoot()

@@ -23,13 +23,19 @@ public class QuestObjective_Stage : QuestObjective
         get { return cameraRange[0] - HalfScreen + 0.5f; }
     }
 
+    /// <summary>整关的右边界</summary>
+    public float levelXMax
+    {
+        get { return cameraRange[cameraRange.Length - 1] + HalfScreen - 0.5f; }
+    }
+
+    /// <summary>英雄能到的右边界：当前阶段的边界</summary>
     public float rangeXMax
     {
         get
         {
-            float max = cameraRange[cameraRange.Length - 1] + HalfScreen - 0.5f;
             int stage = BattleScene.Instance.currHeroStage;
-            return stage < stageTargets.Length ? Mathf.Min(stageTargets[stage], max) : max;
+            return stage < stageTargets.Length ? Mathf.Min(stageTargets[stage], levelXMax) : levelXMax;
         }
     }
 
