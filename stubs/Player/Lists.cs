@@ -20,6 +20,9 @@ public static class Lists
     static readonly string[] Prefabs =
     {
         "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
+        "Hud/GiftBanJia: HudBase HudType=GiftBanJia, Gift",
+        "Hud/GiftVip: HudBase HudType=GiftVip, Gift",
+        "Hud/GiftZunXiang: HudBase HudType=GiftZunXiang, Gift",
         "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
         "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
         "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",

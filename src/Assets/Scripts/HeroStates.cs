@@ -132,7 +132,7 @@ public class HeroControlState : CharacterState
     }
 }
 
-/// <summary>自动：没有敌人时向前走（生存关守在原地）</summary>
+/// <summary>自动：没有敌人时向前走</summary>
 public class HeroAutoSeekState : CharacterState
 {
     public override void Enter()
@@ -147,7 +147,7 @@ public class HeroAutoSeekState : CharacterState
         base.Update();
         BattleScene scene = BattleScene.Instance;
         bool moving = false;
-        if (!scene.isComplete && !(scene.quest.objectives is QuestObjective_Survive) && character.transform.position.x < character.moveRange.xMax - 0.5f)
+        if (!scene.isComplete && character.transform.position.x < character.moveRange.xMax - 0.5f)
         {
             character.UpdateFlipping(Vector3.right);
             moving = character.Move(Vector3.right, character.moveSpeed);
