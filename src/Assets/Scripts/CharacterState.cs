@@ -78,7 +78,8 @@ public class CharacterState
             Debug.LogError("Unknown state " + stateID + " of " + character.name);
             return null;
         }
-        state.stateID = stateID;
+        if (state.stateID == 0)
+            state.stateID = stateID;
         state.character = character;
         return state;
     }
