@@ -399,10 +399,10 @@ public abstract class Character : SceneObject
         return true;
     }
 
-    /// <summary>受伤未死：重击把英雄击退（一次掉血超过两成），僵尸受击硬直</summary>
+    /// <summary>受伤未死：Boss、精英的重击（或一次掉血超过两成）把英雄击退，僵尸受击硬直</summary>
     protected virtual void OnHurt(float damage)
     {
-        if (this is Hero && damage >= lifeMax * 0.2f)
+        if (this is Hero && (knockbackSource != null || damage >= lifeMax * 0.2f))
         {
             ChangeState(HeroState.KnockBacking);
         }

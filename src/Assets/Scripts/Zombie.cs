@@ -111,6 +111,14 @@ public class Zombie : Character
 
     public void SetAttackCollider(bool on)
     {
+        //Boss 和精英的重击把英雄击退
+        if (target is Hero && (IsBoss || type == (int)CharacterType.EliteZombie))
+        {
+            if (on)
+                target.knockbackSource = this;
+            else if (target.knockbackSource == this)
+                target.knockbackSource = null;
+        }
         if (on)
         {
             BoxCollider2D box = _attackCollider.GetComponent<BoxCollider2D>();
