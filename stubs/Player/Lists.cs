@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
 // An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
-// wired: "Child/Path: Script field=value ...". Objects built from them are placeholders (see Placeholders).
+// wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
+// array items). Objects built from them are placeholders (see Placeholders).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -13,7 +14,7 @@ public static class Lists
     {
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
-        "Battle: BattleScene, BattleUIController",
+        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
@@ -22,13 +23,105 @@ public static class Lists
         "Hud/PanelLoading: Loading, HudBase LevelType=DialogUI HudType=PanelLoading",
         "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable; OtherTransform/Text: UILabel; OtherTransform/Gold: UILabel; OtherTransform/Gem: UILabel",
         "Hud/SimpleDialogItem/: UILabel",
-        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean",
-        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root",
+        "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem; OtherTransform/GetLottery: DialogGetLottery; OtherTransform/WheelGet: DialogWheelGet",
+        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root; BtnGiftFst: HudButton hudType=GiftFirst lastHud=Level_PanelMain; BtnGiftWeapon: HudButton hudType=GiftWeapon lastHud=Level_PanelMain; BtnGiftRole: HudButton hudType=GiftJueSe lastHud=Level_PanelMain; BtnGift: HudButton hudType=PanelGift lastHud=Level_PanelMain; GiftShow: LevelMainGiftShow; GiftShow/Hero/heroRoot; GiftShow/Weapon/weaponRoot",
         "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF; Version: GetVersionName",
         "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
         "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
         "Prefab/UI/HeroHead/: UI2DSprite",
+        "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
+        "Hud/PanelChangeHero: PanelHeroSelControler, HudBase LevelType=DialogUI HudType=PanelChangeHero",
+        "Hud/PanelHeroInfo: PanelHeroInfoControler, HudBase LevelType=DialogUI HudType=PanelHeroInfo",
+        "Hud/PanelRole: PanelRoleController, HudBase HudType=PanelRole",
+        "Hud/PanelTeam: TeamUIControler, HudBase HudType=PanelTeam",
+        "Hud/PanelTeamPos: PanelHeroTeamPosController, HudBase LevelType=DialogUI HudType=PanelTeamPos",
+        "Hud/PanelBuyRole: PanelBuyRoleController, HudBase LevelType=DialogUI HudType=PanelBuyRole",
+        "Hud/PanelGetHero: PanelGetHeroControler, HudBase LevelType=DialogUI HudType=PanelGetHero",
+        "Prefab/UI/Shop/HeroIconScrollView: HeroIconScript",
+        "Prefab/UI/HeroIcon/: ",
+        "Prefab/UI/HeroSlot/: ",
+        "Prefab/Hero/: Hero",
+        "Hud/PanelWeapon: PanelWeaponSelControler, HudBase HudType=PanelWeapon",
+        "Hud/PanelWeaponInfo: PanelWeaponInfoControler, HudBase LevelType=DialogUI HudType=PanelWeaponInfo",
+        "Hud/PanelChangeWeapon: PanelHeroWeaponChangeControler, HudBase LevelType=DialogUI HudType=PanelChangeWeapon",
+        "Hud/PanelWeaponInherit: PanelWeaponInheritControler, HudBase LevelType=DialogUI HudType=PanelWeaponInherit",
+        "Hud/PanelGetWeapon: PanelGetWeaponControler, HudBase LevelType=DialogUI HudType=PanelGetWeapon; GetWays/0: UIButton; GetWays/1: UIButton; GetWays/2: UIButton",
+        "Hud/PanelJueJin: PanelJueJinControler, HudBase HudType=PanelJueJin; JueJin1: MainButton Group=53 ButtonID=1 startsActive=true, JueJinItem; JueJin2: MainButton Group=53 ButtonID=2, JueJinItem; JueJin3: MainButton Group=53 ButtonID=3, JueJinItem",
+        "Hud/PanelJueJining: PanelJueJiningControler, HudBase HudType=PanelJueJining",
+        "Prefab/UI/Shop/WeaponIconScrollView: WeaponIconScript",
+        "Prefab/WeaponIcon/: Weapon_Hero",
+        "Hud/PanelShop: PanelShopControler, HudBase; mainTabBtn/Gem: MainButton Group=5 ButtonID=1 startsActive=true; mainTabBtn/Gold: MainButton Group=5 ButtonID=2; mainTabBtn/Gift: MainButton Group=5 ButtonID=5; mainTabBtn/Fragment: MainButton Group=5 ButtonID=3; mainTabBtn/Weapon: MainButton Group=5 ButtonID=4; boxesRoot/gemBox; boxesRoot/goldBox; boxesRoot/GiftBox; FragmentPage: ShopFragmentControler; WeaponPage: ShopWeaponControler",
+        "Prefab/UI/Shop/BuyBox_Gem: ShopBoxItemGem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/Shop/BuyBox_Gold: ShopBoxItem; Gift1Text: UILabel; Gift2Text: UILabel; Root; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Fragment: ShopBoxItem_Fragment; Name: UILabel; WeaponRoot; HeroRoot; AttributeRestraint; HaveBought; MaxWeapon; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Weapon: ShopBoxItem_Weapon; Name: UILabel; WeaponRoot; AttributeRestraint; HaveBought; Quality; Fighting: UILabel; Price: PriceIconNew; Price/icon/Gold; Price/icon/Gem; Price/icon/Money",
+        "Prefab/UI/BuyBox_Gift: ShopGiftItem; Price: UILabel; GiftRoot/ShopGift1: ShopGiftController; GiftRoot/ShopGift2: ShopGiftController; GiftRoot/ShopGift3: ShopGiftController; GiftRoot/ShopGift4: ShopGiftController; GiftRoot/ShopGift5: ShopGiftController",
+        "Hud/PanelGift: GiftUIControler, HudBase; tabs/defaultBtn: MainButton Group=11 ButtonID=1; tabs/Weapon: MainButton Group=11 ButtonID=2; tabs/Free: MainButton Group=11 ButtonID=3; tabs/FuHuo: MainButton Group=11 ButtonID=4; tabs/ShouChong: MainButton Group=11 ButtonID=5; giftRoot/GiftHero: HeroGift; giftRoot/GiftHero/Ok_B: UIButton; giftRoot/GiftWeapon: WuQiBuyGift; giftRoot/GiftWeapon/Ok_B: UIButton; giftRoot/GiftDailyFree: XinShouGift; giftRoot/GiftDailyFree/Ok_B: UIButton",
+        "Hud/GiftFirst: XinShouGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftShouChong: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftWeapon: WuQiBuyGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftJueSe: HeroGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftExp: TeamExpGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftBanJia: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftZunXiang: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftVip: VIPGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftXinBing: BeginnerGift, HudBase LevelType=DialogUI; Ok: UIButton",
+        "Hud/GiftFuHuo: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftFuHuoFirst: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftFuHuoEndless: FuHuoGiftEndless, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel",
+        "Hud/PanelDailyAwards: DailyAwardsUIControler, HudBase HudType=PanelDailyAwards; prompts/0; prompts/1; prompts/2; prompts/3; prompts/4",
+        "Prefab/UI/DailyAward: DailyAwardsUI; Get; CurrDay: UI2DSprite; Count: UILabel; Text: UILabel; DayItem; Name: UILabel; Quality",
+        "Hud/PanelSlot: SlotUIControler, HudBase HudType=PanelSlot; slot: Slot item_Space=100; FreeTime: OneSlotCountdownTime showHour=true",
+        "Hud/PanelBig_Wheel: BigWheelUIControler, HudBase HudType=PanelBig_Wheel",
+        "Prefab/UI/BigWheelItem: ItemUIShow",
+        "Hud/PanelMedal: MedalUIControler, HudBase HudType=PanelMedal",
+        "Prefab/UI/AchievementItem: AchievementItem",
+        "Prefab/UI/AchievementItemDaily: AchievementItem",
+        "Hud/PanelMail: MailUIControler, HudBase HudType=PanelMail",
+        "Prefab/UI/MailItem: MailItem",
+        "Hud/PanelMailInfo: MailInfoUIControler, HudBase HudType=PanelMailInfo LevelType=DialogUI",
+        "Hud/GiftVipBox: PanelVipControler, HudBase HudType=GiftVipBox; Text1: UILabel; Text2: UILabel; Price1: UILabel; Price2: UILabel; XQ; Btn_Buy; dailyget/Gold: SimpleItemUI; dailyget/Gem: SimpleItemUI; dailyget/Exp: SimpleItemUI; VipRewardCountdown: VipRewardCountdown showHour=true; VIP1: MainButton Group=6 ButtonID=1 startsActive=true; VIP2: MainButton Group=6 ButtonID=2; VIP3: MainButton Group=6 ButtonID=3; VIP4: MainButton Group=6 ButtonID=4",
+        "Hud/PanelMap: MapUIControler mainTabBtn=Tabs/1|Tabs/3 NormalUIGrid=Normal/Grid HardUIGrid=Hard/Grid titleRoot=Title GoRewards=Rewards/0|Rewards/1|Rewards/2, HudBase HudType=PanelMap; Tabs/1: MainButton Group=8 ButtonID=1; Tabs/3: MainButton Group=8 ButtonID=3; Title/1: UILabel; Title/3: UILabel",
+        "Prefab/Scene/Map/ZoneScrollView: ZoneItem",
+        "Prefab/Scene/Map/Map_TargetEffect_Survive: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/Map_TargetEffect_Escape: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/Map_TargetEffect_Boss: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
+        "Prefab/Scene/Map/: ",
+        "Hud/PanelQuest: QuestUIControler, HudBase HudType=PanelQuest LevelType=DialogUI",
+        "Hud/PanelTJL: MapTJLUIControler mainButs=Zones/1|Zones/2, HudBase HudType=PanelTJL; Zones/1: MainButton Group=10 ButtonID=1; Zones/2: MainButton Group=10 ButtonID=2",
+        "Prefab/Scene/Map/TJL_TargetEffect: StreetItem_TJL; Type/1/Lock; Type/1/Unlock; Type/1/Count; Type/1/Point; Type/1/Unlock/Time: TJLCountdownTime TJLType=1; Type/2/Lock; Type/2/Unlock; Type/2/Count; Type/2/Point; Type/2/Unlock/Time: TJLCountdownTime TJLType=2; Type/3/Lock; Type/3/Unlock; Type/3/Count; Type/3/Point; Type/3/Unlock/Time: TJLCountdownTime TJLType=3; Type/4/Lock; Type/4/Unlock; Type/4/Count; Type/4/Point; Type/4/Unlock/Time: TJLCountdownTime TJLType=4; Type/5/Lock; Type/5/Unlock; Type/5/Count; Type/5/Point; Type/5/Unlock/Time: TJLCountdownTime TJLType=5; Type/6/Lock; Type/6/Unlock; Type/6/Count; Type/6/Point; Type/6/Unlock/Time: TJLCountdownTime TJLType=6",
+        "Hud/PanelTJLQuest: QuestTJLUIControler mbs=Degree/1|Degree/2|Degree/3, HudBase HudType=PanelTJLQuest LevelType=DialogUI; Degree/1: MainButton Group=4 ButtonID=1; Degree/2: MainButton Group=4 ButtonID=2; Degree/3: MainButton Group=4 ButtonID=3",
+        "Hud/PanelEndLess: EndlessUIControler RankGridparent=Rank/Grid, HudBase HudType=PanelEndLess",
+        "Prefab/UI/RankItem: RankItem",
+        "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
+        "Prefab/UI/CengSelect: EndlessCengSelect",
+        "Prefab/UI/DianTiCeng: Ceng",
+        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
+        "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
+        "Hud/GiftBanJia: HudBase HudType=GiftBanJia, Gift",
+        "Hud/GiftVip: HudBase HudType=GiftVip, Gift",
+        "Hud/GiftZunXiang: HudBase HudType=GiftZunXiang, Gift",
+        "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
+        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
+        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
+        "Prefab/Zombie/: Zombie",
+        "Prefab/Zombie/LifeBar/: LifeBar",
+        "Prefab/Weapon/: Weapon_Hero",
+        "Prefab/Weapon/Dao/: Weapon_Dagger",
+        "Prefab/Bullet/: Bullet, Weapon_ColliderForBullet",
+        "Prefab/Loot/Gold: Loot_Gold",
+        "Prefab/Loot/Gem: Loot_Gem",
+        "Prefab/Loot/Random: Loot_Random",
+        "Prefab/Loot/Weapon_Slayer: Loot_Weapon weaponId=29",
+        "Prefab/Effect/: ",
+        "Prefab/Effect/NewDamageText: NewDamageText",
+        "Prefab/Effect/ResurrectionFighter: ResurrectionFighter",
+        "Prefab/Weapons/GunHit/: ",
+        "Prefab/UI/HeroHead/: ",
+        "Prefab/UI/WinLight: PlayOnceAnimation",
+        "Prefab/UI/GJJB: PlayOnceAnimation",
+        "Prefab/UI/CompleteAircraft: ",
     };
 
     public static void Register()
@@ -83,8 +176,23 @@ public static class Lists
             {
                 string[] kv = assignment.Split('=');
                 FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                if (typeof(UnityEngine.Object).IsAssignableFrom(item))
+                    f.SetValue(c, References(go.transform, kv[1], item, f.FieldType.IsArray));
+                else
+                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
+    }
+
+    /// <summary>An inspector reference: "a/b" (a child path from the object) or, for an array, "a|b|c".</summary>
+    static object References(Transform from, string paths, Type item, bool array)
+    {
+        object[] found = paths.Split('|').Select(p => from.Find(p))
+            .Select(t => item == typeof(GameObject) ? t.gameObject : item == typeof(Transform) ? (object)t : t.GetComponent(item)).ToArray();
+        if (!array) return found[0];
+        Array items = Array.CreateInstance(item, found.Length);
+        Array.Copy(found, items, found.Length);
+        return items;
     }
 }

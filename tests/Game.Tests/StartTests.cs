@@ -69,7 +69,9 @@ public class StartTests
         Assert.Equal("500", Label("GameUIControler/m_Price/Gold"));
         Assert.Equal("20", Label("GameUIControler/m_Price/Gem"));
 
-        // 大厅按返回：回到主菜单，版权声明不再弹出
+        // 按返回：先关掉弹出的礼包，在大厅时回到主菜单，版权声明不再弹出
+        while (HudManager.Instance.GetTopLayerHud(false).HudType != HudType.Level_PanelMain)
+            Player.Run("call GameUIControler GameUIControler.CloseOwn");
         Player.Run("call GameUIControler GameUIControler.CloseOwn");
         Player.Run("wait 3");
         Assert.NotNull(Engine.FindPath("MainmenuUIControler"));

@@ -122,6 +122,12 @@ public enum Item_Type
 
     VIP = 21,
     GoldWeaponSkin = 22,
+
+    Weapon_Fragment = WeaponFragment,//武器碎片（商城）
+    WeaponInEndless = 23,//无尽商店的武器（商城类型/100）
+    Shen = 29,//神器：屠尸者
+    Gift = 400,//商城碎片货架（类型为 400+登录天）
+    BoxWow = 23,//礼盒（转盘奖励）
 }
 
 /// <summary>
@@ -131,6 +137,7 @@ public enum Level_Type
 {
     Level_normal = 1,//普通关卡
     Level_TJL = 2,//铜钱帮挑战
+    TJL = Level_TJL,//MapTJLUIControler 用的名字
     Level_hard = 3,//困难关卡
     Level_Endless = 4//无尽
 }
