@@ -70,7 +70,16 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            // a prefab as Resources holds it that is one kind of a script is not another kind of it (Loot_Gold is no Loot_Weapon)
+            if (isAsset && components.Any(c => Kin(c.GetType(), type))) return null;
             return Placeholders.Blank(this, type);
+        }
+
+        static bool Kin(Type held, Type asked)
+        {
+            for (Type t = held.BaseType; t != null && t != typeof(MonoBehaviour) && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+                if (asked.IsSubclassOf(t)) return true;
+            return false;
         }
 
         public Component GetComponent(string type)

@@ -47,8 +47,10 @@ public class StartTests
         Player.Run("call " + Dialog + "Copyright DialogBean.OnOkClick");
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
 
-        Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
+        Object.FindObjectOfType<MainmenuUIControler>().Invoke_StartGame();
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
+        Player.Run("wait 3");
+        Assert.NotNull(Engine.FindPath("BattleScene"));
         Assert.Equal(0, GameRunningData.Instance.LevelId);
     }
 
