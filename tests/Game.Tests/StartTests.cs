@@ -126,6 +126,7 @@ public class StartTests
         Player.Run("call " + Huds + "PanelSetting SetUIControler.CloseOwn");
 
         Player.Run("click " + Main + "BtnExit");
+        Assert.Equal("第1天", Label(Huds + "PanelExit/DailyAward/Text"));
         CallJavaManager.Calls.Clear();
         Player.Run("call " + Huds + "PanelExit ExitUIControler.Exit");
         Assert.Contains("Exit()", CallJavaManager.Calls);
