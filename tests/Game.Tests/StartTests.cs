@@ -47,8 +47,10 @@ public class StartTests
         Player.Run("call " + Dialog + "Copyright DialogBean.OnOkClick");
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
 
-        Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
+        Object.FindObjectOfType<MainmenuUIControler>().Invoke_StartGame();
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
+        Player.Run("wait 3");
+        Assert.NotNull(Engine.FindPath("BattleScene"));
         Assert.Equal(0, GameRunningData.Instance.LevelId);
     }
 
@@ -69,7 +71,9 @@ public class StartTests
         Assert.Equal("500", Label("GameUIControler/m_Price/Gold"));
         Assert.Equal("20", Label("GameUIControler/m_Price/Gem"));
 
-        // 大厅按返回：回到主菜单，版权声明不再弹出
+        // 按返回：先关掉弹出的礼包，在大厅时回到主菜单，版权声明不再弹出
+        while (HudManager.Instance.GetTopLayerHud(false).HudType != HudType.Level_PanelMain)
+            Player.Run("call GameUIControler GameUIControler.CloseOwn");
         Player.Run("call GameUIControler GameUIControler.CloseOwn");
         Player.Run("wait 3");
         Assert.NotNull(Engine.FindPath("MainmenuUIControler"));
@@ -122,6 +126,7 @@ public class StartTests
         Player.Run("call " + Huds + "PanelSetting SetUIControler.CloseOwn");
 
         Player.Run("click " + Main + "BtnExit");
+        Assert.Equal("第1天", Label(Huds + "PanelExit/DailyAward/Text"));
         CallJavaManager.Calls.Clear();
         Player.Run("call " + Huds + "PanelExit ExitUIControler.Exit");
         Assert.Contains("Exit()", CallJavaManager.Calls);
