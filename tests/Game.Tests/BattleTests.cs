@@ -21,6 +21,10 @@ public class BattleTests
             GameRunningData.Instance.BattleHero = new BattleHeroData { HeroId = 2, Weapons = weapons.Select(w => new BattleWeapon { WeaponId = w }).ToArray() };
         }
         Player.Run("scene Battle");
+        // 单数关开场一秒时弹出的尊享礼包（暂停战斗）：关掉
+        Player.Run("wait 0.1");
+        if (HudManager.Instance.GetOpenHud(HudType.GiftZunXiang) != null)
+            Player.Run("call HudManager/ShowHudRoot/GiftZunXiang Gift.CloseOwn");
         return BattleScene.Instance;
     }
 
@@ -100,7 +104,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void ZombiesHurtAndKnockBackTheHeroUntilHeDiesAndTheDeclinedReviveOfferEndsTheLevel()
+    public void ZombiesHurtAndKnockBackTheHeroUntilHeDiesAndTheReviveOfferDeclinedEndsTheLevel()
     {
         BattleScene scene = StartBattle(2, 1, 21, 22);
         Hero hero = scene.GetHero();
@@ -122,6 +126,9 @@ public class BattleTests
         while (!hero.Dying)
             Engine.Step();
         Player.Run("wait 2");
+        // 复活礼包（计费不成功：不买，关掉）
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.GiftFuHuoFirst));
+        Player.Run("call HudManager/ShowHudRoot/GiftFuHuoFirst FuHuoGift.CloseOwn");
         Assert.False(hero.gameObject.activeSelf);
         Assert.True(scene.isComplete);
         Assert.False(scene.quest.isFinished);
@@ -140,7 +147,7 @@ public class BattleTests
         scene.CallbackBuyRseurrectionSuccess(null);
         Assert.False(hero.Dying);
         Assert.Equal(hero.lifeMax, hero.life);
-        Assert.True(hero.Invincibled);
+        Assert.False(hero.TakeDamage(50));
         Assert.Equal(scene.PlayTime + Trap_PoisonGas.disappearTime, ((QuestObjective_Escape)scene.quest.objectives).targetParam, 1);
         Engine.Run(3f);
         Assert.True(walker.Dying || !walker.gameObject.activeInHierarchy);

@@ -68,7 +68,6 @@ public abstract class Character : SceneObject
 
     public bool Dying { get { return _dying; } }
     public bool Freezed { get { return _freezeTime > 0; } }
-    public bool Invincibled { get { return _invincibleTime > 0; } }
 
     /// <summary>朝左为 true（身体镜像）</summary>
     public bool Flipped
