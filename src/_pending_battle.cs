@@ -17,3 +17,4 @@ public class BattleStatsPanelController : BaseWin
 {
     public void Show() { }
 }
+
