@@ -97,9 +97,8 @@ public static class Lists
         "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
-        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
-        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
-        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
+        "Hud/PanelBattleStats: BattleStatsPanelController, HudBase HudType=PanelBattleStats",
+        "Hud/PausePanel: BattlePausePanelController, HudBase LevelType=DialogUI HudType=PausePanel",
         "Prefab/Zombie/: Zombie",
         "Prefab/Zombie/LifeBar/: LifeBar",
         "Prefab/Weapon/: Weapon_Hero",
@@ -116,6 +115,7 @@ public static class Lists
         "Prefab/UI/WinLight: PlayOnceAnimation",
         "Prefab/UI/GJJB: PlayOnceAnimation",
         "Prefab/UI/CompleteAircraft: ",
+        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
     };
 
     public static void Register()
