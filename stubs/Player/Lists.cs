@@ -64,7 +64,7 @@ public static class Lists
         "Hud/GiftJueSe: HeroGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftExp: TeamExpGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftBanJia: Gift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
-        "Hud/GiftZunXiang: HudBase HudType=GiftZunXiang, Gift; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
+        "Hud/GiftZunXiang: Gift, HudBase LevelType=DialogUI HudType=GiftZunXiang; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftVip: VIPGift, HudBase LevelType=DialogUI; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",
         "Hud/GiftXinBing: BeginnerGift, HudBase LevelType=DialogUI; Ok: UIButton",
         "Hud/GiftFuHuo: FuHuoGift, HudBase LevelType=DialogUI; Text1: UILabel; Text4: UILabel; Text5: UILabel; Weapon; WeaponName: UILabel; Ok: IOSBuyButton, UIButton; Ok/android/Label: UILabel; Jiage_A; Jiage_B; CloseButton_A; CloseButton_B; Ok_A: UIButton; Ok_B: UIButton",

@@ -17,7 +17,7 @@ using UnityEngine;
 public static class Player
 {
     /// <summary>Seconds that pass after a command that acts, as a person reads the screen before the next.</summary>
-    public const float Settle = 0.8f;
+    public const float Settle = 1f;
 
     /// <summary>Starts the game at MainMenu with the preferences kept in this file (null: in memory).</summary>
     public static void Boot(string prefsFile)
