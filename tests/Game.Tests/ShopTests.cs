@@ -194,6 +194,27 @@ public class ShopTests
     }
 
     [Fact]
+    public void PaidVipGiftMakesTheVipWhoTakesTwentyGemsOnceADay()
+    {
+        Start();
+        string shop = Open(HudType.PanelShop);
+        PGIAPManager.sharedInstance.SetPaidForTest(21);
+        Player.Run("call " + shop + " PanelShopControler.InvokeOpenVip");
+        string vip = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftVip).transform);
+        Player.Run("click " + vip + "/Ok_B");
+        Assert.True(GameRunningData.LoadData(Pref_Key.HasVIP.ToString(), false));
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftVip));
+
+        Player.Run("call " + shop + " PanelShopControler.InvokeOpenVip");
+        vip = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftVip).transform);
+        Assert.Contains("btnVipDailyReward", Show(vip));
+        Player.Run("call " + vip + " VIPGift.GetVipDailyReward");
+        Assert.Equal(20, Saved().GemSize);
+        Assert.DoesNotContain("btnVipDailyReward\n", Show(vip));
+        Assert.Contains("btnVipDailyRewardFinish", Show(vip));
+    }
+
+    [Fact]
     public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
     {
         Start();
