@@ -3,6 +3,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+// shop (issue 10): Gift and GiftControler stand in _pending_battle.cs
+public class PanelShopControler : BaseWin { public MainButton[] mainTabBtn; }
+public class DialogUIBuyControl : DialogBean { public Transform ShowBuyGemsDialogNoXINSHOU(bool showDialog, BuyData _buydata, Action _buyCallback = null) { return transform; } }
 
 // heroes (issue 8)
 public class PanelHeroSelControler : BaseWin { public void InitHeros(int heroType) { } }
