@@ -3,18 +3,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-// shop (issue 10): Gift and GiftControler stand in _pending_battle.cs
-public class PanelShopControler : BaseWin { public MainButton[] mainTabBtn; }
-public class DialogUIBuyControl : DialogBean { public Transform ShowBuyGemsDialogNoXINSHOU(bool showDialog, BuyData _buydata, Action _buyCallback = null) { return transform; } }
-
-// heroes (issue 8)
-public class PanelHeroSelControler : BaseWin { public void InitHeros(int heroType) { } }
-public class PanelRoleController : BaseWin { public void InitData(HeroData heroData, bool isOnClickRole = true) { } }
-public class DialogStarSuccess : DialogBean { public void Show(bool isWeapon, bool get, int id, bool autoClose = true, Action _CloseCallback = null, HeroData heroData = null) { } }
-
-// weapons (issue 9)
-public class PanelWeaponSelControler : BaseWin { public MainButton allButton; }
-public class DialogInherit : DialogBean { public void ShowInheritWarn(int baseWeaponId, int inheritWeaponId, Action _OnOkCallback = null) { } }
 
 // daily (issue 11)
 public class DailyAwardsUIControler : BaseWin { public static bool CanReceive(int vipId) { return false; } }

@@ -7,7 +7,7 @@ public class PriceItem
 {
     public int GoldSize;
     public int GemSize;
-    public int Money;
+    public float Money;
 
     public PriceItem(int goldSize, int gemSize, int money)
     {
