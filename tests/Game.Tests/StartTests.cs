@@ -56,6 +56,8 @@ public class StartTests
     public void StartTakesAReturningPlayerThroughLoadingToTheHubAndBackOutWithoutTheCopyright()
     {
         Boot();
+        // 运营开关关掉大厅每隔一次弹出的礼包，返回键直接回主菜单
+        PlayerPrefs.SetString(Pref_Key.HxJsonStr.ToString(), "{\"GiftShouChong\":{\"IsOpen\":false},\"GiftVip\":{\"IsOpen\":false},\"GiftJueSe\":{\"IsOpen\":false}}");
         GameRunningData.Instance.CurrLevel = 1;
         Util.GetItem(Item_Type.Gold, 0, 500);
         Util.GetItem(Item_Type.Gem, 0, 20);
