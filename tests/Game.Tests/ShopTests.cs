@@ -215,6 +215,31 @@ public class ShopTests
     }
 
     [Fact]
+    public void ReviveGiftOpensWhenTheHeroFallsAndRevivesOnlyWhenPaid()
+    {
+        Start();
+        Player.Run("scene Battle");
+        Player.Run("call BattleScene BattleScene.GameOver");
+        Assert.Equal(2, OpenGift(HudType.GiftFuHuoFirst));
+        string revive = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftFuHuoFirst).transform);
+        Assert.Contains("label: \"仅需2元。\"", Show(revive));
+        Player.Run("click " + revive + "/Ok_B");
+        Assert.False(Saved().FuHuoGiftIsBuy);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+
+        PGIAPManager.sharedInstance.SetPaidForTest(10);
+        Player.Run("click " + revive + "/Ok_B");
+        Assert.True(Saved().FuHuoGiftIsBuy);
+        Assert.Equal(1000, Saved().GoldSize);
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftFuHuoFirst));
+        Assert.False(BattleScene.Instance.isComplete);
+
+        // 买过首次复活后，再倒下弹普通复活礼包
+        Player.Run("call BattleScene BattleScene.GameOver");
+        Assert.Equal(4, OpenGift(HudType.GiftFuHuo));
+    }
+
+    [Fact]
     public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
     {
         Start();
