@@ -14,7 +14,7 @@ public static class Lists
     {
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
-        "Battle: BattleScene, BattleUIController",
+        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
@@ -27,7 +27,7 @@ public static class Lists
         "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root; BtnGift: HudButton hudType=PanelGift lastHud=Level_PanelMain; GiftShow: LevelMainGiftShow; GiftShow/Hero/heroRoot; GiftShow/Weapon/weaponRoot",
         "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF; Version: GetVersionName",
         "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
-        "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit",
+        "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit; DailyAward: DailyAwardsUI; DailyAward/Count: UILabel; DailyAward/Text: UILabel; DailyAward/DayItem; DailyAward/Name: UILabel; DailyAward/Quality",
         "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
         "Prefab/UI/HeroHead/: UI2DSprite",
         "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
@@ -98,6 +98,27 @@ public static class Lists
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
+        "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
+        "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
+        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
+        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
+        "Prefab/Zombie/: Zombie",
+        "Prefab/Zombie/LifeBar/: LifeBar",
+        "Prefab/Weapon/: Weapon_Hero",
+        "Prefab/Weapon/Dao/: Weapon_Dagger",
+        "Prefab/Bullet/: Bullet, Weapon_ColliderForBullet",
+        "Prefab/Loot/Gold: Loot_Gold",
+        "Prefab/Loot/Gem: Loot_Gem",
+        "Prefab/Loot/Random: Loot_Random",
+        "Prefab/Loot/Weapon_Slayer: Loot_Weapon weaponId=29",
+        "Prefab/Effect/: ",
+        "Prefab/Effect/NewDamageText: NewDamageText",
+        "Prefab/Effect/ResurrectionFighter: ResurrectionFighter",
+        "Prefab/Weapons/GunHit/: ",
+        "Prefab/UI/HeroHead/: ",
+        "Prefab/UI/WinLight: PlayOnceAnimation",
+        "Prefab/UI/GJJB: PlayOnceAnimation",
+        "Prefab/UI/CompleteAircraft: ",
     };
 
     public static void Register()
