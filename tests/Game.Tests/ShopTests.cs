@@ -194,6 +194,52 @@ public class ShopTests
     }
 
     [Fact]
+    public void PaidVipGiftMakesTheVipWhoTakesTwentyGemsOnceADay()
+    {
+        Start();
+        string shop = Open(HudType.PanelShop);
+        PGIAPManager.sharedInstance.SetPaidForTest(21);
+        Player.Run("call " + shop + " PanelShopControler.InvokeOpenVip");
+        string vip = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftVip).transform);
+        Player.Run("click " + vip + "/Ok_B");
+        Assert.True(GameRunningData.LoadData(Pref_Key.HasVIP.ToString(), false));
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftVip));
+
+        Player.Run("call " + shop + " PanelShopControler.InvokeOpenVip");
+        vip = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftVip).transform);
+        Assert.Contains("btnVipDailyReward", Show(vip));
+        Player.Run("call " + vip + " VIPGift.GetVipDailyReward");
+        Assert.Equal(20, Saved().GemSize);
+        Assert.DoesNotContain("btnVipDailyReward\n", Show(vip));
+        Assert.Contains("btnVipDailyRewardFinish", Show(vip));
+    }
+
+    [Fact]
+    public void ReviveGiftOpensWhenTheHeroFallsAndRevivesOnlyWhenPaid()
+    {
+        Start();
+        Player.Run("scene Battle");
+        Player.Run("call BattleScene BattleScene.GameOver");
+        Assert.Equal(2, OpenGift(HudType.GiftFuHuoFirst));
+        string revive = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftFuHuoFirst).transform);
+        Assert.Contains("label: \"仅需2元。\"", Show(revive));
+        Player.Run("click " + revive + "/Ok_B");
+        Assert.False(Saved().FuHuoGiftIsBuy);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+
+        PGIAPManager.sharedInstance.SetPaidForTest(10);
+        Player.Run("click " + revive + "/Ok_B");
+        Assert.True(Saved().FuHuoGiftIsBuy);
+        Assert.Equal(1000, Saved().GoldSize);
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftFuHuoFirst));
+        Assert.False(BattleScene.Instance.isComplete);
+
+        // 买过首次复活后，再倒下弹普通复活礼包
+        Player.Run("call BattleScene BattleScene.GameOver");
+        Assert.Equal(4, OpenGift(HudType.GiftFuHuo));
+    }
+
+    [Fact]
     public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
     {
         Start();
