@@ -100,10 +100,6 @@ public static class Lists
         "Hud/PanelBattleStats: BattleStatsPanelController, HudBase HudType=PanelBattleStats",
         "Hud/PausePanel: BattlePausePanelController, HudBase LevelType=DialogUI HudType=PausePanel",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
-        "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
-        "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
-        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
-        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
         "Prefab/Zombie/: Zombie",
         "Prefab/Zombie/LifeBar/: LifeBar",
         "Prefab/Weapon/: Weapon_Hero",
@@ -120,7 +116,6 @@ public static class Lists
         "Prefab/UI/WinLight: PlayOnceAnimation",
         "Prefab/UI/GJJB: PlayOnceAnimation",
         "Prefab/UI/CompleteAircraft: ",
-        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
     };
 
     public static void Register()
