@@ -14,21 +14,6 @@ public class GuideUIControler : BaseWin
     public bool StartGuideZoneByID(int ZoneID) { return false; }
 }
 
-public class Gift : BaseWin
-{
-    public virtual Transform Show(GiftData _giftData = null, System.Action _sucessCallback = null, System.Action _closeCallback = null) { return transform; }
-}
-
-// 没有复活礼包时：放弃复活
-public class GiftControler
-{
-    public static GiftControler Instance = new GiftControler();
-    public void ShowFuHuoGift(System.Action _sucessCallback = null, System.Action _closeCallback = null) { if (_closeCallback != null) _closeCallback(); }
-    public void ShowGiftDialog(GiftData giftData, System.Action _sucessCallback = null, System.Action _closeCallback = null) { }
-    public bool ShowGiftWhenOpen() { return false; }
-    public void GetGiftTip(int needGold, System.Action _sucessCallback = null, System.Action _closeCallback = null) { }
-}
-
 public class BattleStatsPanelController : BaseWin
 {
     public void Show() { }

@@ -99,8 +99,6 @@ public static class Lists
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
-        "Prefab/UI/BuyBox_Weapon: ShopBoxItem",
-        "Hud/GiftWeapon: Gift, HudBase HudType=GiftWeapon LevelType=DialogUI",
     };
 
     public static void Register()
