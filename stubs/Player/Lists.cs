@@ -98,7 +98,7 @@ public static class Lists
         "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
-        "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
+        "Hud/PanelEndlessShop: EndlessShopControler startShopType=2300 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
     };
 
     public static void Register()

@@ -127,7 +127,7 @@ public class MapTests
     }
 
     [Fact]
-    public void EndlessModeOffersFloorsByTheBestFloorAndItsShopSellsForEndlessGold()
+    public void EndlessModeOffersFloorsByTheBestFloorAndItsShopSellsForEndlessGoldOnlyWhenThereIsMore()
     {
         EndlessPlayer(6000, 23);
         GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), 12000);
@@ -142,7 +142,15 @@ public class MapTests
 
         Transform shop = Open(HudType.PanelEndlessShop);
         Assert.Equal("12000", Label(shop, "mEndlessGold"));
+        Transform item = shop.Find("Shop/Grid").GetChild(0);
         Assert.Equal(2, shop.Find("Shop/Grid").childCount);
+        Assert.Equal("", Player.Run("call " + Engine.PathOf(item) + " ShopBoxItem_Weapon.Click"));
+        Assert.Equal(9000, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
+        Assert.Equal(5, GameRunningData.Instance.WeaponFragments[2201]);
+        GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), 3000);
+        item.GetComponent<ShopBoxItem_Weapon>().Click();
+        Assert.Equal(GlobalText.Not_Enough_SLB, Tip());
+        Assert.Equal(3000, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
     }
 
     [Fact]
