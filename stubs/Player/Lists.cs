@@ -116,6 +116,7 @@ public static class Lists
         "Prefab/UI/WinLight: PlayOnceAnimation",
         "Prefab/UI/GJJB: PlayOnceAnimation",
         "Prefab/UI/CompleteAircraft: ",
+        "Hud/PanelEndlessShop: EndlessShopControler startShopType=2300 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
     };
 
     public static void Register()
