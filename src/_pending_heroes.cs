@@ -4,16 +4,5 @@
 // GuideUIControler stand in _pending_battle.cs; the members the hero files call are added there.)
 using System;
 using UnityEngine;
-// weapons (issue 9)
-public class WeaponItemScript_PanelHero : MonoBehaviour
-{
-    public int weaponBaseId;
-    public void Init(WeaponData _weaponData, int index, HeroData heroData) { }
-}
-public class PanelGetWeaponControler : BaseWin
-{
-    public void InitUI(WeaponData weaponData, HeroData heroData = null) { }
-}
-
 // map (issue 12)
 public class QuestTJLUIControler : BaseWin { public void InitData(int levelID, int _Degree = -1) { } }

@@ -3,10 +3,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-// weapons (issue 9)
-public class PanelWeaponSelControler : BaseWin { public MainButton allButton; }
-public class DialogInherit : DialogBean { public void ShowInheritWarn(int baseWeaponId, int inheritWeaponId, Action _OnOkCallback = null) { } }
-
 // shop (issue 10): Gift and GiftControler stand in _pending_battle.cs
 public class PanelShopControler : BaseWin { public MainButton[] mainTabBtn; }
 public class DialogUIBuyControl : DialogBean { public Transform ShowBuyGemsDialogNoXINSHOU(bool showDialog, BuyData _buydata, Action _buyCallback = null) { return transform; } }
