@@ -105,4 +105,43 @@ public class WeaponTests
         Assert.Equal(22, GameRunningData.Instance.BattleHero.Weapons[1].WeaponId);
         Assert.Equal(1, WeaponControler.Instance.IsWeaponEquip(22));
     }
+    [Fact]
+    public void StarringUpAWeaponSpendsItsFragmentsUpToTheMaxStar()
+    {
+        Start(10, 0, 24);
+        FragmentUtils.AddFragment(Fragment_Type.Weapon, 24, 100);
+        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
+        Run("click " + Icon("狙击枪"));
+        Assert.Equal("100/20", Label(Huds + "PanelWeaponInfo/fragmentCount"));
+
+        for (int i = 0; i < 4; i++)
+            Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeStar");
+
+        Assert.False(Engine.FindPath(Huds + "PanelWeaponInfo/upstarButton").gameObject.activeSelf);
+        Reload();
+        Assert.Equal(2405, Util.GetCurMaxStarID(true, 24));
+        Assert.Equal(10, FragmentUtils.GetWeaponFragment(24));
+    }
+
+    [Fact]
+    public void AnUpgradeAboveTheTeamLevelOrWithoutTheGoldIsRefused()
+    {
+        Start(1, 1000, 21, 22);
+        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
+        Run("click " + Icon("冲锋枪"));
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
+        Assert.Equal(1000, GameRunningData.Instance.GoldSize);
+
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 70);
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2250;
+        Run("click " + Icon("加特林"));
+        Assert.Equal("2040", Label(Huds + "PanelWeaponInfo/priceText"));
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
+        Assert.Equal(1000, GameRunningData.Instance.GoldSize);
+        Assert.Equal(50, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
+
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2270;
+        Run("click " + Icon("加特林"));
+        Assert.False(Engine.FindPath(Huds + "PanelWeaponInfo/upgradeButton").gameObject.activeSelf);
+    }
 }
