@@ -41,7 +41,7 @@ public static class Lists
         "Prefab/UI/HeroIcon/: ",
         "Prefab/UI/HeroSlot/: ",
         "Prefab/Hero/: Hero",
-        "Hud/PanelWeapon: PanelWeaponSelControler, HudBase HudType=PanelWeapon",
+        "Hud/PanelWeapon: PanelWeaponSelControler, HudBase HudType=PanelWeapon; allButton: MainButton Group=13 ButtonID=-1; Type1: MainButton Group=13 ButtonID=1; Type2: MainButton Group=13 ButtonID=2; Type3: MainButton Group=13 ButtonID=3",
         "Hud/PanelWeaponInfo: PanelWeaponInfoControler, HudBase LevelType=DialogUI HudType=PanelWeaponInfo",
         "Hud/PanelChangeWeapon: PanelHeroWeaponChangeControler, HudBase LevelType=DialogUI HudType=PanelChangeWeapon",
         "Hud/PanelWeaponInherit: PanelWeaponInheritControler, HudBase LevelType=DialogUI HudType=PanelWeaponInherit",

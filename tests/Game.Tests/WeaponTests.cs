@@ -6,22 +6,24 @@ public class WeaponTests
 {
     const string Huds = "HudManager/ShowHudRoot/";
 
-    /// <summary>A player past level 3 with this team level and gold, owning these weapons; at the start screen.</summary>
+    /// <summary>A player past level 3 with this team level and gold, owning these weapons, in the main hub.</summary>
     static void Start(int playerLevel, int gold, params int[] weapons)
     {
-        PlayerPrefs.FilePath = null;
-        PlayerPrefs.DeleteAll();
         GameRunningData.Instance = null;
         Player.Boot(null);
+        PlayerPrefs.DeleteAll();
+        GameRunningData.Instance = null;
         GameRunningData.Instance.CurrLevel = 5;
-        if (GameRunningData.Instance.BattleHero == null)//新玩家的队长（HeroControler 到来之前）
-            GameRunningData.Instance.BattleHero = new BattleHeroData { HeroId = 2, Weapons = new BattleWeapon[] { new BattleWeapon { WeaponId = 1 }, null, null } };
         GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), playerLevel);
-        Util.GetGoldAndGem(gold, 0);
         foreach (int weapon in weapons)
             Util.GetItem(Item_Type.Weapon, weapon);
-        HudManager.Instance.OpenHud(HudType.PanelWeapon);
-        Engine.Run(1);
+        Run("scene Level");
+        GameRunningData.Instance.GoldSize = gold;
+    }
+
+    static void OpenWeaponPanel()
+    {
+        Run("call GameUIControler GameUIControler.InvokeOpenWeapon");
     }
 
     static string Run(string command)
@@ -38,6 +40,11 @@ public class WeaponTests
         return Engine.PathOf(icon.transform);
     }
 
+    static bool Shown(string text)
+    {
+        return Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && l.text == text);
+    }
+
     static string Label(string path) { return Engine.FindPath(path).GetComponent<UILabel>().text; }
 
     static void Reload()
@@ -52,10 +59,10 @@ public class WeaponTests
         Start(10, 0, 21, 22);
         GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2207;
         GameRunningData.Instance.BattleHero.Weapons[1] = new BattleWeapon { WeaponId = 21 };
-        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
+        OpenWeaponPanel();
 
         Assert.Equal(10, Object.FindObjectsOfType<WeaponIconScript>().Length);
-        string smg = Icon("冲锋枪"), gatling = Icon("加特林"), sniper = Icon("狙击枪");
+        string smg = Huds + "PanelWeapon/weaponUIGrid/21", gatling = Huds + "PanelWeapon/weaponUIGrid/22", sniper = Huds + "PanelWeapon/weaponUIGrid/24";
         Assert.Equal("1", Label(smg + "/weaponLevel"));
         Assert.Equal("7", Label(gatling + "/weaponLevel"));
         Assert.True(Engine.FindPath(smg + "/Equip").gameObject.activeSelf);
@@ -64,7 +71,7 @@ public class WeaponTests
         Assert.True(Engine.FindPath(sniper + "/lockIcon").gameObject.activeSelf);
         Assert.False(Engine.FindPath(sniper + "/weaponLevel").gameObject.activeSelf);
 
-        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 2");
+        Run("click " + Huds + "PanelWeapon/Type2");
         Assert.Equal(new[] { "加特林", "武士刀", "火箭筒", "屠尸者" }.OrderBy(n => n), Object.FindObjectsOfType<WeaponIconScript>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.mWeaponData.Name).OrderBy(n => n));
     }
 
@@ -72,14 +79,15 @@ public class WeaponTests
     public void UpgradingAWeaponSpendsItsGoldAndRaisesItsLevel()
     {
         Start(10, 1000, 21);
-        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
-        Run("click " + Icon("冲锋枪"));
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
         Assert.Equal("1/70", Label(Huds + "PanelWeaponInfo/levelText"));
         Assert.Equal("80", Label(Huds + "PanelWeaponInfo/priceText"));
 
         Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
 
         Assert.Equal("2/70", Label(Huds + "PanelWeaponInfo/levelText"));
+        Assert.Equal("2", Label(Huds + "PanelWeapon/weaponUIGrid/21/weaponLevel"));
         Assert.Equal("120", Label(Huds + "PanelWeaponInfo/priceText"));
         Reload();
         Assert.Equal(920, GameRunningData.Instance.GoldSize);
@@ -105,13 +113,14 @@ public class WeaponTests
         Assert.Equal(22, GameRunningData.Instance.BattleHero.Weapons[1].WeaponId);
         Assert.Equal(1, WeaponControler.Instance.IsWeaponEquip(22));
     }
+
     [Fact]
     public void StarringUpAWeaponSpendsItsFragmentsUpToTheMaxStar()
     {
         Start(10, 0, 24);
         FragmentUtils.AddFragment(Fragment_Type.Weapon, 24, 100);
-        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
-        Run("click " + Icon("狙击枪"));
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/24");
         Assert.Equal("100/20", Label(Huds + "PanelWeaponInfo/fragmentCount"));
 
         for (int i = 0; i < 4; i++)
@@ -127,10 +136,11 @@ public class WeaponTests
     public void AnUpgradeAboveTheTeamLevelOrWithoutTheGoldIsRefused()
     {
         Start(1, 1000, 21, 22);
-        Run("call " + Huds + "PanelWeapon PanelWeaponSelControler.OnButtonClick 13 -1");
-        Run("click " + Icon("冲锋枪"));
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
         Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
         Assert.Equal(1000, GameRunningData.Instance.GoldSize);
+        Assert.True(Shown(GlobalText.SimpleText_PlayLevelLimit));
 
         GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 70);
         GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2250;

@@ -22,6 +22,7 @@ public class PanelWeaponInheritControler : BaseWin
                 continue;
 
             Transform tempTransform = PoolManager.Instance.BorrowResource(PoolManager.WeaponIconScrollViewFilePath).transform;
+            tempTransform.name = item.Id.ToString();
             weaponUIGrid.AttachChild(tempTransform, true);
             tempTransform.GetComponent<WeaponIconScript>().InitData(index++, item, false);
         }

@@ -15,7 +15,7 @@ public class PanelWeaponSelControler : BaseWin
     {
         base.OnEnable();
         MainButton.OnGroupButtonClick += OnButtonClick;
-        BroadcastMsg.Instance.AddListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+        BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
         _lastWitch = -2;
     }
 
@@ -23,7 +23,7 @@ public class PanelWeaponSelControler : BaseWin
     {
         base.OnDisable();
         MainButton.OnGroupButtonClick -= OnButtonClick;
-        BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+        BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
     }
 
     public void OnButtonClick(int Group, int which)
@@ -34,7 +34,7 @@ public class PanelWeaponSelControler : BaseWin
         RefreshUI();
     }
 
-    void RefreshUI()
+    void RefreshUI(int weaponId = 0)
     {
         weaponUIGrid.DestroyAllChild();
 
@@ -45,6 +45,7 @@ public class PanelWeaponSelControler : BaseWin
                 continue;
 
             Transform tempTransform = PoolManager.Instance.BorrowResource(PoolManager.WeaponIconScrollViewFilePath).transform;
+            tempTransform.name = weaponData.Id.ToString();
             weaponUIGrid.AttachChild(tempTransform, true);
             tempTransform.GetComponent<WeaponIconScript>().InitData(index++, weaponData, true);
         }
