@@ -1,3 +1,4 @@
+using DateTime = System.DateTime;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,6 +13,7 @@ public class WeaponTests
         GameRunningData.Instance = null;
         Player.Boot(null);
         PlayerPrefs.DeleteAll();
+        ServerTime.Instance.SetTime(DateTime.Now);
         GameRunningData.Instance = null;
         GameRunningData.Instance.CurrLevel = 5;
         GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), playerLevel);
@@ -153,5 +155,60 @@ public class WeaponTests
         GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2270;
         Run("click " + Icon("加特林"));
         Assert.False(Engine.FindPath(Huds + "PanelWeaponInfo/upgradeButton").gameObject.activeSelf);
+    }
+    [Fact]
+    public void InheritingPassesAWeaponsLevelToAnotherAndSendsItBackToLevelOne()
+    {
+        Start(10, 0, 21, 22);
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2210;
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_Inherit");
+        Assert.Equal(new[] { "加特林" }, Object.FindObjectsOfType<WeaponIconScript>().Where(i => HudManager.Instance.GetCurrHud(i.gameObject).HudType == HudType.PanelWeaponInherit).Select(i => i.mWeaponData.Name));
+
+        Run("click " + Huds + "PanelWeaponInherit/weaponUIGrid/22");
+        string dialog = Huds + "PanelDialog/OtherTransform/ShowInherit";
+        Assert.Equal(string.Format(GlobalText.InheritWarn_weaponTip, "加特林"), Label(dialog + "/root/Text2"));
+        Assert.Equal("10", Label(dialog + "/root/WeaponItem1/levelText"));
+        Run("call " + dialog + " DialogInherit.OnOkClick");
+
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelWeaponInherit));
+        Assert.Equal("7/70", Label(Huds + "PanelWeaponInfo/levelText"));
+        Reload();
+        Assert.Equal(7, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
+        Assert.Equal(1, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
+    }
+    [Fact]
+    public void EnchantingRunsOnTheServerClockAndIsCollectedWhenItEnds()
+    {
+        Start(10, 0);
+        Run("click " + Huds + "Level_PanelMain/BtnJueJin");
+        Run("click " + Huds + "PanelJueJin/JueJin2");
+        Run("call " + Huds + "PanelJueJin PanelJueJinControler.StartJueJin");
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelJueJin));
+        Assert.True(Engine.FindPath(Huds + "PanelJueJining/ing").gameObject.activeSelf);
+        Assert.Contains(Label(Huds + "PanelJueJining/juejinCdT/showTime"), new[] { "240:00", "239:59" });
+
+        DateTime started = DateTimeExtension.ConvertLongDateTime(GameRunningData.LoadData(Pref_Key.JueJin.ToString() + 2, 0L) * 1000L);
+        ServerTime.Instance.SetTime(started.AddHours(2));
+        Run("wait 1");
+        Assert.Contains(Label(Huds + "PanelJueJining/juejinCdT/showTime"), new[] { "120:00", "119:59" });
+        Assert.Equal("3300", Label(Huds + "PanelJueJining/Gold"));//6000 金币 * 一半时间 * (1 + 10 级 / 100)
+        Run("call " + Huds + "PanelJueJining PanelJueJiningControler.CloseOwn");
+        Run("call GameUIControler GameUIControler.OpenMain");
+        Run("click " + Huds + "Level_PanelMain/BtnJueJin");
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelJueJining));
+
+        ServerTime.Instance.SetTime(started.AddHours(4));
+        Run("wait 1");
+        Assert.True(Engine.FindPath(Huds + "PanelJueJining/over").gameObject.activeSelf);
+        Assert.Equal("6600", Label(Huds + "PanelJueJining/Gold"));
+        Run("call " + Huds + "PanelJueJining PanelJueJiningControler.GetJuejin");
+
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelJueJin));
+        Reload();
+        Assert.Equal(6600, GameRunningData.Instance.GoldSize);
+        Assert.Equal(33, GameRunningData.Instance.GemSize);
+        Assert.Equal(0L, GameRunningData.LoadData(Pref_Key.JueJin.ToString() + 2, 0L));
     }
 }

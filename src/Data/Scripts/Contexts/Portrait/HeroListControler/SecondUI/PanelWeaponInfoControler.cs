@@ -25,12 +25,14 @@ public class PanelWeaponInfoControler : BaseWin
     {
         base.OnEnable();
         BroadcastMsg.Instance.AddListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+        BroadcastMsg.Instance.AddListener(MSG_HUD.WEAPON_INHERIT_CHANGE.ToString(), RefreshUI);
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
         BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString(), RefreshUI);
+        BroadcastMsg.Instance.ReleaseListener(MSG_HUD.WEAPON_INHERIT_CHANGE.ToString(), RefreshUI);
     }
 
     public void InitUI(WeaponData weaponData)
