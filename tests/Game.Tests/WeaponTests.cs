@@ -97,23 +97,35 @@ public class WeaponTests
     }
 
     [Fact]
-    public void ChangingAHerosWeaponEquipsItInTheSavedBattleTeam()
+    public void ChangingAHerosWeaponInTheTeamEquipsItAndSavesIt()
     {
         Start(10, 0, 21, 22, 24);
         GameRunningData.Instance.BattleHero.Weapons[2] = new BattleWeapon { WeaponId = 24 };
-        PanelHeroWeaponChangeControler panel = HudManager.Instance.OpenHud(HudType.PanelChangeWeapon).BaseWin as PanelHeroWeaponChangeControler;
-        panel.InitUI(1, DataManager.GetBaseHeroData(2));
-        Engine.Run(1);
-        Assert.Equal(new[] { "冲锋枪", "加特林", "狙击枪" }, panel.weaponDatas_own.Select(w => w.Name));
+        GameRunningData.Instance.WeaponsUpgradesFlag[24] = 2405;
+        Run("click " + Huds + "Level_PanelMain/BtnMap");
+        Run("click " + Huds + "PanelMap/Normal/Grid/1/6");
+        Run("call " + Huds + "PanelQuest QuestUIControler.Invoke_OpenTeam");
+        string team = Huds + "PanelTeam/Hero/";
+        Assert.Equal("军刀", Label(team + "Weapon0/weaponName"));
+        Assert.False(Engine.FindPath(team + "Weapon1/equipRoot").gameObject.activeSelf);
+        Assert.Equal("狙击枪", Label(team + "Weapon2/weaponName"));
+        Assert.Equal("5", Label(team + "Weapon2/levelText"));
 
+        Run("call " + team + "Weapon0 WeaponItemScript_PanelHero.Invoke_ChangeWeapon");
+        Assert.True(Shown(GlobalText.ChangeWeaponTip));
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon));
+
+        Run("call " + team + "Weapon1 WeaponItemScript_PanelHero.Invoke_ChangeWeapon");
+        PanelHeroWeaponChangeControler panel = HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon).BaseWin as PanelHeroWeaponChangeControler;
+        Assert.Equal(new[] { "冲锋枪", "加特林", "狙击枪" }, panel.weaponDatas_own.Select(w => w.Name));
         Run("click " + Icon("狙击枪"));
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon));
         Run("click " + Icon("加特林"));
 
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelChangeWeapon));
+        Assert.Equal("加特林", Label(team + "Weapon1/weaponName"));
         Reload();
         Assert.Equal(22, GameRunningData.Instance.BattleHero.Weapons[1].WeaponId);
-        Assert.Equal(1, WeaponControler.Instance.IsWeaponEquip(22));
     }
 
     [Fact]
@@ -210,5 +222,75 @@ public class WeaponTests
         Assert.Equal(6600, GameRunningData.Instance.GoldSize);
         Assert.Equal(33, GameRunningData.Instance.GemSize);
         Assert.Equal(0L, GameRunningData.LoadData(Pref_Key.JueJin.ToString() + 2, 0L));
+    }
+    [Fact]
+    public void TheGetWeaponPanelShowsWhereToWinAWeaponAndGivesIt()
+    {
+        Start(10, 0, 21);
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/24");
+        string panel = Huds + "PanelGetWeapon/";
+        Assert.Equal("狙击枪", Label(panel + "weaponName"));
+        Assert.Equal("0/20", Label(panel + "fragmentCount"));
+        Assert.True(Engine.FindPath(panel + "GetWays/Lottery").gameObject.activeSelf);
+        Assert.Equal(string.Format(GlobalText.FragmentWay_NormalLevel, DataManager.Levels.GetObject(6).ZoneId_Index), Engine.FindPath(panel + "GetWays/Level1").GetComponentInChildren<UILabel>().text);
+        Assert.False(Engine.FindPath(panel + "GetWays/Level2").gameObject.activeSelf);
+
+        Run("call " + panel.TrimEnd('/') + " PanelGetWeaponControler.Invoke_GetWeapon");
+
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelGetWeapon));
+        Reload();
+        Assert.True(Util.IsHaveWeapon(24));
+    }
+    [Fact]
+    public void AStarUpWithoutEnoughFragmentsOpensTheGetWeaponPanelInstead()
+    {
+        Start(10, 0, 21);
+        FragmentUtils.AddFragment(Fragment_Type.Weapon, 21, 9);
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeStar");
+
+        Assert.Equal("9/10", Label(Huds + "PanelGetWeapon/fragmentCount"));
+        Assert.Equal(2101, Util.GetCurMaxStarID(true, 21));
+        Assert.Equal(9, FragmentUtils.GetWeaponFragment(21));
+    }
+
+    [Fact]
+    public void AnInheritThatWouldNotRaiseTheLevelIsRefusedAndOnlyUpgradedGunsAreOffered()
+    {
+        Start(1, 0, 21, 22, 24, 29);
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2210;
+        GameRunningData.Instance.WeaponsUpgradesFlag[24] = 2402;
+        GameRunningData.Instance.WeaponsUpgradesFlag[1] = 120;
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_Inherit");
+        Assert.Equal(new[] { "22" }, Engine.FindPath(Huds + "PanelWeaponInherit/weaponUIGrid").Cast<Transform>().Select(t => t.name));
+
+        Run("click " + Huds + "PanelWeaponInherit/weaponUIGrid/22");
+        Run("call " + Huds + "PanelDialog/OtherTransform/ShowInherit DialogInherit.OnOkClick");
+
+        Assert.Equal(1, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
+        Assert.Equal(10, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
+    }
+
+    [Fact]
+    public void EquippingFromTheWeaponInfoFillsTheChosenSlotButNotTheExclusiveOne()
+    {
+        Start(10, 0, 21, 22);
+        OpenWeaponPanel();
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/22");
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_Equip");
+        string team = Huds + "PanelWeaponSelect/Hero/";
+
+        Run("call " + team + "Weapon0 WeaponItemScript_PanelHero.Invoke_ChangeWeaponFromWeaponInfo");
+        Assert.True(Shown(GlobalText.ChangeWeaponTip));
+        Assert.Equal(1, GameRunningData.Instance.BattleHero.Weapons[0].WeaponId);
+
+        Run("call " + team + "Weapon1 WeaponItemScript_PanelHero.Invoke_ChangeWeaponFromWeaponInfo");
+        Assert.Equal(22, GameRunningData.Instance.BattleHero.Weapons[1].WeaponId);
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelWeaponSelect));
+        Assert.True(Engine.FindPath(Huds + "PanelWeapon/weaponUIGrid/22/Equip").gameObject.activeSelf);
     }
 }

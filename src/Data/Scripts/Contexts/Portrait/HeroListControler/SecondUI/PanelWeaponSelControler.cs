@@ -16,6 +16,7 @@ public class PanelWeaponSelControler : BaseWin
         base.OnEnable();
         MainButton.OnGroupButtonClick += OnButtonClick;
         BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
+        BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), RefreshUI);
         _lastWitch = -2;
     }
 
@@ -24,6 +25,7 @@ public class PanelWeaponSelControler : BaseWin
         base.OnDisable();
         MainButton.OnGroupButtonClick -= OnButtonClick;
         BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
+        BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), RefreshUI);
     }
 
     public void OnButtonClick(int Group, int which)
