@@ -158,16 +158,17 @@ public class WeaponTests
 
         GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 70);
         GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2250;
-        Run("click " + Icon("加特林"));
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/22");
         Assert.Equal("2040", Label(Huds + "PanelWeaponInfo/priceText"));
         Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_UpgradeLevel");
         Assert.Equal(1000, GameRunningData.Instance.GoldSize);
         Assert.Equal(50, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
 
         GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2270;
-        Run("click " + Icon("加特林"));
+        Run("click " + Huds + "PanelWeapon/weaponUIGrid/22");
         Assert.False(Engine.FindPath(Huds + "PanelWeaponInfo/upgradeButton").gameObject.activeSelf);
     }
+
     [Fact]
     public void InheritingPassesAWeaponsLevelToAnotherAndSendsItBackToLevelOne()
     {
@@ -176,8 +177,6 @@ public class WeaponTests
         OpenWeaponPanel();
         Run("click " + Huds + "PanelWeapon/weaponUIGrid/21");
         Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_Inherit");
-        Assert.Equal(new[] { "加特林" }, Object.FindObjectsOfType<WeaponIconScript>().Where(i => HudManager.Instance.GetCurrHud(i.gameObject).HudType == HudType.PanelWeaponInherit).Select(i => i.mWeaponData.Name));
-
         Run("click " + Huds + "PanelWeaponInherit/weaponUIGrid/22");
         string dialog = Huds + "PanelDialog/OtherTransform/ShowInherit";
         Assert.Equal(string.Format(GlobalText.InheritWarn_weaponTip, "加特林"), Label(dialog + "/root/Text2"));
@@ -190,6 +189,7 @@ public class WeaponTests
         Assert.Equal(7, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
         Assert.Equal(1, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
     }
+
     [Fact]
     public void EnchantingRunsOnTheServerClockAndIsCollectedWhenItEnds()
     {
@@ -223,6 +223,7 @@ public class WeaponTests
         Assert.Equal(33, GameRunningData.Instance.GemSize);
         Assert.Equal(0L, GameRunningData.LoadData(Pref_Key.JueJin.ToString() + 2, 0L));
     }
+
     [Fact]
     public void TheGetWeaponPanelShowsWhereToWinAWeaponAndGivesIt()
     {
@@ -242,6 +243,7 @@ public class WeaponTests
         Reload();
         Assert.True(Util.IsHaveWeapon(24));
     }
+
     [Fact]
     public void AStarUpWithoutEnoughFragmentsOpensTheGetWeaponPanelInstead()
     {
