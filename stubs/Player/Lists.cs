@@ -14,7 +14,7 @@ public static class Lists
     {
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
-        "Battle: BattleScene, BattleUIController",
+        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
@@ -99,6 +99,30 @@ public static class Lists
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=500 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
+        "Hud/PanelLoading: HudBase HudType=PanelLoading, Loading",
+        "Hud/GiftBanJia: HudBase HudType=GiftBanJia, Gift",
+        "Hud/GiftVip: HudBase HudType=GiftVip, Gift",
+        "Hud/GiftZunXiang: HudBase HudType=GiftZunXiang, Gift",
+        "Hud/PanelGuide: HudBase HudType=PanelGuide LevelType=Default, GuideUIControler",
+        "Hud/PanelBattleStats: HudBase HudType=PanelBattleStats, BattleStatsPanelController",
+        "Hud/PausePanel: HudBase HudType=PausePanel LevelType=DialogUI, BattlePausePanelController",
+        "Prefab/Zombie/: Zombie",
+        "Prefab/Zombie/LifeBar/: LifeBar",
+        "Prefab/Weapon/: Weapon_Hero",
+        "Prefab/Weapon/Dao/: Weapon_Dagger",
+        "Prefab/Bullet/: Bullet, Weapon_ColliderForBullet",
+        "Prefab/Loot/Gold: Loot_Gold",
+        "Prefab/Loot/Gem: Loot_Gem",
+        "Prefab/Loot/Random: Loot_Random",
+        "Prefab/Loot/Weapon_Slayer: Loot_Weapon weaponId=29",
+        "Prefab/Effect/: ",
+        "Prefab/Effect/NewDamageText: NewDamageText",
+        "Prefab/Effect/ResurrectionFighter: ResurrectionFighter",
+        "Prefab/Weapons/GunHit/: ",
+        "Prefab/UI/HeroHead/: ",
+        "Prefab/UI/WinLight: PlayOnceAnimation",
+        "Prefab/UI/GJJB: PlayOnceAnimation",
+        "Prefab/UI/CompleteAircraft: ",
     };
 
     public static void Register()
