@@ -167,7 +167,7 @@ public class HeroTests
         Run("click " + PathOf(HudType.PanelMap) + "Normal/Grid/1/4");
         Run("call " + PathOf(HudType.PanelQuest) + " QuestUIControler.Invoke_OpenTeam");
         string team = PathOf(HudType.PanelTeam);
-        Assert.Equal("60", Label(team + "heroItem/FightingText"));
+        Assert.Equal("60", Label(team + "Hero/FightingText"));
         Assert.Equal("60", Label(team + "Partner0/partnerRoot/FightingText"));
         Assert.True(Shown(team + "Partner1/EmptyRoot"));
     }
