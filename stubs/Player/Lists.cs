@@ -9,12 +9,13 @@ using UnityEngine;
 
 public static class Lists
 {
-    /// <summary>Scene name → the scripts on its root objects, one root object each, named after the script.</summary>
+    /// <summary>Scene name → the scripts on its root objects, one root object each, named after the script;
+    /// after ';', children as in a prefab entry, their path starting at a root object.</summary>
     static readonly string[] Scenes =
     {
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
-        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton",
+        "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton; BattleUIController/attackButtons/Gun1: WeaponButton Index=1 value=-1; BattleUIController/attackButtons/Gun2: WeaponButton Index=2 value=-2",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>
@@ -126,10 +127,16 @@ public static class Lists
         foreach (string entry in Scenes)
         {
             string[] parts = entry.Split(new[] { ':' }, 2);
-            string[] scripts = parts[1].Split(',').Select(s => s.Trim()).ToArray();
+            string[] pieces = parts[1].Split(';');
             Engine.Scenes[parts[0].Trim()] = () =>
             {
-                foreach (string script in scripts) AddScripts(new GameObject(script), script);
+                foreach (string script in pieces[0].Split(',').Select(s => s.Trim()))
+                    AddScripts(new GameObject(script.Split(' ')[0]), script);
+                foreach (string piece in pieces.Skip(1))
+                {
+                    string[] path = piece.Split(new[] { ':' }, 2)[0].Trim().Split(new[] { '/' }, 2);
+                    Build(Engine.FindPath(path[0]).gameObject, ";" + path[1] + piece.Substring(piece.IndexOf(':') < 0 ? piece.Length : piece.IndexOf(':')));
+                }
             };
         }
         foreach (string entry in Prefabs)
