@@ -13,8 +13,4 @@ public class GuideUIControler : BaseWin
     public static bool IsGuiding() { return false; }
     public bool StartGuideZoneByID(int ZoneID) { return false; }
 }
-public class BattleStatsPanelController : BaseWin
-{
-    public void Show() { }
-}
 

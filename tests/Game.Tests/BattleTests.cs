@@ -350,7 +350,7 @@ public class BattleTests
         Assert.Equal((int)(1500 * QuestObjective_Gold.GoldRate), gold.GoldByScore());
         giant.TakeDamage(1500);
         Engine.Step(2);
-        Assert.Equal(4, gold.bossLifeStage);
+        Assert.Equal(3, gold.bossLifeStage);
         Assert.True(gold.isFinished);
     }
 

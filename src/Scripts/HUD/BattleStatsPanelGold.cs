@@ -27,7 +27,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
         levelData = BattleScene.Instance.levelData;
         if (levelData.Type == (int)LevelType.SceneType.抢同剑令)
         {
-            int index = (levelData.Id % 1000) % 100;
+            int index = (levelData.Id % 1000) / 100;
             GameRunningData.SaveTJLTypeCountData(index, -1);
             GameRunningData.SaveData(Pref_Key.TJLCoolDownTime.ToString() + index, DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime()) / 1000);
         }

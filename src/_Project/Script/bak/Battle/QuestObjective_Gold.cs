@@ -11,8 +11,9 @@ public class QuestObjective_Gold : QuestObjective
     public const float GoldRate = 0.5f;
 
     public float scoreCount;
-    //1~3 为血量阶段，4 为打死
+    //1~3 为血量阶段（结算的 B/A/S）
     public int bossLifeStage = 1;
+    public bool bossKilled;
     public float timeLimit;
     public float extraTime;
     public int bossId;
@@ -25,6 +26,7 @@ public class QuestObjective_Gold : QuestObjective
         bossId = (int)param;
         scoreCount = 0;
         bossLifeStage = 1;
+        bossKilled = false;
         extraTime = 0;
     }
 
@@ -45,14 +47,15 @@ public class QuestObjective_Gold : QuestObjective
             if (!(enemy is Zombie) || enemy.id != bossId)
                 continue;
             scoreCount = Mathf.Max(scoreCount, enemy.lifeMax - enemy.life);
-            int stage = enemy.Dying ? 4 : (enemy.life > enemy.lifeMax * 2 / 3 ? 1 : (enemy.life > enemy.lifeMax / 3 ? 2 : 3));
+            int stage = enemy.life > enemy.lifeMax * 2 / 3 ? 1 : (enemy.life > enemy.lifeMax / 3 ? 2 : 3);
+            bossKilled |= enemy.Dying;
             if (stage > bossLifeStage)
             {
-                extraTime += StageExtraTime * Mathf.Min(stage, 3) - StageExtraTime * Mathf.Min(bossLifeStage, 3);
+                extraTime += StageExtraTime * (stage - bossLifeStage);
                 bossLifeStage = stage;
             }
         }
-        if (bossLifeStage >= 4 || TimeLeft <= 0)
+        if (bossKilled || TimeLeft <= 0)
             isFinished = true;
     }
 
