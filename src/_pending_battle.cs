@@ -5,14 +5,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class GuideUIControler : BaseWin
-{
-    public GuideData currGuide;
-    public List<GuideData> currZoneGuides;
-    public static bool IsGuideProcess() { return false; }
-    public static bool IsGuiding() { return false; }
-    public bool StartGuideZoneByID(int ZoneID) { return false; }
-}
 public class BattleStatsPanelController : BaseWin
 {
     public void Show() { }

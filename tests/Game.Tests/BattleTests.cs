@@ -18,6 +18,7 @@ public class BattleTests
         if (weapons.Length > 0)
         {
             GameRunningData.Instance.CurrLevel = 5;
+            GameRunningData.Instance.FinishedGuideZoneID.AddRange(new[] { 1, 2 });
             GameRunningData.Instance.BattleHero = new BattleHeroData { HeroId = 2, Weapons = weapons.Select(w => new BattleWeapon { WeaponId = w }).ToArray() };
         }
         Player.Run("scene Battle");

@@ -169,6 +169,8 @@ public class ShopTests
     public void EachGiftWindowOpensWithItsGiftWhenItsRuleSays()
     {
         Start();
+        // 新手指引走完（最后一组 503）后才弹礼包
+        GameRunningData.Instance.FinishedGuideZoneID.Add(503);
         Open(HudType.PanelShop);
         Assert.Equal(32, OpenGift(HudType.GiftBanJia));
         GiftControler.Instance.ShowHeroGift(100);
