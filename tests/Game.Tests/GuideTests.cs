@@ -27,7 +27,7 @@ public class GuideTests
     }
 
     /// <summary>A new player who starts the game: past the copyright, through loading into the tutorial battle.</summary>
-    static Hero NewPlayerInTheTutorial()
+    static Hero NewPlayerInTheTutorial(System.Action setUp = null)
     {
         GameRunningData.Instance = null;
         GameRunningData.HadShowedCopyright = false;
@@ -35,6 +35,9 @@ public class GuideTests
             SimInput.SetAxis(axis, 0);
         Player.Boot(null);
         PlayerPrefs.DeleteAll();
+        Random.InitState(7);
+        if (setUp != null)
+            setUp();
         Player.Run("call HudManager/ShowHudRoot/PanelDialog/OtherTransform/Copyright DialogBean.OnOkClick");
         Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
         Player.Run("wait 3");
@@ -60,6 +63,7 @@ public class GuideTests
         Player.Run("wait 5");
         Player.Run("axis Fire 1");
         FightOnTo(hero, 25);
+        Player.Run("wait 1");
         return hero;
     }
 
@@ -182,5 +186,75 @@ public class GuideTests
         Assert.Equal(0, Step());
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
         Assert.Equal(new[] { 1, 2 }, Saved());
+    }
+
+    /// <summary>A player past the tutorial (CurrLevel 0) who starts the game into the hub, with these guide zones done.</summary>
+    static void StartInTheHub(int playerLevel, params int[] finishedZones)
+    {
+        Player.Boot(null);
+        PlayerPrefs.DeleteAll();
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), playerLevel);
+        GameRunningData.Instance = null;
+        GameRunningData.Instance.CurrLevel = 0;
+        GameRunningData.Instance.FinishedGuideZoneID.AddRange(finishedZones);
+        GameRunningData.Save();
+        Object.FindObjectOfType<MainmenuUIControler>().Invoke_StartGame();
+        while (Engine.FindPath("GameUIControler") == null || Engine.FindPath("GameUIControler").GetComponent<GameUIControler>() == null)
+            Engine.Step();
+        Engine.Step(2);
+    }
+
+    [Fact]
+    public void AClickFirstFinishesTheTypingAndStepsOnlyAfterTheTouchDelay()
+    {
+        StartInTheHub(1);
+        Assert.Equal(6, Step());
+        Assert.NotEqual("欢迎来到基地！点击出征打开地图。", Text());
+        Guide().OnClick();
+        Assert.Equal("欢迎来到基地！点击出征打开地图。", Text());
+        Guide().OnClick();
+        Assert.Equal(6, Step());
+        Engine.Run(0.5f);
+        Guide().OnClick();
+        Assert.Equal(7, Step());
+    }
+
+    [Fact]
+    public void TheLevelThreeGuideOpensInTheHubAndItsEndClosesTheGuideProcess()
+    {
+        StartInTheHub(3, 3);
+        Engine.Run(3);
+        Assert.Equal("角色可以升级了，去角色界面强化一下吧。", Text());
+        // 这一步记为完成：最后一组指引完成，指引流程结束（礼包可以弹出）
+        Assert.Equal(new[] { 3, 503 }, Saved());
+        Assert.False(GuideUIControler.IsGuideProcess());
+        Assert.False(Util.OpenGuide(3));
+
+        Player.Run("click " + Panel);
+        Assert.Equal(0, Step());
+    }
+
+    [Fact]
+    public void ASkipStopsAtAStepThatCopiesAButtonAndTheCopyStepsTheGuide()
+    {
+        NewPlayerInTheTutorial();
+        DataManager.GuideDatas.GetObject(2).CopyButton = "BtnGo";
+        Player.Run("call " + Panel + " GuideUIControler.SkipGuide");
+        Assert.Equal(2, Step());
+        Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
+        Assert.False(Engine.FindPath(Panel + "/BtnGo").gameObject.activeSelf);
+
+        Player.Run("click " + Panel + "/CopyButton/BtnGo");
+        Assert.Equal(3, Step());
+        Assert.True(Engine.FindPath(Panel + "/BtnGo").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ACameraStepThatGoesOnByItselfStepsTheGuideWhenThePanEnds()
+    {
+        NewPlayerInTheTutorial(() => DataManager.GuideCameraDatas.GetObject(1).AutoNextGuide = true);
+        Assert.Equal(1, Step());
+        Player.Run("wait 3");
+        Assert.Equal(2, Step());
     }
 }
