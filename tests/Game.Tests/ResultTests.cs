@@ -83,11 +83,16 @@ public class ResultTests
     [Fact]
     public void ANewPlayerWinsTheTutorialBattleAndGoesOnToTheHubAtLevelZero()
     {
+        const string Guide = Huds + "PanelGuide";
         Player.Boot(null);
         PlayerPrefs.DeleteAll();
         GameRunningData.Instance = null;
-        Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame", "wait 3");
+        Run("call " + Huds + "PanelDialog/OtherTransform/Copyright DialogBean.OnOkClick",
+            "call MainmenuUIControler MainmenuUIControler.Invoke_StartGame", "wait 3");
         Assert.Equal(0, BattleScene.Instance.levelData.Id);
+        // 指引：点屏幕、摇杆、开火；到撤离街道的指引时跳过它，跑到撤离点
+        Run("click " + Guide, "click " + Guide, "axis Horizontal 1", "wait 5", "axis Fire 1");
+        Run("axis Horizontal 1", "axis Fire 1", "wait 60", "click Street_Escape(Clone)", "click Street_Escape(Clone)/Skip");
         PlayToTheEnd(true);
         Assert.True(Shown(Win + "coinLabel"));
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
