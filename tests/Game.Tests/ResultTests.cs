@@ -211,4 +211,48 @@ public class ResultTests
         Assert.Equal("21", Label(weapon + "/currLevel"));
         Assert.Equal((gold - 840).ToString(), Label(Upgrade + "m_Price/Gold"));
     }
+
+    [Fact]
+    public void AReplayedLevelKeepsTheBestStarsAndTheFurthestLevelAndGivesNoFragment()
+    {
+        Start(5, true);
+        GameRunningData.Instance.LevelScore[4] = new bool[] { true, false, false };
+        GameRunningData.Save();
+        GameRunningData.SaveData(Pref_Key.HasVIP.ToString(), true);
+        EnterFromMap(4);
+        int gold = GameRunningData.Instance.GoldSize;
+        int fragments = GameRunningData.Instance.HeroFragments[301];
+        PlayToTheEnd(true);
+
+        Assert.Equal(new[] { true, true, true }, GameRunningData.Instance.LevelScore[4]);
+        Assert.Equal(5, GameRunningData.Instance.CurrLevel);
+        Assert.Equal(fragments, GameRunningData.Instance.HeroFragments[301]);
+        // VIP：金币和经验翻倍
+        Assert.Equal(gold + 2 * 180, GameRunningData.Instance.GoldSize);
+        Assert.Equal(2 * 80 - 100, GameRunningData.LoadData(Pref_Key.Player_Experience.ToString(), 0));
+    }
+
+    [Fact]
+    public void AnUpgradeOfferIsRefusedAboveThePlayersLevelAndWithoutEnoughGoldAndSpendsNothing()
+    {
+        Start(4, true);
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 20);
+        GameRunningData.Instance.GoldSize = 1000;
+        EnterFromMap(5);
+        PlayToTheEnd(true);
+        Run("wait 8", "call " + Stats + " BattleStatsPanelController.OnClickContinue");
+        int gold = GameRunningData.Instance.GoldSize;
+        string weapon = Upgrade + "heroWeaponRoot/0/BattleOverUpgradeItem(Clone)";
+
+        Run("call " + weapon + " BattleOverUpgradeItem.OnUpgradeClick");
+        Assert.Equal(GlobalText.SimpleText_PlayLevelLimit, Label(Huds + "PanelSimpleDialog/OtherTransform/Text"));
+        Assert.NotNull(Hud(HudType.GiftExp));
+
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 30);
+        GameRunningData.Instance.GoldSize = 839;
+        Run("call " + weapon + " BattleOverUpgradeItem.OnUpgradeClick");
+        Assert.NotNull(Hud(HudType.GiftFirst)); // 缺金币：弹出礼包
+        Assert.Equal(839, GameRunningData.Instance.GoldSize);
+        Assert.Equal(120, GameRunningData.Instance.WeaponsUpgradesFlag[1]);
+    }
 }
