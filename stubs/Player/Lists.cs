@@ -1,7 +1,7 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
 // An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
 // wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
-// array items). Objects built from them are placeholders (see Placeholders).
+// array items); "null" leaves it empty. Objects built from them are placeholders (see Placeholders).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -29,7 +29,7 @@ public static class Lists
         "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF; Version: GetVersionName",
         "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit; DailyAward: DailyAwardsUI; DailyAward/Count: UILabel; DailyAward/Text: UILabel; DailyAward/DayItem; DailyAward/Name: UILabel; DailyAward/Quality",
-        "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide; GirlSay/Girl/GirlText: UILabel, GuideTextTypewriterEffect; GirlSay/Girl/GirlNme: UILabel; GirlSay/Girl/NPC; GirlSay/Girl/CenterBG: UI2DSprite",
+        "Hud/PanelGuide: GuideUIControler guideStreetControler=null, HudBase LevelType=Default HudType=PanelGuide; GirlSay/Girl/GirlText: UILabel, GuideTextTypewriterEffect; GirlSay/Girl/GirlNme: UILabel; GirlSay/Girl/NPC; GirlSay/Girl/CenterBG: UI2DSprite",
         "Prefab/Guide/Street_Escape: GuideStreetControler",
         "Prefab/UI/HeroHead/: UI2DSprite",
         "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
@@ -180,7 +180,9 @@ public static class Lists
                 string[] kv = assignment.Split('=');
                 FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-                if (typeof(UnityEngine.Object).IsAssignableFrom(item))
+                if (kv[1] == "null")
+                    Placeholders.LeaveEmpty(c, kv[0]);
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(item))
                     f.SetValue(c, References(go.transform, kv[1], item, f.FieldType.IsArray));
                 else
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

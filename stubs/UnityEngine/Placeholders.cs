@@ -62,6 +62,11 @@ namespace UnityEngine
                     if (t.gameObject.placeholder && !(c is Transform)) Fill(c);
         }
 
+        static readonly HashSet<string> empty = new HashSet<string>();
+
+        /// <summary>A serialized field that the inspector leaves empty: the placeholder rule leaves it null.</summary>
+        public static void LeaveEmpty(Component c, string field) { empty.Add(c.GetInstanceID() + "." + field); }
+
         static void Fill(Component c)
         {
             Type type = c.GetType();
@@ -71,7 +76,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in Fields(type))
                 {
-                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
+                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null || empty.Contains(c.GetInstanceID() + "." + f.Name)) continue;
                     object value = BlankValue(c, f.FieldType, f.Name);
                     if (value != null) f.SetValue(c, value);
                 }
