@@ -146,7 +146,7 @@ public class GuideTests
     }
 
     [Fact]
-    public void TheStreetGuideAtTheEscapeShowsTheStreetAndItsLastStepEndsTheBattle()
+    public void TheStreetGuideAtTheEscapeShowsTheStreetAndTheLevelEndGuideEndsTheBattle()
     {
         Hero hero = TutorialToTheStreetGuide();
         Assert.Equal(4, Step());
@@ -155,20 +155,28 @@ public class GuideTests
         Assert.False(BattleScene.Instance.enemiesRoot.gameObject.activeSelf);
         Assert.Equal(Vector3.zero, BattleScene.Instance.otherObjectRoot.localScale);
         Assert.False(BattleUIController.Instance.streetRoot.activeSelf);
+        Assert.Equal(new[] { 1, 2 }, Saved());
 
+        // 街道留到关卡结束；跑到撤离点（x=30）才开启关卡结束的指引
         Player.Run("click " + Panel);
+        Assert.Equal(0, Step());
+        Assert.NotNull(Engine.FindPath("Street_Escape(Clone)"));
+        Player.Run("axis Horizontal 1");
+        Player.Run("wait 3");
+        Assert.True(hero.transform.position.x >= 30);
         Assert.Equal("干得漂亮，我们安全了！", Text());
         Assert.Null(Engine.FindPath("Street_Escape(Clone)"));
         Assert.Equal(Vector3.one, BattleScene.Instance.otherObjectRoot.localScale);
         Assert.True(BattleUIController.Instance.streetRoot.activeSelf);
-        Assert.Equal(new[] { 1, 2 }, Saved());
+        Assert.Equal(new[] { 1, 2, 106 }, Saved());
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
 
         Player.Run("click " + Panel);
-        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
+        Assert.True(Engine.FindPath("HudManager/ShowHudRoot/PanelBattleStats/_battleStatsPanelWin").gameObject.activeSelf);
     }
 
     [Fact]
-    public void SkippingTheStreetGuideEndsItAndTheBattlesEndSavesIt()
+    public void SkippingTheStreetGuideEndsItAndTheLevelEndGuideStillEndsTheBattle()
     {
         Hero hero = TutorialToTheStreetGuide();
         Player.Run("click Street_Escape(Clone)");
@@ -176,16 +184,17 @@ public class GuideTests
         Assert.Equal(0, Step());
         Assert.Null(Engine.FindPath("Street_Escape(Clone)"));
         Assert.True(BattleScene.Instance.enemiesRoot.gameObject.activeSelf);
-        Assert.Equal(new[] { 1, 2 }, GameRunningData.Instance.FinishedGuideZoneID.ToArray());
-        Assert.Equal(new[] { 1 }, Saved());
+        Assert.Equal(new[] { 1, 2 }, Saved());
 
-        // 跳过的是最后一步之前：战斗没有结束，走到撤离点才结束，结束时不再打开这组指引
+        // 战斗没有结束，走到撤离点才结束：关卡结束的指引是另一组，照样开启
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
         Player.Run("axis Horizontal 1");
         Player.Run("wait 5");
-        Assert.Equal(0, Step());
+        Assert.Equal(5, Step());
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
+        Player.Run("click " + Panel);
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelBattleStats));
-        Assert.Equal(new[] { 1, 2 }, Saved());
+        Assert.Equal(new[] { 1, 2, 106 }, Saved());
     }
 
     /// <summary>A player past the tutorial (CurrLevel 0) who starts the game into the hub, with these guide zones done.</summary>

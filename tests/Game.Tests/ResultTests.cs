@@ -90,21 +90,28 @@ public class ResultTests
         Run("call " + Huds + "PanelDialog/OtherTransform/Copyright DialogBean.OnOkClick",
             "call MainmenuUIControler MainmenuUIControler.Invoke_StartGame", "wait 3");
         Assert.Equal(0, BattleScene.Instance.levelData.Id);
-        // 指引：点屏幕、摇杆、开火；到撤离街道的指引时跳过它，跑到撤离点
+        // 指引：点屏幕、摇杆、开火；到撤离街道的指引时跳过它，跑到撤离点，关卡结束的指引点过去才结算
         Run("click " + Guide, "click " + Guide, "axis Horizontal 1", "wait 5", "axis Fire 1");
         Run("axis Horizontal 1", "axis Fire 1", "wait 60", "click Street_Escape(Clone)", "click Street_Escape(Clone)/Skip");
-        PlayToTheEnd(true);
+        Run("axis Horizontal 1", "wait 5");
+        Assert.Equal(-1, GameRunningData.Instance.CurrLevel);
+        Assert.Null(Hud(HudType.PanelBattleStats));
+        Run("click " + Guide);
         Assert.True(Shown(Win + "coinLabel"));
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
+        int gold = GameRunningData.Instance.GoldSize;
 
         // 面板落下的动画结束：金币经验滚动、星星亮起，然后点屏幕继续
         Run("call " + Stats + " BattleStatsPanelController.PanelDownFinish", "wait 4");
         Assert.Equal("100", Label(Win + "coinLabel"));
         Assert.Equal("50/100", Label(Win + "playerExp"));
         Assert.True(Shown(Stats + "/TouchText"));
-        Run("call " + Stats + " BattleStatsPanelController.OnClickContinue", "wait 3");
+        Run("call " + Stats + " BattleStatsPanelController.OnClickContinue");
+        // 新手指引结束后的新手礼包：不买，关掉，进基地；奖励只给了一次
+        Run("call " + Huds + "GiftFirst Gift.CloseOwn", "wait 3");
 
         Assert.Equal("Level", Engine.CurrentScene);
+        Assert.Equal(gold, GameRunningData.Instance.GoldSize);
         Assert.NotNull(Hud(HudType.Level_PanelMain));
         GameRunningData.Instance = null;
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
