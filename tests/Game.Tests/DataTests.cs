@@ -68,6 +68,20 @@ public class DataTests
     }
 
     [Fact]
+    public void EverySurviveLevelHasAStageWithItsOwnZombiesForEachWave()
+    {
+        Fresh();
+        foreach (LevelData level in DataManager.Levels.Objects.Where(l => l.QuestObjectiveType == LevelData.QUEST_TYPE_Survive))
+        {
+            int waves = int.Parse(level.QuestObjectiveTarget.Split(',').Last());
+            int spawnId = level.Type == LevelData.TYPE_HARD ? Util.GeHardLevelSpawnID(level.Id) : level.Id;
+            Assert.Equal(waves, level.StageQuestObjectiveTarget.Split(',').Length);
+            for (int stage = 0; stage < waves; stage++)
+                Assert.Contains(DataManager.GetLevelSpawners(spawnId).Objects, s => s.StageLevel == stage && s.ZombieId > 0);
+        }
+    }
+
+    [Fact]
     public void CheckDataReportsASpawnerWithAnUnknownZombie()
     {
         string[] errors = ErrorsWith("LevelSpawner", lines => lines.Concat(new[] { "3,0,0,999,,Attacking,1,1,1,0,0,0,1,2,0,0,8,0,,0,0" }).ToArray(), CheckData.Check);

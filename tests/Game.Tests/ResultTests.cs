@@ -119,6 +119,17 @@ public class ResultTests
     }
 
     [Fact]
+    public void AFourWaveSurviveLevelIsWonWhenItsFourthWaveIsCleared()
+    {
+        Start(2, true);
+        EnterFromMap(3);
+        PlayToTheEnd(true);
+        Assert.Equal(4, BattleScene.Instance.currHeroStage);
+        Assert.True(Shown(Win + "coinLabel"));
+        Assert.Equal(3, GameRunningData.Instance.CurrLevel);
+    }
+
+    [Fact]
     public void AWonLevelGivesItsRewardsAndAFirstFragmentOnceOpensTheNextLevelAndShowsTheLevelUp()
     {
         Start(3, true);
