@@ -242,10 +242,13 @@ public class ShopTests
     [Fact]
     public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
     {
-        Start();
+        Start(gems: 29);
         string path = Open(HudType.GiftXinBing);
         ((Gift)HudManager.Instance.GetOpenHud(HudType.GiftXinBing).BaseWin).Show(DataManager.GiftDatas.GetObject(31));
         Assert.Equal(8, OpenGift(HudType.GiftXinBing));
+        Player.Run("click " + path + "/Ok");
+        Assert.Equal(0, Saved().GoldSize);
+        Util.GetGoldAndGem(0, 1);
         Player.Run("click " + path + "/Ok");
         Assert.Equal(3000, Saved().GoldSize);
         Assert.Equal(50, Saved().GemSize);
@@ -268,6 +271,20 @@ public class ShopTests
         Player.Run("click " + list + "/giftRoot/GiftDailyFree/Ok_B");
         Assert.False(Saved().LuckyGiftIsBuy);
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
+    }
+
+    [Fact]
+    public void FreeGiftTabOnlyTipsOnceTheNewbieGiftIsBought()
+    {
+        Start();
+        GameRunningData.Instance.LuckyGiftIsBuy = true;
+        string list = Open(HudType.PanelGift);
+        Debug.Logged.Clear();
+        Player.Run("click " + list + "/tabs/Free");
+        Assert.DoesNotContain(Debug.Logged, l => l.StartsWith("Exception: "));
+        Assert.Equal("当前金币不足!", Engine.FindPath("HudManager/ShowHudRoot/PanelSimpleDialog/OtherTransform/Text").GetComponent<UILabel>().text);
+        Player.Run("click " + list + "/tabs/Weapon");
+        Assert.Equal(7, Engine.FindPath(list + "/giftRoot/GiftWeapon").GetComponent<Gift>()._giftData.Id);
     }
 
     [Fact]

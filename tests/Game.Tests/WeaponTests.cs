@@ -63,7 +63,7 @@ public class WeaponTests
         GameRunningData.Instance.BattleHero.Weapons[1] = new BattleWeapon { WeaponId = 21 };
         OpenWeaponPanel();
 
-        Assert.Equal(10, Object.FindObjectsOfType<WeaponIconScript>().Length);
+        Assert.Equal(12, Object.FindObjectsOfType<WeaponIconScript>().Length);
         string smg = Huds + "PanelWeapon/weaponUIGrid/21", gatling = Huds + "PanelWeapon/weaponUIGrid/22", sniper = Huds + "PanelWeapon/weaponUIGrid/24";
         Assert.Equal("1", Label(smg + "/weaponLevel"));
         Assert.Equal("7", Label(gatling + "/weaponLevel"));
