@@ -173,6 +173,19 @@ public class HeroTests
     }
 
     [Fact]
+    public void TheTeamPanelsHeroModelHoldsItsWeaponAndATapPlaysTheLevelUpEffect()
+    {
+        Start();
+        Run("click " + PathOf(HudType.Level_PanelMain) + "BtnMap");
+        Run("click " + PathOf(HudType.PanelMap) + "Normal/Grid/1/4");
+        Run("call " + PathOf(HudType.PanelQuest) + " QuestUIControler.Invoke_OpenTeam");
+        string model = PathOf(HudType.PanelTeam) + "Hero/ItemRoot/mht(Clone)";
+        Assert.True(Shown(model + "/weaponMount/1"));
+        UICamera.Notify(Engine.FindPath(model).gameObject, "OnClick", null);
+        Assert.Equal(1, Engine.FindPath(model + "/footEffectpos").childCount);
+    }
+
+    [Fact]
     public void TheGetHeroPanelShowsTheFragmentsAndWaysAndGivesTheHero()
     {
         Start();

@@ -331,6 +331,15 @@ public class Util
         root.DestroyAllChild();
         Transform hero = PoolManager.Instance.BorrowResource(heroData.UIPrefabPath).transform;
         root.AttachChild(hero, true);
+        //展示用：不参与战斗更新，带上角色数据和手上的武器（同新手指引里的展示角色）
+        Hero h = hero.GetComponent<Hero>();
+        h.id = heroData.Id;
+        h.ignoreUpdate = true;
+        h.Init(null);
+        h.weaponMount.DestroyAllChild();
+        h.weapons = new BattleWeapon[] { new BattleWeapon { WeaponId = weaponId } };
+        h.weaponIndex = 0;
+        h.UpdateWeapon(DataManager.GetBaseWeaponData(weaponId), false);
         HeroAnimShow show = hero.GetComponent<HeroAnimShow>();
         if (show == null)
             show = hero.gameObject.AddComponent<HeroAnimShow>();
