@@ -207,9 +207,10 @@ public class WeaponTests
         Assert.Contains(Label(Huds + "PanelJueJining/juejinCdT/showTime"), new[] { "120:00", "119:59" });
         Assert.Equal("3300", Label(Huds + "PanelJueJining/Gold"));//6000 金币 * 一半时间 * (1 + 10 级 / 100)
         Run("call " + Huds + "PanelJueJining PanelJueJiningControler.CloseOwn");
-        Run("call GameUIControler GameUIControler.OpenMain");
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
         Run("click " + Huds + "Level_PanelMain/BtnJueJin");
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelJueJining));
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelJueJin));
 
         ServerTime.Instance.SetTime(started.AddHours(4));
         Run("wait 1");
@@ -217,7 +218,8 @@ public class WeaponTests
         Assert.Equal("6600", Label(Huds + "PanelJueJining/Gold"));
         Run("call " + Huds + "PanelJueJining PanelJueJiningControler.GetJuejin");
 
-        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelJueJin));
+        Run("call " + Huds + "PanelJueJin PanelJueJinControler.CloseOwn");
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
         Reload();
         Assert.Equal(6600, GameRunningData.Instance.GoldSize);
         Assert.Equal(33, GameRunningData.Instance.GemSize);

@@ -75,13 +75,21 @@ public class HudManager : MonoBehaviour
                 continue;
             if ((closeOthers && other.LevelType >= HudLevelType.UI) || (levelType == HudLevelType.UI && other.LevelType == HudLevelType.UI))
             {
+                //没指定返回的窗口时，顶替的界面回到哪里就回到哪里（它没有返回处时回到它）
+                if (lastHud == HudType.None && levelType == HudLevelType.UI && other.LevelType == HudLevelType.UI)
+                {
+                    HudType back = other.LastHud != HudType.None ? other.LastHud : other.HudType;
+                    if (back != hudType)
+                        lastHud = back;
+                }
                 Close(other);
             }
         }
 
         if (hud == null)
         {
-            GameObject go = Instantiate(prefab, ShowHudRoot.transform);
+            //先在（不激活的）HideHudRoot 下创建、登记为打开，再移到 ShowHudRoot 激活：OnEnable 里打开的界面能顶替它
+            GameObject go = Instantiate(prefab, HideHudRoot.transform);
             go.name = hudType.ToString();
             hud = go.GetComponent<HudBase>();
             hud.HudType = hudType;
@@ -90,13 +98,14 @@ public class HudManager : MonoBehaviour
             hud.hcd = DataManager.HudCsvDatas.GetObject(hudType.ToString());
             AllHuds[hudType] = hud;
             Show(hud, lastHud);
+            go.transform.SetParent(ShowHudRoot.transform, false);
             hud.BaseWin.Init();
         }
         else
         {
             //隐藏的窗口移回 ShowHudRoot（重新激活，OnEnable）
-            hud.transform.SetParent(ShowHudRoot.transform, false);
             Show(hud, lastHud);
+            hud.transform.SetParent(ShowHudRoot.transform, false);
         }
 
         if (playSound && hud.hcd != null)
