@@ -110,7 +110,9 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static string dataPath { get { return Path.Combine(Resources.Root, "..", ".."); } }
+        /// <summary>The project's Assets folder: a checkout under the temp folder (the game reads and writes design
+        /// files a few folders above it).</summary>
+        public static string dataPath { get { return Path.Combine(Path.GetTempPath(), "unity-player", "Client", "Project", "Assets"); } }
         public static string persistentDataPath { get { return Path.GetTempPath(); } }
         public static string version { get; set; } = "1.0";
         public static string loadedLevelName { get { return Engine.CurrentScene; } }

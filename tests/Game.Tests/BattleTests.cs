@@ -303,6 +303,14 @@ public class BattleTests
         Assert.Equal(data.PartnerID, GameRunningData.Instance.BattleAllPartners[0].HeroId);
         Assert.True(hero.autoBattle);
         Assert.Equal(data.TimeScale, Time.timeScale);
+
+        // 打完一场，结果记进设计目录的 MockFights.csv
+        string file = System.IO.Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");
+        if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
+        BroadcastMsg.Instance.Broadcast(MSG_HUD.QUEST_FINISH.ToString());
+        string[] rows = System.IO.File.ReadAllLines(file);
+        Assert.Equal("LevelID,HeroLife,HeroDieTime,PartnerLife,PlayTime", rows[0]);
+        Assert.StartsWith(data.LevelID + "," + hero.life + ",0,", rows[1]);
     }
 
     [Fact]

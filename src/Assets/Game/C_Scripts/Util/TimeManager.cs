@@ -53,9 +53,10 @@ public class MemoryTools
         return File.Exists(path) ? File.ReadAllText(path) : null;
     }
 
-    /// <summary> cover 时覆盖原文件，否则追加 </summary>
+    /// <summary> cover 时覆盖原文件，否则追加（没有的目录先建好） </summary>
     public static void WriteFile(string path, string content, bool cover)
     {
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
         if (cover)
             File.WriteAllText(path, content);
         else
