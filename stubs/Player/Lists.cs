@@ -84,7 +84,7 @@ public static class Lists
         "Prefab/UI/MailItem: MailItem",
         "Hud/PanelMailInfo: MailInfoUIControler, HudBase HudType=PanelMailInfo LevelType=DialogUI",
         "Hud/GiftVipBox: PanelVipControler, HudBase HudType=GiftVipBox; Text1: UILabel; Text2: UILabel; Price1: UILabel; Price2: UILabel; XQ; Btn_Buy; dailyget/Gold: SimpleItemUI; dailyget/Gem: SimpleItemUI; dailyget/Exp: SimpleItemUI; VipRewardCountdown: VipRewardCountdown showHour=true; VIP1: MainButton Group=6 ButtonID=1 startsActive=true; VIP2: MainButton Group=6 ButtonID=2; VIP3: MainButton Group=6 ButtonID=3; VIP4: MainButton Group=6 ButtonID=4",
-        "Hud/PanelMap: MapUIControler mainTabBtn=Tabs/1|Tabs/3 NormalUIGrid=Normal/Grid HardUIGrid=Hard/Grid titleRoot=Title GoRewards=Rewards/0|Rewards/1|Rewards/2, HudBase HudType=PanelMap; Tabs/1: MainButton Group=8 ButtonID=1; Tabs/3: MainButton Group=8 ButtonID=3; Title/1: UILabel; Title/3: UILabel",
+        "Hud/PanelMap: MapUIControler mainTabBtn=Tabs/1|Tabs/3 NormalUIGrid=Normal/Grid HardUIGrid=Hard/Grid titleRoot=Title GoRewards=Rewards/0|Rewards/1|Rewards/2, HudBase HudType=PanelMap; Tabs/1: MainButton Group=8 ButtonID=1; Tabs/3: MainButton Group=8 ButtonID=3; Title/1: UILabel; Title/3: UILabel; Normal: UIPanel, UIScrollView; Hard: UIPanel, UIScrollView",
         "Prefab/Scene/Map/ZoneScrollView: ZoneItem",
         "Prefab/Scene/Map/Map_TargetEffect_Survive: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
         "Prefab/Scene/Map/Map_TargetEffect_Escape: StreetItem curTypeRoot=Type scoreIcons=Stars; Type/Lock; Type/Cur; Type/Pass; Stars/0; Stars/1; Stars/2",
