@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
 // An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
 // wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
-// array items); an art field's (Sprite, ...) is asset names (blank art). Objects built from them are placeholders (see Placeholders).
+// array items); an art field's (Sprite, ...) is asset names (blank art); "null" leaves it empty. Objects built from them are
+// placeholders (see Placeholders).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -29,7 +30,8 @@ public static class Lists
         "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF; Version: GetVersionName",
         "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit; DailyAward: DailyAwardsUI; DailyAward/Count: UILabel; DailyAward/Text: UILabel; DailyAward/DayItem; DailyAward/Name: UILabel; DailyAward/Quality",
-        "Hud/PanelGuide: GuideUIControler, HudBase LevelType=Default HudType=PanelGuide",
+        "Hud/PanelGuide: GuideUIControler guideStreetControler=null, HudBase LevelType=Default HudType=PanelGuide; GirlSay/Girl/GirlText: UILabel, GuideTextTypewriterEffect; GirlSay/Girl/GirlNme: UILabel; GirlSay/Girl/NPC; GirlSay/Girl/CenterBG: UI2DSprite",
+        "Prefab/Guide/Street_Escape: GuideStreetControler",
         "Prefab/UI/HeroHead/: UI2DSprite",
         "Hud/PanelHero: PanelHeroSelControler, HudBase HudType=PanelHero",
         "Hud/PanelChangeHero: PanelHeroSelControler, HudBase LevelType=DialogUI HudType=PanelChangeHero",
@@ -99,7 +101,9 @@ public static class Lists
         "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
         "Prefab/UI/CengSelect: EndlessCengSelect",
         "Prefab/UI/DianTiCeng: Ceng",
-        "Hud/PanelBattleStats: BattleStatsPanelController, HudBase HudType=PanelBattleStats",
+        "Hud/PanelBattleStats: BattleStatsPanelController, HudBase HudType=PanelBattleStats; _battleStatsPanelWin: BattleStatsPanelWin; _battleStatsPanelWin/lootFragmentUI/WeaponLoot/Root; _battleStatsPanelWin/lootFragmentUI/WeaponLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/HeroLoot/Root; _battleStatsPanelWin/lootFragmentUI/HeroLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/GoldLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/Gold1Loot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/LotteryLoot/Text: UILabel",
+        "Hud/BattleOverUpgrade: BattleOverUpgrade heroWeaponRoot=heroWeaponRoot/0|heroWeaponRoot/1|heroWeaponRoot/2 heroWeaponRoot0=heroWeaponRoot0/0|heroWeaponRoot0/1|heroWeaponRoot0/2, HudBase HudType=BattleOverUpgrade",
+        "Prefab/UI/BattleOverUpgradeItem: BattleOverUpgradeItem",
         "Hud/PausePanel: BattlePausePanelController, HudBase LevelType=DialogUI HudType=PausePanel",
         "Hud/PanelEndlessShop: EndlessShopControler startShopType=2300 boxTrans=Shop/Grid, HudBase HudType=PanelEndlessShop LevelType=DialogUI",
         "Prefab/Zombie/: Zombie",
@@ -179,7 +183,9 @@ public static class Lists
                 string[] kv = assignment.Split('=');
                 FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-                if (typeof(UnityEngine.Object).IsAssignableFrom(item))
+                if (kv[1] == "null")
+                    Placeholders.LeaveEmpty(c, kv[0]);
+                else if (typeof(UnityEngine.Object).IsAssignableFrom(item))
                     f.SetValue(c, References(go.transform, kv[1], item, f.FieldType.IsArray));
                 else
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

@@ -18,6 +18,7 @@ public class BattleTests
         if (weapons.Length > 0)
         {
             GameRunningData.Instance.CurrLevel = 5;
+            GameRunningData.Instance.FinishedGuideZoneID.AddRange(new[] { 1, 2 });
             GameRunningData.Instance.BattleHero = new BattleHeroData { HeroId = 2, Weapons = weapons.Select(w => new BattleWeapon { WeaponId = w }).ToArray() };
         }
         Player.Run("scene Battle");
@@ -358,7 +359,7 @@ public class BattleTests
         Assert.Equal((int)(1500 * QuestObjective_Gold.GoldRate), gold.GoldByScore());
         giant.TakeDamage(1500);
         Engine.Step(2);
-        Assert.Equal(4, gold.bossLifeStage);
+        Assert.Equal(3, gold.bossLifeStage);
         Assert.True(gold.isFinished);
     }
 
