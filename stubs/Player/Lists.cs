@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
 // An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
 // wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
-// array items); an art field's (Sprite, ...) is asset names (blank art); "null" leaves it empty. Objects built from them are
+// array items); an art field's (Sprite, ...) is asset names (blank art); "null" leaves it empty; a handler list is
+// "PATH@Component.Method|..." (PATH from the object, ".." its parent). Objects built from them are
 // placeholders (see Placeholders).
 using System;
 using System.Linq;
@@ -26,7 +27,7 @@ public static class Lists
         "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable; OtherTransform/Text: UILabel; OtherTransform/Gold: UILabel; OtherTransform/Gem: UILabel",
         "Hud/SimpleDialogItem/: UILabel",
         "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem; OtherTransform/GetLottery: DialogGetLottery; OtherTransform/WheelGet: DialogWheelGet; OtherTransform/CharacterStarSuccess: DialogStarSuccess; OtherTransform/CharacterStarSuccess/root/Title/Get; OtherTransform/CharacterStarSuccess/root/Title/Star; OtherTransform/ShowInherit: DialogInherit; OtherTransform/ShowInherit/root/WeaponItem1: WeaponItemScript_PanelHero m_bgSprites=WeaponQuality1|WeaponQuality2|WeaponQuality3; OtherTransform/ShowInherit/root/WeaponItem2: WeaponItemScript_PanelHero m_bgSprites=WeaponQuality1|WeaponQuality2|WeaponQuality3; OtherTransform/ShowInherit/root/Text2: UILabel",
-        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root; BtnGift: HudButton hudType=PanelGift lastHud=Level_PanelMain; GiftShow: LevelMainGiftShow; GiftShow/Hero/heroRoot; GiftShow/Weapon/weaponRoot; BtnGiftFst: HudButton hudType=GiftFirst lastHud=Level_PanelMain; BtnGiftWeapon: HudButton hudType=GiftWeapon lastHud=Level_PanelMain; BtnGiftRole: HudButton hudType=GiftJueSe lastHud=Level_PanelMain",
+        "Hud/Level_PanelMain: LevelMainUIController, HudBase HudType=Level_PanelMain; BtnMap: HudButton hudType=PanelMap lastHud=Level_PanelMain; BtnTJL: HudButton hudType=PanelTJL lastHud=Level_PanelMain; BtnEndless: HudButton hudType=PanelEndLess lastHud=Level_PanelMain; BtnEndless/m_EndlessPrompt; BtnSlot: HudButton hudType=PanelSlot lastHud=Level_PanelMain; BtnSlot/m_SlotPrompt; BtnReward: HudButton hudType=PanelBig_Wheel lastHud=Level_PanelMain; BtnReward/m_wheelPrompt: UILabel; BtnJueJin: HudButton hudType=PanelJueJin lastHud=Level_PanelMain; BtnJueJin/m_JueJinPromot; BtnMail: HudButton hudType=PanelMail lastHud=Level_PanelMain; BtnMail/m_MailPromot; BtnTask: HudButton hudType=PanelMedal lastHud=Level_PanelMain; BtnTask/m_MedalPrompt; BtnDaily: HudButton hudType=PanelDailyAwards lastHud=Level_PanelMain; BtnDaily/m_DailyPrompt; BtnShop: HudButton hudType=PanelShop lastHud=Level_PanelMain; BtnSet: HudButton hudType=PanelSetting lastHud=Level_PanelMain; BtnComplaint: HudButton hudType=PanelTouSu lastHud=Level_PanelMain; BtnExit: HudButton hudType=PanelExit lastHud=Level_PanelMain; UnLock: MainUnLock; UnLock/type/2/Root; UnLock/type/3/Root; UnLock/type/6/Root; UnLock/type/7/Root; BtnGift: HudButton hudType=PanelGift lastHud=Level_PanelMain; GiftShow: LevelMainGiftShow; GiftShow/Hero/heroRoot; GiftShow/Weapon/weaponRoot; BtnGiftFst: HudButton hudType=GiftFirst lastHud=Level_PanelMain onClick=..@LevelMainUIController.GiftBeginnerShow; BtnGiftWeapon: HudButton hudType=GiftWeapon lastHud=Level_PanelMain onClick=..@LevelMainUIController.GiftWeaponShow; BtnGiftRole: HudButton hudType=GiftJueSe lastHud=Level_PanelMain onClick=..@LevelMainUIController.GiftRoleShow",
         "Hud/PanelSetting: SetUIControler, HudBase HudType=PanelSetting; SoundCtrl/ON; SoundCtrl/OFF; MusicCtrl/ON; MusicCtrl/OFF; Version: GetVersionName",
         "Hud/PanelTouSu: MainTouSu, HudBase HudType=PanelTouSu; Text1: UILabel; Text2: UILabel; Text3: UILabel; Text4: UILabel; Text5: UILabel",
         "Hud/PanelExit: ExitUIControler, HudBase HudType=PanelExit; DailyAward: DailyAwardsUI; DailyAward/Count: UILabel; DailyAward/Text: UILabel; DailyAward/DayItem; DailyAward/Name: UILabel; DailyAward/Quality",
@@ -185,12 +186,23 @@ public static class Lists
                 Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
                 if (kv[1] == "null")
                     Placeholders.LeaveEmpty(c, kv[0]);
+                else if (f.FieldType == typeof(System.Collections.Generic.List<EventDelegate>))
+                    f.SetValue(c, kv[1].Split('|').Select(d => Handler(go.transform, d)).ToList());
                 else if (typeof(UnityEngine.Object).IsAssignableFrom(item))
                     f.SetValue(c, References(go.transform, kv[1], item, f.FieldType.IsArray));
                 else
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : System.Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
+    }
+
+    /// <summary>An inspector-wired handler: "PATH@Component.Method", PATH from the object ('..' its parent).</summary>
+    static EventDelegate Handler(Transform from, string handler)
+    {
+        string[] parts = handler.Split('@');
+        int dot = parts[1].LastIndexOf('.');
+        Type type = Type.GetType(parts[1].Substring(0, dot) + ", Assembly-CSharp");
+        return new EventDelegate((MonoBehaviour)from.Find(parts[0]).GetComponent(type), parts[1].Substring(dot + 1));
     }
 
     /// <summary>An inspector reference: "a/b" (a child path from the object, or an art asset's name) or, for an array, "a|b|c".</summary>
