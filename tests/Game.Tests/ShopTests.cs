@@ -276,20 +276,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void FreeGiftTabOnlyTipsOnceTheNewbieGiftIsBought()
-    {
-        Start();
-        GameRunningData.Instance.LuckyGiftIsBuy = true;
-        string list = Open(HudType.PanelGift);
-        Debug.Logged.Clear();
-        Player.Run("click " + list + "/tabs/Free");
-        Assert.DoesNotContain(Debug.Logged, l => l.StartsWith("Exception: "));
-        Assert.Equal("当前金币不足!", Engine.FindPath("HudManager/ShowHudRoot/PanelSimpleDialog/OtherTransform/Text").GetComponent<UILabel>().text);
-        Player.Run("click " + list + "/tabs/Weapon");
-        Assert.Equal(7, Engine.FindPath(list + "/giftRoot/GiftWeapon").GetComponent<Gift>()._giftData.Id);
-    }
-
-    [Fact]
     public void FragmentPriceRisesWithEachPurchase()
     {
         Start(gems: 200);

@@ -64,8 +64,6 @@ public class GiftUIControler : BaseWin
                 xianshiPrompt.SetActive(!GameRunningData.Instance.EffectiveUser);
                 trans = giftRoot.SetChildActive("GiftDailyFree");
                 giftData = GiftControler.Instance.GetXinShouTeHui();
-                if (giftData == null)
-                    break;
                 if (giftData.Id != 2)
                 {
                     trans.GetComponent<Gift>().Show(giftData,delegate() {
