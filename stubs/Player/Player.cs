@@ -188,6 +188,6 @@ public static class Player
         UISlider slider = t.GetComponents<UISlider>().FirstOrDefault();
         if (slider != null) sb.Append(" slider: ").Append(slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
         sb.Append('\n');
-        for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), path + "/" + t.GetChild(i).name, sb);
+        for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), Engine.PathOf(t.GetChild(i)), sb);
     }
 }

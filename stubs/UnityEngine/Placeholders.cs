@@ -182,6 +182,15 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
+            if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value is string))
+            {
+                // a [Serializable] class is copied with its serialized fields, as Unity's serializer does
+                object copy = Activator.CreateInstance(value.GetType(), true);
+                for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (Serialized(f)) f.SetValue(copy, CopyValue(f.GetValue(value), map));
+                return copy;
+            }
             return value;
         }
     }

@@ -98,7 +98,7 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                Transform next = t.children.FirstOrDefault(c => c.name == part);
+                Transform next = part == ".." ? t.m_Parent : t.children.FirstOrDefault(c => c.name == part);
                 t = next ?? Placeholders.BlankChild(t, part);
             }
             return t;
