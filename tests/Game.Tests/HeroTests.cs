@@ -66,6 +66,8 @@ public class HeroTests
         Assert.Equal("1", Label(grid + "2/heroLevel"));
         Assert.Equal("60", Label(grid + "2/heroFighting"));//等级 1 的 DisplayOverall 60 + 1 星 0
         Assert.False(Shown(grid + "2/lockIcon"));
+        Assert.True(Shown(grid + "2/currStar/0"));
+        Assert.False(Shown(grid + "2/currStar/1"));//1 星
         Assert.Equal("0/40", Label(grid + "3/fragmentCount"));
         Assert.True(Shown(grid + "3/lockIcon"));
         Assert.False(Shown(grid + "3/heroLevel"));

@@ -242,6 +242,7 @@ public class WeaponTests
         Run("call " + panel.TrimEnd('/') + " PanelGetWeaponControler.Invoke_GetWeapon");
 
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelGetWeapon));
+        Assert.False(Engine.FindPath(Huds + "PanelWeapon/weaponUIGrid/24/lockIcon").gameObject.activeSelf);//列表跟着刷新
         Reload();
         Assert.True(Util.IsHaveWeapon(24));
     }

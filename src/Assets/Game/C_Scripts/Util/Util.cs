@@ -169,7 +169,10 @@ public class Util
                 break;
             case Item_Type.Weapon:
                 if (!IsHaveWeapon(extraData))
+                {
                     data.WeaponsBuyFlag.Add(GetOriginalID(extraData));
+                    BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.WEAPON_BUY_SUCCESS.ToString(), GetOriginalID(extraData));
+                }
                 break;
             case Item_Type.Experience:
                 AddExperience(num);

@@ -17,6 +17,7 @@ public class PanelWeaponSelControler : BaseWin
         MainButton.OnGroupButtonClick += OnButtonClick;
         BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
         BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), RefreshUI);
+        BroadcastMsg.Instance.AddListener<int>(MSG_HUD.WEAPON_BUY_SUCCESS.ToString(), RefreshUI);
         _lastWitch = -2;
     }
 
@@ -26,6 +27,7 @@ public class PanelWeaponSelControler : BaseWin
         MainButton.OnGroupButtonClick -= OnButtonClick;
         BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_UPGRADE.ToString(), RefreshUI);
         BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), RefreshUI);
+        BroadcastMsg.Instance.ReleaseListener<int>(MSG_HUD.WEAPON_BUY_SUCCESS.ToString(), RefreshUI);
     }
 
     public void OnButtonClick(int Group, int which)
