@@ -14,7 +14,7 @@ public class UtilityTests
     }
 
     [Fact]
-    public void ZGrammarBubbleSortOrdersByTheComparison()
+    public void ZGrammarBubbleSortPutsNumbersInOrder()
     {
         MethodInfo sort = typeof(ZGrammar).GetMethod("BubbleSort", BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(int[]) });
         int[] numbers = { 5, 1, 4, 2 };
