@@ -130,6 +130,17 @@ public class ResultTests
     }
 
     [Fact]
+    public void AnEscapeLevelIsWonWhenTheHeroReachesItsEndInTime()
+    {
+        Start(1, true);
+        EnterFromMap(2);
+        PlayToTheEnd(true);
+        Assert.True(BattleScene.Instance.GetHero().life > 0);
+        Assert.True(Shown(Win + "coinLabel"));
+        Assert.Equal(2, GameRunningData.Instance.CurrLevel);
+    }
+
+    [Fact]
     public void AWonLevelGivesItsRewardsAndAFirstFragmentOnceOpensTheNextLevelAndShowsTheLevelUp()
     {
         Start(3, true);
