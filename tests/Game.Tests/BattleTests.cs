@@ -176,6 +176,7 @@ public class BattleTests
         Player.Run("call BattleUIController/Weapon1Skill_RollButton WeaponSkillButton.AttackWeaponSkill");
         Assert.Equal(fired + 1, scene._fireCounter);
         Assert.True(hero.GetSkillCd(HeroSkillType.Weapon1Skill) > 0);
+        Assert.False(BattleUIController.Instance.Weapon1Skill_RollButton.IsCanRoll());
 
         float x = hero.transform.position.x;
         Player.Run("axis Roll 1");
