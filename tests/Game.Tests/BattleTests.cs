@@ -388,6 +388,19 @@ public class BattleTests
     }
 
     [Fact]
+    public void AnEndlessFloorIsClearedByFightingThroughItBeforeItsTimeRunsOut()
+    {
+        EndlessQuestUIControler.currSelectCeng = 1;
+        BattleScene scene = StartBattle(3000001, 1, 21);
+        QuestObjective_EndLess endless = (QuestObjective_EndLess)scene.quest.objectives;
+        Player.Run("axis Horizontal 1");
+        Player.Run("axis Fire 1");
+        while (endless.currStage == 0 && !scene.GetHero().Dying && endless.TimeLeft > 0)
+            Engine.Step();
+        Assert.Equal(1, endless.currStage);
+    }
+
+    [Fact]
     public void TheHeroCannotPassAStageBoundaryUntilItsZombiesAreDead()
     {
         BattleScene scene = StartBattle(1, 1, 21);
