@@ -97,7 +97,7 @@ public static class Lists
         "Hud/PanelTJL: MapTJLUIControler mainButs=Zones/1|Zones/2, HudBase HudType=PanelTJL; Zones/1: MainButton Group=10 ButtonID=1; Zones/2: MainButton Group=10 ButtonID=2",
         "Prefab/Scene/Map/TJL_TargetEffect: StreetItem_TJL; Type/1/Lock; Type/1/Unlock; Type/1/Count; Type/1/Point; Type/1/Unlock/Time: TJLCountdownTime TJLType=1; Type/2/Lock; Type/2/Unlock; Type/2/Count; Type/2/Point; Type/2/Unlock/Time: TJLCountdownTime TJLType=2; Type/3/Lock; Type/3/Unlock; Type/3/Count; Type/3/Point; Type/3/Unlock/Time: TJLCountdownTime TJLType=3; Type/4/Lock; Type/4/Unlock; Type/4/Count; Type/4/Point; Type/4/Unlock/Time: TJLCountdownTime TJLType=4; Type/5/Lock; Type/5/Unlock; Type/5/Count; Type/5/Point; Type/5/Unlock/Time: TJLCountdownTime TJLType=5; Type/6/Lock; Type/6/Unlock; Type/6/Count; Type/6/Point; Type/6/Unlock/Time: TJLCountdownTime TJLType=6",
         "Hud/PanelTJLQuest: QuestTJLUIControler mbs=Degree/1|Degree/2|Degree/3, HudBase HudType=PanelTJLQuest LevelType=DialogUI; Degree/1: MainButton Group=4 ButtonID=1; Degree/2: MainButton Group=4 ButtonID=2; Degree/3: MainButton Group=4 ButtonID=3",
-        "Hud/PanelEndLess: EndlessUIControler RankGridparent=Rank/Grid, HudBase HudType=PanelEndLess",
+        "Hud/PanelEndLess: EndlessUIControler RankGridparent=Rank/Grid, HudBase HudType=PanelEndLess; BtnShop: HudButton hudType=PanelEndlessShop lastHud=PanelEndLess",
         "Prefab/UI/RankItem: RankItem",
         "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
         "Prefab/UI/CengSelect: EndlessCengSelect",

@@ -140,7 +140,8 @@ public class MapTests
         Assert.Equal(1, EndlessQuestUIControler.currSelectCeng);
         Assert.True(Shown(floors.GetChild(1), "selectShow") && !Shown(floors.GetChild(0), "selectShow"));
 
-        Transform shop = Open(HudType.PanelEndlessShop);
+        Click(Hud(HudType.PanelEndLess), "BtnShop");
+        Transform shop = Hud(HudType.PanelEndlessShop);
         Assert.Equal("12000", Label(shop, "mEndlessGold"));
         Transform item = shop.Find("Shop/Grid").GetChild(0);
         Assert.Equal(2, shop.Find("Shop/Grid").childCount);
