@@ -176,6 +176,7 @@ public class BattleTests
         Player.Run("call BattleUIController/Weapon1Skill_RollButton WeaponSkillButton.AttackWeaponSkill");
         Assert.Equal(fired + 1, scene._fireCounter);
         Assert.True(hero.GetSkillCd(HeroSkillType.Weapon1Skill) > 0);
+        Assert.False(BattleUIController.Instance.Weapon1Skill_RollButton.IsCanRoll());
 
         float x = hero.transform.position.x;
         Player.Run("axis Roll 1");
@@ -384,6 +385,19 @@ public class BattleTests
         Assert.Equal(1, endless.currStage);
         Assert.Equal(2, floor.baselevel);
         Assert.Equal(150 * 1.1f, Spawn(scene, 101, 3f).lifeMax, 2);
+    }
+
+    [Fact]
+    public void AnEndlessFloorIsClearedByFightingThroughItBeforeItsTimeRunsOut()
+    {
+        EndlessQuestUIControler.currSelectCeng = 1;
+        BattleScene scene = StartBattle(3000001, 1, 21);
+        QuestObjective_EndLess endless = (QuestObjective_EndLess)scene.quest.objectives;
+        Player.Run("axis Horizontal 1");
+        Player.Run("axis Fire 1");
+        while (endless.currStage == 0 && !scene.GetHero().Dying && endless.TimeLeft > 0)
+            Engine.Step();
+        Assert.Equal(1, endless.currStage);
     }
 
     [Fact]
