@@ -90,10 +90,11 @@ public class DailyTests
     }
 
     [Fact]
-    public void TheVipPanelShowsEachLevelAndItsBuyingGoesToBilling()
+    public void TheVipPanelOpensFromTheHubShowsEachLevelAndItsBuyingGoesToBilling()
     {
         Start();
-        PanelVipControler panel = Open<PanelVipControler>(HudType.GiftVipBox);
+        Click(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain).transform.Find("BtnVip"));
+        PanelVipControler panel = (PanelVipControler)HudManager.Instance.GetOpenHud(HudType.GiftVipBox).BaseWin;
         Assert.Equal("青铜至尊", Text(panel, "Text1"));
         Assert.Equal("12元购买", panel.buttonText.text);
         Assert.Equal("x1000", panel.dailyget[0].count.text);
@@ -105,12 +106,12 @@ public class DailyTests
         Assert.Equal("x300", panel.dailyget[2].count.text);
         Assert.True(panel.transform.Find("aloneRoot/3").gameObject.activeSelf);
 
-        panel.OnBuyClick();
+        Click(panel.transform.Find("Btn_Buy"));
         Assert.Equal(0, VipControler.Instance.GetVIPLeft(VIPFLAG.VIP3));
         Assert.True(HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform.Find("OtherTransform/Buy_Fail").gameObject.activeSelf);
 
         PGIAPManager.sharedInstance.SetPaidForTest(33);
-        panel.OnBuyClick();
+        Click(panel.transform.Find("Btn_Buy"));
         Assert.Equal(1, VipControler.Instance.GetVIPLeft(VIPFLAG.VIP3));
         Assert.Equal(0, VipControler.Instance.GetVIPLeft(VIPFLAG.VIP1));
         Engine.Run(1);

@@ -242,18 +242,21 @@ public class ShopTests
     }
 
     [Fact]
-    public void BeginnerGiftAlwaysSellsItsOwnGiftForItsGemPrice()
+    public void BeginnerGiftOpensFromTheHubAndSellsItsGiftOnceForItsGemPrice()
     {
         Start(gems: 29);
-        string path = Open(HudType.GiftXinBing);
-        ((Gift)HudManager.Instance.GetOpenHud(HudType.GiftXinBing).BaseWin).Show(DataManager.GiftDatas.GetObject(31));
+        Player.Run("scene Level");
+        Player.Run("click HudManager/ShowHudRoot/Level_PanelMain/BtnGiftXinBing");
         Assert.Equal(8, OpenGift(HudType.GiftXinBing));
+        string path = Engine.PathOf(HudManager.Instance.GetOpenHud(HudType.GiftXinBing).transform);
         Player.Run("click " + path + "/Ok");
         Assert.Equal(0, Saved().GoldSize);
+        Assert.Equal(29, Saved().GemSize);
         Util.GetGoldAndGem(0, 1);
         Player.Run("click " + path + "/Ok");
         Assert.Equal(3000, Saved().GoldSize);
         Assert.Equal(50, Saved().GemSize);
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftXinBing));
     }
 
     [Fact]

@@ -529,6 +529,12 @@ public class LevelMainUIController : BaseWin
         (HudManager.Instance.GetHud(HudType.GiftJueSe).BaseWin as Gift).Show(giftData, null, null);
     }
 
+    public void GiftXinBingShow()
+    {
+        GiftData giftData = DataManager.GiftDatas.GetObject(8);
+        (HudManager.Instance.GetHud(HudType.GiftXinBing).BaseWin as Gift).Show(giftData, null, null);
+    }
+
     void RefrshGiftShow()
     {
         BtnGiftFst.gameObject.SetActive(!GameRunningData.Instance.LuckyGiftIsBuy);
