@@ -192,12 +192,11 @@ public class MapTests
         Start(12);
         for (int id = 1; id <= 5; id++) GameRunningData.Instance.LevelScore[id] = new bool[] { true, true, true };
         Transform map = Open(HudType.PanelMap);
-        MapUIControler control = map.GetComponent<MapUIControler>();
 
-        control.GetReward(map.Find("Rewards/1").gameObject);
+        Click(map, "Rewards/1");
         Assert.Equal(0, GameRunningData.Instance.GemSize);
-        control.GetReward(map.Find("Rewards/0").gameObject);
-        control.GetReward(map.Find("Rewards/0").gameObject);
+        Click(map, "Rewards/0");
+        Click(map, "Rewards/0");
         Assert.Equal(20, GameRunningData.Instance.GemSize);
         Assert.True(Shown(map, "Rewards/0/R1") && !Shown(map, "Rewards/0/R0"));
     }

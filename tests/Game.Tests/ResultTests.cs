@@ -197,7 +197,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void TheGoldLevelPaysForTheBossDamageWithItsExtraTimeUpToItsMaximum()
+    public void TheGoldLevelPaysForTheBossDamageWithItsExtraTimeUpToItsMaximumAndOffersNoNextLevel()
     {
         Start(12, true);
         Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame", "wait 5",
@@ -217,6 +217,11 @@ public class ResultTests
         Assert.Equal("3000", Label(Stats + "/_battleStatsPanelGold/coinLabel"));
         Assert.True(Shown(Stats + "/_battleStatsPanelGold/scoreIcons/S"));
         Assert.True(Shown(Stats + "/TouchText"));
+
+        // 继续：黄金本的升级页没有“下一关”
+        Run("call " + Stats + " BattleStatsPanelController.OnClickContinue");
+        Assert.NotNull(Hud(HudType.BattleOverUpgrade));
+        Assert.False(Shown(Upgrade + "btn_NextLevel"));
     }
 
     [Fact]

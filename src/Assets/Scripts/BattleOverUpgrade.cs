@@ -156,7 +156,7 @@ public class BattleOverUpgrade : BaseWin
             }
         }
         
-        btn_NextLevel.gameObject.SetActive(BattleScene.Instance.quest.isFinished && BattleScene.Instance.hero.life > 0);    
+        btn_NextLevel.gameObject.SetActive(_BtnNextVisible && BattleScene.Instance.quest.isFinished && BattleScene.Instance.hero.life > 0);    
     }
 
     public override void OnEnable()
