@@ -15,7 +15,7 @@ public static class Lists
     /// after ';', children as in a prefab entry, their path starting at a root object.</summary>
     static readonly string[] Scenes =
     {
-        "MainMenu: MainmenuUIControler",
+        "MainMenu: MainmenuUIControler; MainmenuUIControler/BtnStart: UIButton onClick=..@MainmenuUIControler.Invoke_StartGame; MainmenuUIControler/BtnMore: UIButton onClick=..@MainmenuUIControler.MoreGame",
         "Level: GameUIControler",
         "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton; BattleUIController/attackButtons/Gun1: WeaponButton Index=1 value=-1; BattleUIController/attackButtons/Gun2: WeaponButton Index=2 value=-2; BattleUIController/Weapon1Skill_RollButton: WeaponSkillButton; BattleUIController/Weapon2Skill_RollButton: WeaponSkillButton SkillType=Weapon2Skill",
     };
@@ -24,6 +24,7 @@ public static class Lists
     static readonly string[] Prefabs =
     {
         "Hud/PanelLoading: Loading, HudBase LevelType=DialogUI HudType=PanelLoading",
+        "Hud/LoadingMask: LoadingMaskPanel, HudBase LevelType=DialogUI HudType=LoadingMask DestroyType=Hide",
         "Hud/PanelSimpleDialog: SimpleDialog, HudBase LevelType=DialogUI HudType=PanelSimpleDialog, PlayAllTweenerWhenEnable; OtherTransform/Text: UILabel; OtherTransform/Gold: UILabel; OtherTransform/Gem: UILabel",
         "Hud/SimpleDialogItem/: UILabel",
         "Hud/PanelDialog: DialogUIControl, HudBase LevelType=DialogUI HudType=PanelDialog; OtherTransform/Copyright: DialogBean; OtherTransform/Connect_Fail: DialogBean; OtherTransform/Connect_Fail/root/Ok: UIButton; OtherTransform/Connect_Fail/root/Label: UILabel; OtherTransform/EditName: EditNameDialogBean; OtherTransform/RedeemCode: RedeemCodeDialogBean; OtherTransform/About: DialogBean, AboutController; OtherTransform/Help: DialogBean; OtherTransform/Buy_Fail: DialogBean; OtherTransform/Buy_Fail/root/Title: UILabel; OtherTransform/Buy_Fail/root/tip1: UILabel; OtherTransform/BuyGem: DialogUIBuyControl; OtherTransform/BuyGem/root/Title: UILabel; OtherTransform/BuyGem/root/Label: UILabel; OtherTransform/BuyGem/root/Count: UILabel; OtherTransform/BuyGem/root/Ok: UIButton; OtherTransform/BuyGem/root/Ok/Label: UILabel; OtherTransform/BuyGem/root/Gem; OtherTransform/GetLottery: DialogGetLottery; OtherTransform/WheelGet: DialogWheelGet; OtherTransform/CharacterStarSuccess: DialogStarSuccess; OtherTransform/CharacterStarSuccess/root/Title/Get; OtherTransform/CharacterStarSuccess/root/Title/Star; OtherTransform/CharacterStarSuccess/stars/0; OtherTransform/CharacterStarSuccess/stars/1; OtherTransform/CharacterStarSuccess/stars/2; OtherTransform/CharacterStarSuccess/stars/3; OtherTransform/CharacterStarSuccess/stars/4; OtherTransform/WeaponStarSuccess/stars/0; OtherTransform/WeaponStarSuccess/stars/1; OtherTransform/WeaponStarSuccess/stars/2; OtherTransform/WeaponStarSuccess/stars/3; OtherTransform/WeaponStarSuccess/stars/4; OtherTransform/ShowInherit: DialogInherit; OtherTransform/ShowInherit/root/WeaponItem1: WeaponItemScript_PanelHero m_bgSprites=WeaponQuality1|WeaponQuality2|WeaponQuality3; OtherTransform/ShowInherit/root/WeaponItem2: WeaponItemScript_PanelHero m_bgSprites=WeaponQuality1|WeaponQuality2|WeaponQuality3; OtherTransform/ShowInherit/root/Text2: UILabel",

@@ -6,6 +6,7 @@
 //   call PATH Component.Method [ARGS...]       a handler that a prefab's inspector would wire
 //   axis NAME VALUE                 the battle joystick, through SimInput
 //   wait SECONDS | scene NAME | quit
+// quit, and Application.Quit from the scripts, end it as the Unity player ends: OnApplicationQuit, the preferences saved.
 // PATH is the object's names from its root, joined by '/'.
 using System;
 using System.IO;
@@ -67,13 +68,12 @@ public static class Player
         Boot(prefs);
         Console.WriteLine("MainMenu started; type commands (show, click, press, release, type, call, axis, wait, scene, quit).");
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!Application.isQuitting && (line = Console.ReadLine()) != null)
         {
-            if (line.Trim() == "quit") break;
             string output = Run(line);
             if (output.Length > 0) Console.Write(output);
         }
-        PlayerPrefs.Save();
+        Application.Quit();
     }
 
     /// <summary>Carries out one typed command and hands back what it prints.</summary>
@@ -103,6 +103,7 @@ public static class Player
                     break;
                 case "wait": Engine.Run(float.Parse(Arg(words, 1), System.Globalization.CultureInfo.InvariantCulture)); return "";
                 case "scene": Application.LoadLevel(Arg(words, 1)); break;
+                case "quit": Application.Quit(); return "";
                 default: return "error: unknown command " + words[0] + "\n";
             }
         }

@@ -1,4 +1,5 @@
 // Stand-in for the company's billing SDK (PGIAPManager): carrier type, approval switches and the buy calls.
+// A purchase opens the loading mask (LoadingMaskPanel) while it is under way, as the SDK's Unity side does.
 // Nothing is ever paid here: every purchase answers unpaid through the game's failure callback and
 // OnBillingFinished(item, false, ...). Only a test's own call, SetPaidForTest, lets one purchase succeed.
 using System.Collections.Generic;
@@ -53,6 +54,7 @@ public class PGIAPManager
             item = new BuyData();
             item.Id = id;
         }
+        HudManager.Instance.OpenHud(HudType.LoadingMask);
         if (OnBillingStart != null) OnBillingStart(item);
 
         bool paid = paidForTest.Remove(id);

@@ -68,6 +68,7 @@ namespace UnityEngine
             pendingScene = null; pendingLoad = null; fixedAccumulator = 0; CurrentScene = "";
             Time.Reset();
             Input.Reset();
+            Application.isQuitting = false;
         }
 
         /// <summary>Destroys what is not kept across loads and builds the named scene from the scene list.</summary>
@@ -114,6 +115,7 @@ namespace UnityEngine
 
         static void Frame()
         {
+            if (Application.isQuitting) return;
             Time.Advance(FrameStep);
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.timeScale > 0f)
@@ -145,6 +147,15 @@ namespace UnityEngine
             }
             ResumeCoroutines(Phase.EndOfFrame);
             DestroyPending();
+        }
+
+        /// <summary>What the player does when the application quits: OnApplicationQuit to the scripts, the preferences
+        /// saved; no frame runs after it, and the host ends.</summary>
+        internal static void Quit()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnApplicationQuit", null, false);
+            PlayerPrefs.Save();
         }
 
         static IEnumerable<MonoBehaviour> Running()

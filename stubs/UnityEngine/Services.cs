@@ -117,7 +117,7 @@ namespace UnityEngine
         public static string version { get; set; } = "1.0";
         public static string loadedLevelName { get { return Engine.CurrentScene; } }
         public static bool runInBackground { get; set; }
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
 
         public static void LoadLevel(string name) { Engine.RequestScene(name, new AsyncOperation(false) { allowSceneActivation = true }); }
 
@@ -128,7 +128,12 @@ namespace UnityEngine
             return op;
         }
 
-        public static void Quit() { isQuitting = true; }
+        public static void Quit()
+        {
+            if (isQuitting) return;
+            isQuitting = true;
+            Engine.Quit();
+        }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }

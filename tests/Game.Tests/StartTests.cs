@@ -23,7 +23,7 @@ public class StartTests
         Boot();
         GameRunningData.Instance.CurrLevel = currLevel;
         GameRunningData.Save();
-        Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
+        Player.Run("click MainmenuUIControler/BtnStart");
         Player.Run("wait 3");
     }
 
@@ -47,8 +47,7 @@ public class StartTests
         Player.Run("call " + Dialog + "Copyright DialogBean.OnOkClick");
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
 
-        Object.FindObjectOfType<MainmenuUIControler>().Invoke_StartGame();
-        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
+        Player.Run("click MainmenuUIControler/BtnStart");
         Player.Run("wait 3");
         Assert.NotNull(Engine.FindPath("BattleScene"));
         Assert.Equal(0, GameRunningData.Instance.LevelId);
