@@ -18,6 +18,7 @@ public static class Lists
         "MainMenu: MainmenuUIControler",
         "Level: GameUIControler",
         "Battle: BattleScene, BattleUIController, CameraManager, Combo, BattleGo, AutoButton; BattleUIController/attackButtons/Gun1: WeaponButton Index=1 value=-1; BattleUIController/attackButtons/Gun2: WeaponButton Index=2 value=-2; BattleUIController/Weapon1Skill_RollButton: WeaponSkillButton; BattleUIController/Weapon2Skill_RollButton: WeaponSkillButton SkillType=Weapon2Skill",
+        "MockFights: MockFights",
     };
 
     /// <summary>Resources path (a prefix when it ends in '/') → the scripts on the prefab's root.</summary>

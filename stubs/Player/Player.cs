@@ -64,6 +64,7 @@ public static class Player
         string prefs = "player.prefs";
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--prefs") prefs = args[i + 1];
+        Application.platform = RuntimePlatform.Android; // the game's player: the Android build
         Boot(prefs);
         Console.WriteLine("MainMenu started; type commands (show, click, press, release, type, call, axis, wait, scene, quit).");
         string line;

@@ -1,6 +1,6 @@
 // Stand-in for the TalkingData game-analytics SDK (TalkingDataGA, TDGAAccount, TDGAMission,
-// TDGAVirtualCurrency). Nothing is sent anywhere: every call is written, readable, to TalkingDataGA.Calls,
-// e.g. "TDGAMission.OnCompleted(1001)" or "TalkingDataGA.OnEvent(Failed_RMB_IAP, ItemName=..., Price=...)".
+// TDGAVirtualCurrency). Nothing is sent anywhere: every call is written, readable, to TalkingDataGA.Calls
+// and to the log, e.g. "TDGAMission.OnCompleted(1001)" or "TalkingDataGA.OnEvent(Failed_RMB_IAP, ItemName=..., Price=...)".
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,6 +12,7 @@ public class TalkingDataGA
     internal static void Record(string call, params object[] args)
     {
         Calls.Add(call + "(" + string.Join(", ", args) + ")");
+        UnityEngine.Debug.Log(Calls[Calls.Count - 1]);
     }
 
     public static void OnStart(string appID, string channelId)

@@ -291,12 +291,15 @@ public class BattleTests
     [Fact]
     public void MockFightsPlaysTheLevelOfItsFirstRowWithItsTeamInAutoBattle()
     {
-        StartBattle(0);
-        new GameObject("MockFights").AddComponent<MockFights>();
-        Engine.Step();
-        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
-        // 载入界面预载时把金币预制当成武器掉落读（占位给了空的 Loot_Weapon）而中断：直接进战斗
-        Player.Run("scene Battle");
+        GameRunningData.Instance = null;
+        Random.InitState(7);
+        Player.Boot(null);
+        PlayerPrefs.DeleteAll();
+        // 设计场景：每场打完，结果记进设计目录的 MockFights.csv
+        string file = System.IO.Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");
+        if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
+        Player.Run("scene MockFights");
+        Player.Run("wait 3");
         MockFightData data = DataManager.MockFightDatas.GetObject(1);
         Assert.Equal(data.LevelID, BattleScene.Instance.levelData.Id);
         Hero hero = BattleScene.Instance.GetHero();
@@ -306,13 +309,14 @@ public class BattleTests
         Assert.True(hero.autoBattle);
         Assert.Equal(data.TimeScale, Time.timeScale);
 
-        // 打完一场，结果记进设计目录的 MockFights.csv
-        string file = System.IO.Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");
-        if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
-        BroadcastMsg.Instance.Broadcast(MSG_HUD.QUEST_FINISH.ToString());
+        // 每行的关卡打 Times 场，打完所有行回主界面
+        for (int i = 0; i < 60 && Engine.CurrentScene != "MainMenu"; i++)
+            Player.Run("wait 10");
+        Assert.Equal("MainMenu", Engine.CurrentScene);
         string[] rows = System.IO.File.ReadAllLines(file);
         Assert.Equal("LevelID,HeroLife,HeroDieTime,PartnerLife,PlayTime", rows[0]);
-        Assert.StartsWith(data.LevelID + "," + hero.life + ",0,", rows[1]);
+        var fights = DataManager.MockFightDatas.Objects.SelectMany(d => Enumerable.Repeat(d.LevelID.ToString(), d.Times));
+        Assert.Equal(fights, rows.Skip(1).Select(r => r.Split(',')[0]));
     }
 
     [Fact]
