@@ -19,13 +19,13 @@ public static class Player
     /// <summary>Seconds that pass after a command that acts, as a person reads the screen before the next.</summary>
     public const float Settle = 1f;
 
-    /// <summary>Starts the game at MainMenu with the preferences kept in this file (null: in memory).</summary>
+    /// <summary>Starts the game at MainMenu with the preferences kept in this file (null: in memory), the game server's state beside it.</summary>
     public static void Boot(string prefsFile)
     {
         Engine.Reset();
+        PlayerPrefs.FilePath = prefsFile;
         FreshStatics();
         Lists.Register();
-        PlayerPrefs.FilePath = prefsFile;
         Engine.LoadScene("MainMenu");
         Engine.Run(Settle);
     }

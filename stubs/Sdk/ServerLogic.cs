@@ -1,32 +1,42 @@
 // Stand-in for the game server behind ServerLogic: player names, mailboxes, the endless rank and its
-// seasons, redeem codes. All of it is kept in memory here and nothing goes over the network. A call
+// seasons, redeem codes. It keeps them in a file beside the player's preferences (their file + ".server"),
+// read when it starts and written on each change; with preferences in memory (tests) it keeps them in
+// memory. Nothing goes over the network. A call
 // answers at once through its success or fail callback with "<code>|<payload>": code 1 and a JSON
 // payload computed from that state on success; on a wrong input a negative code and the reason
 // (-10 name taken, -11 name malformed, -1 anything else: no user id, unknown mail id or code, ...).
-// A new ServerLogic is a server just started (a test may set Instance to one).
+// A new ServerLogic is a new server, in memory (a test may set Instance to one).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using LitJson;
 
 public class ServerLogic
 {
     static readonly string[] Surnames = { "王", "李", "张", "刘", "陈", "杨", "赵", "黄" };
     static readonly string[] GivenNames = { "小明", "铁柱", "晓雪", "子龙", "飞虎", "无忌", "雨涵", "大壮" };
-    public static ServerLogic Instance = new ServerLogic();
+    static readonly JsonSerializerOptions StateOptions = new JsonSerializerOptions { IncludeFields = true };
+    public static ServerLogic Instance = Start(UnityEngine.PlayerPrefs.FilePath == null ? null : UnityEngine.PlayerPrefs.FilePath + ".server");
 
     // 客户端缓存的最近一次返回
-    public string serviceUserData;
-    public string serviceMailData;
-    public string serviceUpdateRankData;
-    public string serviceBigWheelData;
-    public string serviceActiveData;
+    [JsonIgnore] public string serviceUserData;
+    [JsonIgnore] public string serviceMailData;
+    [JsonIgnore] public string serviceUpdateRankData;
+    [JsonIgnore] public string serviceBigWheelData;
+    [JsonIgnore] public string serviceActiveData;
 
     class Award
     {
         public int Type;
         public int ExtraData;
         public int Amount;
+
+        public Award()
+        {
+        }
 
         public Award(Item_Type type, int amount)
         {
@@ -61,16 +71,17 @@ public class ServerLogic
     const int RivalCount = 12;
 
     readonly Random random = new Random(1);
-    readonly Dictionary<string, string> names = new Dictionary<string, string>(); // uid -> 名字
-    readonly Dictionary<string, List<Mail>> mailboxes = new Dictionary<string, List<Mail>>();
-    readonly Dictionary<string, Award[]> redeemCodes = new Dictionary<string, Award[]>();
-    int nextUserId = 10001;
-    int nextMailId = 1;
+    string file; // 保存状态的文件，null 只在内存中
+    [JsonInclude] Dictionary<string, string> names = new Dictionary<string, string>(); // uid -> 名字
+    [JsonInclude] Dictionary<string, List<Mail>> mailboxes = new Dictionary<string, List<Mail>>();
+    [JsonInclude] Dictionary<string, Award[]> redeemCodes = new Dictionary<string, Award[]>();
+    [JsonInclude] int nextUserId = 10001;
+    [JsonInclude] int nextMailId = 1;
 
-    Season season = new Season();
-    Season lastSeason;
-    Dictionary<string, RankBean> scores = new Dictionary<string, RankBean>(); // 本赛季 uid -> 分数
-    Dictionary<string, RankBean> lastScores;
+    [JsonInclude] Season season = new Season();
+    [JsonInclude] Season lastSeason;
+    [JsonInclude] Dictionary<string, RankBean> scores = new Dictionary<string, RankBean>(); // 本赛季 uid -> 分数
+    [JsonInclude] Dictionary<string, RankBean> lastScores;
 
     public ServerLogic()
     {
@@ -83,6 +94,24 @@ public class ServerLogic
         season.EndTime = season.StartTime.AddDays(SeasonDays);
         ScoreRivals();
         redeemCodes["ZOMBIE666"] = new Award[] { new Award(Item_Type.Gem, 100) };
+    }
+
+    /// <summary>启动服务器：状态从文件读出（没有文件则是新服务器），之后每次改动都写回；file 为 null 时只在内存中</summary>
+    public static ServerLogic Start(string file)
+    {
+        ServerLogic server = file != null && File.Exists(file)
+            ? JsonSerializer.Deserialize<ServerLogic>(File.ReadAllText(file), StateOptions) : new ServerLogic();
+        server.file = file;
+        server.Save();
+        return server;
+    }
+
+    void Save()
+    {
+        if (file != null)
+        {
+            File.WriteAllText(file, JsonSerializer.Serialize(this, StateOptions));
+        }
     }
 
     static void Answer(Action<string> callback, int code, string payload)
@@ -136,6 +165,7 @@ public class ServerLogic
         {
             string uid = (nextUserId++).ToString();
             names[uid] = userName;
+            Save();
             Dictionary<string, string> user = new Dictionary<string, string>();
             user["u_id"] = uid;
             user["u_name"] = userName;
@@ -153,6 +183,7 @@ public class ServerLogic
             box.Add(NewMail(uid, "开服奖励", "送上5000金币，祝您作战顺利。", new Award[] { new Award(Item_Type.Gold, 5000) }, DateTime.Now.AddHours(-3)));
             box.Add(NewMail(uid, "新手补给", "金币和水晶各一份。", new Award[] { new Award(Item_Type.Gold, 2000), new Award(Item_Type.Gem, 50) }, DateTime.Now.AddMinutes(-10)));
             mailboxes[uid] = box;
+            Save();
         }
         return box;
     }
@@ -212,6 +243,7 @@ public class ServerLogic
             found.Add(mail);
         }
         box.RemoveAll(found.Contains);
+        Save();
         Answer(success, 1, string.Join(";", found.Select(m => m.EmailID.ToString()).ToArray()));
     }
 
@@ -228,6 +260,7 @@ public class ServerLogic
             season.EndTime = season.StartTime.AddDays(SeasonDays);
             scores = new Dictionary<string, RankBean>();
             ScoreRivals();
+            Save();
         }
     }
 
@@ -273,6 +306,7 @@ public class ServerLogic
         if (force || !scores.TryGetValue(rankBean._uid, out old) || rankBean._score > old._score)
         {
             scores[rankBean._uid] = new RankBean(0, rankBean._uid, rankBean._uname, rankBean._score, rankBean._heroandweapon);
+            Save();
         }
         Answer(success, 1, JsonMapper.ToJson(Ranked(season, scores, rankBean._uid).myRank));
     }
@@ -304,6 +338,7 @@ public class ServerLogic
             return;
         }
         redeemCodes.Remove(code.ToUpper());
+        Save();
         Answer(success, 1, JsonMapper.ToJson(awards));
     }
 

@@ -110,6 +110,7 @@ public class GuideTests
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
         PlayerPrefs.FilePath = null;
         File.Delete(prefs);
+        File.Delete(prefs + ".server");
     }
 
     [Fact]
