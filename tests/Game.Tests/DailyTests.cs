@@ -244,6 +244,22 @@ public class DailyTests
     }
 
     [Fact]
+    public void MailOpenedByTheWheelsPrizeClosesBackToTheWheelAndTheWheelBackToTheHub()
+    {
+        Start();
+        GameRunningData.Instance.CurrLevel = 4;
+        Util.GetItem(Item_Type.Lottery, 0, 1);
+        Click(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain).transform.Find("BtnReward"));
+        ((BigWheelUIControler)HudManager.Instance.GetOpenHud(HudType.PanelBig_Wheel).BaseWin).OnSpinClick();
+        HudManager.Instance.GetOpenHud(HudType.PanelDialog).transform.Find("OtherTransform/WheelGet").GetComponent<DialogWheelGet>().OnOkClick();
+        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelBig_Wheel));
+
+        HudManager.Instance.GetOpenHud(HudType.PanelMail).BaseWin.CloseOwn();
+        HudManager.Instance.GetOpenHud(HudType.PanelBig_Wheel).BaseWin.CloseOwn();
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
+    }
+
+    [Fact]
     public void AnAchievementIsClaimableOnlyWhenReachedAndOnlyOnce()
     {
         Start();

@@ -35,6 +35,8 @@ public class HudManager : MonoBehaviour
     public Dictionary<HudType, HudBase> AllHuds = new Dictionary<HudType, HudBase>();
     /// <summary>打开的窗口，按打开顺序</summary>
     public List<HudBase> _curOpenHuds = new List<HudBase>();
+    /// <summary>被顶替而关闭的界面回到的窗口：顶替它的窗口关闭后回到它时，它再回到这里</summary>
+    Dictionary<HudType, HudType> replacedLastHuds = new Dictionary<HudType, HudType>();
 
     void Awake()
     {
@@ -82,6 +84,8 @@ public class HudManager : MonoBehaviour
                     if (back != hudType)
                         lastHud = back;
                 }
+                if (other.HudType == lastHud)
+                    replacedLastHuds[other.HudType] = other.LastHud;
                 Close(other);
             }
         }
@@ -141,7 +145,9 @@ public class HudManager : MonoBehaviour
         Close(hud);
         if (!ignoreLastHud && hud.LastHud != HudType.None && GetOpenHud(hud.LastHud) == null)
         {
-            OpenHud(hud.LastHud);
+            HudType back;
+            replacedLastHuds.TryGetValue(hud.LastHud, out back);
+            OpenHud(hud.LastHud, false, back);
         }
     }
 
