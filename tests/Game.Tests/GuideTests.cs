@@ -248,7 +248,7 @@ public class GuideTests
     {
         NewPlayerInTheTutorial();
         DataManager.GuideDatas.GetObject(2).CopyButton = "BtnGo";
-        Player.Run("call " + Panel + " GuideUIControler.SkipGuide");
+        Player.Run("click " + Panel + "/skipButton");
         Assert.Equal(2, Step());
         Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
         Assert.False(Engine.FindPath(Panel + "/BtnGo").gameObject.activeSelf);

@@ -210,6 +210,8 @@ public class MapTests
         Click(Open(HudType.PanelEndLess), "mStreetItem");
         Assert.NotNull(Hud(HudType.PanelDialog));
         Assert.Null(Hud(HudType.PanelEndlessQuest));
+        Click(Hud(HudType.PanelDialog), "OtherTransform/ShowTips/root/Ok");
+        Assert.NotNull(Hud(HudType.PanelEndlessQuest));
 
         GameRunningData.SaveTJLTypeCountData((int)TJLType.ENDLESS, -1);
         QuestUIControler endless = HudManager.Instance.OpenHud(HudType.PanelEndlessQuest).BaseWin as QuestUIControler;

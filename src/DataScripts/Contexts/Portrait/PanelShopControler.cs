@@ -29,6 +29,7 @@ public class PanelShopControler : BaseWin
     public override void OnEnable()
     {
         MainButton.OnGroupButtonClick += OnButtonClick;
+        mainTabBtn[0].OnClick();
         ShowGift();
 
         if (!GuideUIControler.IsGuideProcess())
