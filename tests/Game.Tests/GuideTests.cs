@@ -86,8 +86,9 @@ public class GuideTests
     }
 
     [Fact]
-    public void AGuideThatEndedIsSavedAndNotShownAgainAfterARestart()
+    public void TheHubGuideCopiesTheButtonsItNamesStepsOnEachCopysClickAndIsNotShownAgainAfterARestart()
     {
+        const string Hub = "HudManager/ShowHudRoot/";
         string prefs = Path.GetTempFileName();
         Player.Boot(prefs);
         GameRunningData.Instance.CurrLevel = 0;
@@ -96,9 +97,19 @@ public class GuideTests
         Player.Run("call MainmenuUIControler MainmenuUIControler.Invoke_StartGame");
         Player.Run("wait 3");
         Assert.Equal("欢迎来到基地！点击出征打开地图。", Text());
-        Player.Run("click " + Panel);
+        // 出征按钮复制到遮罩上，原按钮藏起；箭头和手指指着副本
+        Transform copy = Engine.FindPath(Panel + "/CopyButton/BtnMap");
+        Assert.False(Engine.FindPath(Hub + "Level_PanelMain/BtnMap").gameObject.activeSelf);
+        Assert.Equal(copy.position + new Vector3(0, 80), Guide().Arrow.position);
+        Assert.True(Guide().Arrow.Find("FingerAnim").gameObject.activeSelf && Guide().Arrow.Find("ArrowChild").gameObject.activeSelf);
+
+        Player.Run("click " + Panel + "/CopyButton/BtnMap");
+        Player.Run("wait 1");
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelMap));
         Assert.Equal("选择第一关，开始战斗！", Text());
-        Player.Run("click " + Panel);
+        Assert.False(Engine.FindPath(Hub + "PanelMap/Normal/Grid/1/1").gameObject.activeSelf);
+        Player.Run("click " + Panel + "/CopyButton/1");
+        Assert.Equal("市区·中山路1", Engine.FindPath(Hub + "PanelQuest/_questUI/m_Title").GetComponent<UILabel>().text);
         Assert.Equal(0, Step());
         Assert.DoesNotContain(Panel + "/GirlSay/Girl", Player.Run("show"));
 
@@ -214,18 +225,17 @@ public class GuideTests
     }
 
     [Fact]
-    public void AClickFirstFinishesTheTypingAndStepsOnlyAfterTheTouchDelay()
+    public void AClickFirstFinishesTheTypingAndTheScreenDoesNotStepAStepThatCopiesAButton()
     {
         StartInTheHub(1);
         Assert.Equal(6, Step());
+        Engine.Run(0.5f);
         Assert.NotEqual("欢迎来到基地！点击出征打开地图。", Text());
         Guide().OnClick();
         Assert.Equal("欢迎来到基地！点击出征打开地图。", Text());
+        Engine.Run(1);
         Guide().OnClick();
         Assert.Equal(6, Step());
-        Engine.Run(0.5f);
-        Guide().OnClick();
-        Assert.Equal(7, Step());
     }
 
     [Fact]
@@ -239,8 +249,10 @@ public class GuideTests
         Assert.False(GuideUIControler.IsGuideProcess());
         Assert.False(Util.OpenGuide(3));
 
-        Player.Run("click " + Panel);
+        // 点复制出来的主角按钮：打开角色界面，指引结束
+        Player.Run("click " + Panel + "/CopyButton/TeamHero1Root");
         Assert.Equal(0, Step());
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelRole));
     }
 
     [Fact]
