@@ -35,7 +35,7 @@ public class BattleTests
     }
 
     // 刷怪点的做法：在 (x, y) 放一只数据表里的僵尸
-    static Zombie Spawn(BattleScene scene, int zombieId, float x, float y = -0.5f)
+    internal static Zombie Spawn(BattleScene scene, int zombieId, float x, float y = -0.5f)
     {
         Zombie[] before = Zombies(scene);
         CharacterSpawner spawner = scene.gameObject.AddComponent<CharacterSpawner>();
@@ -382,9 +382,32 @@ public class BattleTests
         foreach (Zombie z in Zombies(scene))
             z.Die();
         Engine.Run(2f);
-        Assert.Equal(1, endless.currStage);
+        Assert.Equal(2, endless.currStage);
         Assert.Equal(2, floor.baselevel);
         Assert.Equal(150 * 1.1f, Spawn(scene, 101, 3f).lifeMax, 2);
+        Assert.Equal(QuestObjective_EndLess.ScoreZombie, GameRunningData.LoadData(Pref_Key.EndlessScore.ToString() + 1, 0));
+        Assert.Equal(1, GameRunningData.LoadData(Pref_Key.EndlessLevel.ToString(), 0));
+    }
+
+    [Fact]
+    public void AnEndlessRunFromALaterFloorStartsFromThatFloorsKeptScoreAndGoesOnForItsTargetFloors()
+    {
+        StartBattle(3000001, 1, 21);
+        EndlessQuestUIControler.currSelectCeng = 11;
+        GameRunningData.SaveData(Pref_Key.EndlessScore.ToString() + 10, 1000);
+        Player.Run("scene Battle");
+        BattleScene scene = BattleScene.Instance;
+        QuestObjective_EndLess endless = (QuestObjective_EndLess)scene.quest.objectives;
+        Assert.Equal(800, endless.score);
+        Assert.Equal(11, endless.currStage);
+
+        foreach (CharacterSpawner spawner in scene.GetComponents<CharacterSpawner>())
+            Object.Destroy(spawner);
+        Engine.Run(2f);
+        Assert.Equal(12, endless.currStage);
+        Assert.False(endless.isFinished);
+        Assert.Equal(800, GameRunningData.LoadData(Pref_Key.EndlessScore.ToString() + 11, 0));
+        Assert.Equal(20, endless.maxStage);
     }
 
     [Fact]
@@ -395,9 +418,9 @@ public class BattleTests
         QuestObjective_EndLess endless = (QuestObjective_EndLess)scene.quest.objectives;
         Player.Run("axis Horizontal 1");
         Player.Run("axis Fire 1");
-        while (endless.currStage == 0 && !scene.GetHero().Dying && endless.TimeLeft > 0)
+        while (endless.currStage == 1 && !scene.GetHero().Dying && endless.TimeLeft > 0)
             Engine.Step();
-        Assert.Equal(1, endless.currStage);
+        Assert.Equal(2, endless.currStage);
     }
 
     [Fact]

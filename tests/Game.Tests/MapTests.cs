@@ -169,6 +169,37 @@ public class MapTests
     }
 
     [Fact]
+    public void AnEndlessRunsScoreAndFloorReachTheRankWhenItEndsAndSpendTheDaysTry()
+    {
+        EndlessPlayer(0, 0);
+        GameRunningData.Instance.ShowDailyAwards = Util.GetCurrentTime();
+        Open(HudType.PanelEndLess);
+        GameRunningData.Instance.LevelId = 3000001;
+        EndlessQuestUIControler.currSelectCeng = 1;
+        Player.Run("scene Battle");
+        BattleScene scene = BattleScene.Instance;
+        for (int floor = 1; floor <= 2; floor++)
+        {
+            BattleTests.Spawn(scene, 101, 3f).Die();
+            foreach (CharacterSpawner spawner in scene.GetComponents<CharacterSpawner>())
+                Object.Destroy(spawner);
+            Engine.Run(2f);
+        }
+        scene.GetHero().Die();
+        Engine.Run(3f);
+        Assert.Equal("", Player.Run("call HudManager/ShowHudRoot/GiftFuHuoEndless Gift.CloseOwn"));
+
+        Player.Run("scene Level");
+        Transform endless = Hud(HudType.PanelEndLess);
+        Assert.Equal("20", Label(endless, "m_MyFighting"));
+        Assert.Equal("2", Label(endless, "m_MyCeng"));
+        Assert.Equal("20", Label(endless.Find("Rank/Grid").GetChild(int.Parse(Label(endless, "m_MyRank")) - 1), "m_Score"));
+        Assert.True(Shown(endless, "levelCountIsZero"));
+        endless.GetComponent<EndlessUIControler>().ResetTimes();
+        Assert.Equal(1, GameRunningData.GetTJLTypeCount((int)TJLType.ENDLESS));
+    }
+
+    [Fact]
     public void SeasonRewardsCanBeClaimedOnceASeasonAndANewSeasonClearsScoreAndClaims()
     {
         EndlessPlayer(6000, 23);

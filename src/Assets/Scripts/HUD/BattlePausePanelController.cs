@@ -3,6 +3,7 @@ using UnityEngine;
 public class BattlePausePanelController : BaseWin
 {
     public QuestUI _questUI;
+    public QuestUI _endlessQuestUI;//无尽关：层数、分数、属性
     public GameObject JumpButton;
 
     private float _timeScale;
@@ -38,7 +39,14 @@ public class BattlePausePanelController : BaseWin
         CallJavaManager.Instance.ShowBaiduPause();
 
 
-        if (BattleScene.Instance.levelData.Type == (int)LevelType.SceneType.收集)
+        bool endless = BattleScene.Instance.levelData.Type == LevelData.TYPE_ENDLESS;
+        _endlessQuestUI.gameObject.SetActive(endless);
+        if (endless)
+        {
+            _questUI.gameObject.SetActive(false);
+            _endlessQuestUI.InitData(BattleScene.Instance.levelData);
+        }
+        else if (BattleScene.Instance.levelData.Type == (int)LevelType.SceneType.收集)
         {
             _questUI.gameObject.SetActive(false);
         }

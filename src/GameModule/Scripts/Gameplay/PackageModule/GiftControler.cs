@@ -412,6 +412,13 @@ public class GiftControler
 
         GiftData giftData = DataManager.GiftDatas.GetObject((int)Gifting.Fuhuo);
 
+        if (BattleScene.Instance.levelData.Type == LevelData.TYPE_ENDLESS)
+        {
+            FuHuoGiftEndless fhge = HudManager.Instance.OpenHud(HudType.GiftFuHuoEndless, false, HudType.None).BaseWin as FuHuoGiftEndless;
+            fhge.Show(giftData, _sucessCallback, _closeCallback);
+            return;
+        }
+
         if (PGIAPManager.sharedInstance.MobileType == PGIAPManager.Mobile_Type.IOS)
         {
             if (GameRunningData.Instance.FuHuoGiftIsBuy)

@@ -18,20 +18,20 @@ public class QuestObjective_StageForEndless : QuestObjective_Stage
     protected override void OnAllStagesCleared()
     {
         QuestObjective_EndLess endless = BattleScene.Instance.quest.objectives as QuestObjective_EndLess;
-        endless.NextStage();
+        endless.StageCleared();
         if (!endless.isFinished)
             StartFloor();
     }
 
-    /// <summary>本层：基础关的刷怪点，英雄回到起点</summary>
+    /// <summary>下一层：基础关的刷怪点，英雄回到起点，显示层数</summary>
     void StartFloor()
     {
         BattleScene scene = BattleScene.Instance;
         QuestObjective_EndLess endless = scene.quest.objectives as QuestObjective_EndLess;
         int floors = DataManager.EndlessLevels.Objects.Count;
-        baselevel = endless.currStage % floors + 1;
+        endless.NextStage();
+        baselevel = (endless.currStage - 1) % floors + 1;
         levelData = DataManager.EndlessLevels.GetObject(baselevel);
-        endless.stageStartTime = scene.PlayTime;
         scene.currHeroStage = 0;
         spawnDelayTimeOut = false;
         foreach (CharacterSpawner old in scene.GetComponents<CharacterSpawner>())
@@ -45,6 +45,7 @@ public class QuestObjective_StageForEndless : QuestObjective_Stage
             spawner.data = data;
         }
         scene.hero.transform.position = new Vector3(scene.levelData.StartX, -.5f, 0);
+        Ceng.ShowCeng(false);
     }
 
     public override string Info()
