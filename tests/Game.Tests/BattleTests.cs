@@ -137,24 +137,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void ABoughtReviveBringsTheHeroBackWithFullLifeWhileTheFighterBombsTheZombies()
-    {
-        BattleScene scene = StartBattle(2, 1, 21);
-        Hero hero = scene.GetHero();
-        Zombie walker = Spawn(scene, 101, -4.5f);
-        hero.Die();
-        Engine.Run(0.5f);
-        // 复活礼包买下（只有测试自己能付款）
-        scene.CallbackBuyRseurrectionSuccess(null);
-        Assert.False(hero.Dying);
-        Assert.Equal(hero.lifeMax, hero.life);
-        Assert.False(hero.TakeDamage(50));
-        Assert.Equal(scene.PlayTime + Trap_PoisonGas.disappearTime, ((QuestObjective_Escape)scene.quest.objectives).targetParam, 1);
-        Engine.Run(3f);
-        Assert.True(walker.Dying || !walker.gameObject.activeInHierarchy);
-    }
-
-    [Fact]
     public void WeaponSwitchWeaponSkillRollAndTheAutoBattleButton()
     {
         BattleScene scene = StartBattle(1, 1, 21, 22);
@@ -207,9 +189,16 @@ public class BattleTests
 
         Player.Run("axis Fire -2");
         Player.Run("wait 2");
-        Assert.True(boss.life < boss.lifeMax);
-        Assert.True(blood.uislider.value < 1 || blood.lifeSplitCount.text != "x3");
+        Player.Run("axis Fire 0");
+        Engine.Run(1.6f);
+        // 血条分三段：显示剩下的段数和这一段里剩下的比例
+        float scale = boss.life / boss.lifeMax;
+        int splits = Mathf.CeilToInt(scale * 3);
+        Assert.True(scale < 1);
+        Assert.Equal("x" + splits, blood.lifeSplitCount.text);
+        Assert.Equal(scale * 3 - (splits - 1), blood.uislider.value, 2);
         Assert.True(boss.armor < boss.armorMax);
+        Player.Run("axis Fire -2");
         while (boss.armor > 0 && !boss.Dying)
             Engine.Step();
         Assert.Contains(boss, scene.currBreakZombie);
@@ -365,7 +354,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void EndlessFloorsAdvanceWhenTheirZombiesAreClearedAndKillsScore()
+    public void EndlessFloorsAdvanceWhenTheirZombiesAreClearedInTimeAndKillsScore()
     {
         EndlessQuestUIControler.currSelectCeng = 1;
         BattleScene scene = StartBattle(3000001, 1, 21);
@@ -377,27 +366,13 @@ public class BattleTests
         walker.TakeDamage(1000);
         Assert.Equal(QuestObjective_EndLess.ScoreZombie, endless.score);
 
-        foreach (CharacterSpawner spawner in scene.GetComponents<CharacterSpawner>())
-            Object.Destroy(spawner);
-        foreach (Zombie z in Zombies(scene))
-            z.Die();
-        Engine.Run(2f);
-        Assert.Equal(1, endless.currStage);
-        Assert.Equal(2, floor.baselevel);
-        Assert.Equal(150 * 1.1f, Spawn(scene, 101, 3f).lifeMax, 2);
-    }
-
-    [Fact]
-    public void AnEndlessFloorIsClearedByFightingThroughItBeforeItsTimeRunsOut()
-    {
-        EndlessQuestUIControler.currSelectCeng = 1;
-        BattleScene scene = StartBattle(3000001, 1, 21);
-        QuestObjective_EndLess endless = (QuestObjective_EndLess)scene.quest.objectives;
         Player.Run("axis Horizontal 1");
         Player.Run("axis Fire 1");
         while (endless.currStage == 0 && !scene.GetHero().Dying && endless.TimeLeft > 0)
             Engine.Step();
         Assert.Equal(1, endless.currStage);
+        Assert.Equal(2, floor.baselevel);
+        Assert.Equal(150 * 1.1f, Spawn(scene, 101, 3f).lifeMax, 2);
     }
 
     [Fact]

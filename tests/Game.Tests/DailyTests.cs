@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -207,8 +208,11 @@ public class DailyTests
 
         Util.GetGoldAndGem(0, 1);
         panel.OnTenSlotClick();
-        Assert.Equal(10, panel.resultText.text.Split(',').Length);
-        Assert.True(GameRunningData.Instance.GoldSize > 0);
+        string[] prizes = panel.resultText.text.Split(',');
+        Assert.Equal(10, prizes.Length);
+        SlotData[] won = prizes.Select(p => DataManager.SlotDatas.Objects.First(d => d.Text + "x" + d.Amount == p)).ToArray();
+        Assert.Equal(won.Where(d => d.Type == 0).Sum(d => d.Amount), GameRunningData.Instance.GoldSize);
+        Assert.Equal(won.Where(d => d.Type == 1).Sum(d => d.Amount), GameRunningData.Instance.GemSize);
     }
 
     [Fact]
