@@ -47,7 +47,9 @@ public class StartTests
         Player.Run("call " + Dialog + "Copyright DialogBean.OnOkClick");
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelDialog));
 
-        Player.Run("click MainmenuUIControler/BtnStart");
+        // 点开始（不等一秒，看得到加载界面）
+        UICamera.Notify(Engine.FindPath("MainmenuUIControler/BtnStart").gameObject, "OnClick", null);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
         Player.Run("wait 3");
         Assert.NotNull(Engine.FindPath("BattleScene"));
         Assert.Equal(0, GameRunningData.Instance.LevelId);
