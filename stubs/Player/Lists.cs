@@ -1,9 +1,9 @@
 // Stand-in for the Unity player: its scene list and prefab list, the only scene and prefab content.
-// An entry names the scripts on the root ("A, B"), then, after ';', children that an inspector would have
-// wired: "Child/Path: Script field=value ...". A reference field's value is child paths from the object ('|' between
-// array items); an art field's (Sprite, ...) is asset names (blank art); "null" leaves it empty; a handler list is
-// "PATH@Component.Method|..." (PATH from the object, ".." its parent). Objects built from them are
-// placeholders (see Placeholders).
+// An entry names the scripts on the root ("A, B"; an engine component such as Animator by its name too), then,
+// after ';', children that an inspector would have wired: "Child/Path: Script field=value ...". A reference
+// field's value is child paths from the object ('|' between array items); an art field's (Sprite, ...) is asset
+// names (blank art); "null" leaves it empty; a handler list is "PATH@Component.Method|..." (PATH from the object,
+// ".." its parent). Objects built from them are placeholders (see Placeholders).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -103,7 +103,7 @@ public static class Lists
         "Prefab/UI/RankItem: RankItem",
         "Hud/PanelEndlessQuest: EndlessQuestUIControler, HudBase HudType=PanelEndlessQuest LevelType=DialogUI",
         "Prefab/UI/CengSelect: EndlessCengSelect",
-        "Prefab/UI/DianTiCeng: Ceng",
+        "Prefab/UI/DianTiCeng: Ceng, Animator events=LouCengShu1:0.5:LoadingStreet|LouCengShu1:2:CengFinish",
         "Hud/PanelBattleStats: BattleStatsPanelController, HudBase HudType=PanelBattleStats; _battleStatsPanelWin: BattleStatsPanelWin; _battleStatsPanelWin/lootFragmentUI/WeaponLoot/Root; _battleStatsPanelWin/lootFragmentUI/WeaponLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/HeroLoot/Root; _battleStatsPanelWin/lootFragmentUI/HeroLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/GoldLoot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/Gold1Loot/Text: UILabel; _battleStatsPanelWin/lootFragmentUI/LotteryLoot/Text: UILabel",
         "Hud/BattleOverUpgrade: BattleOverUpgrade heroWeaponRoot=heroWeaponRoot/0|heroWeaponRoot/1|heroWeaponRoot/2 heroWeaponRoot0=heroWeaponRoot0/0|heroWeaponRoot0/1|heroWeaponRoot0/2, HudBase HudType=BattleOverUpgrade",
         "Prefab/UI/BattleOverUpgradeItem: BattleOverUpgradeItem",
@@ -174,7 +174,7 @@ public static class Lists
         foreach (string script in scripts.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
         {
             string[] words = script.Split(' ');
-            Type type = Type.GetType(words[0] + ", Assembly-CSharp");
+            Type type = Type.GetType(words[0] + ", Assembly-CSharp") ?? typeof(Component).Assembly.GetType("UnityEngine." + words[0]);
             if (type == null)
             {
                 Debug.LogError("Player lists: no script " + words[0] + " in this build");

@@ -41,11 +41,26 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         /// <summary>The state last played.</summary>
         public string state { get; private set; } = "";
+        /// <summary>The animation events of the controller's clips, "State:seconds:Method|..." (an asset's content:
+        /// the player's lists give it).</summary>
+        public string events = "";
+        int plays;
 
-        public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-        public void CrossFade(string stateName, float duration) { state = stateName; }
+        /// <summary>Plays a state from its start: each of its clip's events sends its method to the object's scripts
+        /// after its time, unless the animator has played a state again since.</summary>
+        public void Play(string stateName)
+        {
+            state = stateName;
+            int play = ++plays;
+            foreach (string[] e in events.Split('|').Select(e => e.Split(':')).Where(e => e[0] == stateName))
+                Engine.Later(float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture), () =>
+                {
+                    if (play == plays && isActiveAndEnabled) gameObject.SendMessage(e[2]);
+                });
+        }
+        public void Play(string stateName, int layer) { Play(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+        public void CrossFade(string stateName, float duration) { Play(stateName); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }

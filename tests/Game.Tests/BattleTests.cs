@@ -379,6 +379,15 @@ public class BattleTests
         Assert.Equal(endless.score, GameRunningData.LoadData(Pref_Key.EndlessScore.ToString() + 1, 0));
         Assert.Equal(1, GameRunningData.LoadData(Pref_Key.EndlessLevel.ToString(), 0));
         Assert.Equal(150 * 1.1f, Spawn(scene, 101, 3f).lifeMax, 2);
+
+        // 新一层的楼层横幅：动画事件写上层数和基础关名，随后移除
+        Ceng banner = BattleUIController.Instance.GetComponentsInChildren<Ceng>().Last();
+        for (int i = 0; i < 300 && banner.cengShu.text == ""; i++)
+            Engine.Step();
+        Assert.Equal("2", banner.cengShu.text);
+        Assert.Equal("深渊2层·中山路2", banner.levelName.text);
+        Engine.Run(3f);
+        Assert.True(banner == null);
     }
 
     [Fact]
