@@ -99,10 +99,10 @@ public class ServerLogic
     /// <summary>启动服务器：状态从文件读出（没有文件则是新服务器），之后每次改动都写回；file 为 null 时只在内存中</summary>
     public static ServerLogic Start(string file)
     {
-        ServerLogic server = file != null && File.Exists(file)
-            ? JsonSerializer.Deserialize<ServerLogic>(File.ReadAllText(file), StateOptions) : new ServerLogic();
+        bool kept = file != null && File.Exists(file);
+        ServerLogic server = kept ? JsonSerializer.Deserialize<ServerLogic>(File.ReadAllText(file), StateOptions) : new ServerLogic();
         server.file = file;
-        server.Save();
+        if (!kept) server.Save();
         return server;
     }
 
