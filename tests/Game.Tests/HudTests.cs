@@ -59,6 +59,11 @@ public class HudTests
         Assert.True(mask.gameObject.activeInHierarchy);
         PGIAPManager.sharedInstance.BuyItemTrigger(12, null, null);
         Assert.False(mask.gameObject.activeInHierarchy);
+
+        // 请求一直没有回来：几秒后不再挡住界面
+        HudManager.Instance.OpenHud(HudType.LoadingMask);
+        Engine.Run(7f);
+        Assert.False(mask.gameObject.activeInHierarchy);
     }
 
     [Fact]

@@ -127,7 +127,7 @@ public class MapTests
     }
 
     [Fact]
-    public void EndlessModeOffersFloorsByTheBestFloorAndItsShopSellsForEndlessGoldOnlyWhenThereIsMore()
+    public void EndlessModeOffersFloorsByTheBestFloorAndItsShopSellsForEndlessGoldOnlyWhenThereIsEnough()
     {
         EndlessPlayer(6000, 23);
         GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), 12000);
@@ -149,9 +149,11 @@ public class MapTests
         Assert.Equal(9000, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
         Assert.Equal(5, GameRunningData.Instance.WeaponFragments[2201]);
         GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), 3000);
+        Assert.Equal("", Player.Run("call " + Engine.PathOf(item) + " ShopBoxItem_Weapon.Click"));
+        Assert.Equal(10, GameRunningData.Instance.WeaponFragments[2201]);
         item.GetComponent<ShopBoxItem_Weapon>().Click();
         Assert.Equal(GlobalText.Not_Enough_SLB, Tip());
-        Assert.Equal(3000, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
+        Assert.Equal(0, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
     }
 
     [Fact]

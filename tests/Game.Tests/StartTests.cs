@@ -64,6 +64,7 @@ public class StartTests
         GameRunningData.Instance.CurrLevel = 1;
         Util.GetItem(Item_Type.Gold, 0, 500);
         Util.GetItem(Item_Type.Gem, 0, 20);
+        GameRunningData.Instance.GoldWeaponSkinEquip.Clear();// 没有金色武器皮肤记录的旧存档
         Object.FindObjectOfType<MainmenuUIControler>().Invoke_StartGame();
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.PanelLoading));
         Player.Run("wait 3");
@@ -73,6 +74,9 @@ public class StartTests
         Assert.Equal("1", Label("GameUIControler/playerLevel"));
         Assert.Equal("500", Label("GameUIControler/m_Price/Gold"));
         Assert.Equal("20", Label("GameUIControler/m_Price/Gem"));
+        Assert.Equal("310", Label("GameUIControler/m_Fighting"));
+        Player.Run("call " + Main + " LevelMainUIController.OnClickTeamHero1");
+        Assert.Equal("1", Label(Huds + "PanelRole/Lv"));
 
         // 按返回：先关掉弹出的礼包，在大厅时回到主菜单，版权声明不再弹出
         while (HudManager.Instance.GetTopLayerHud(false).HudType != HudType.Level_PanelMain)

@@ -188,6 +188,15 @@ public class WeaponTests
         Reload();
         Assert.Equal(7, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
         Assert.Equal(1, Util.GetLevel(Util.GetCurrMaxID(true, 22)));
+
+        // 每一级都够得着（战队 70 级）：传到顶级
+        GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 70);
+        GameRunningData.Instance.WeaponsUpgradesFlag[21] = 2160;
+        GameRunningData.Instance.WeaponsUpgradesFlag[22] = 2270;
+        Run("call " + Huds + "PanelWeaponInfo PanelWeaponInfoControler.Invoke_Inherit");
+        Run("click " + Huds + "PanelWeaponInherit/weaponUIGrid/22");
+        Run("call " + dialog + " DialogInherit.OnOkClick");
+        Assert.Equal(70, Util.GetLevel(Util.GetCurrMaxID(true, 21)));
     }
 
     [Fact]

@@ -157,7 +157,7 @@ public class CollectInfoManager : MonoBehaviour
 			Dictionary<string, string> parameters = new Dictionary<string, string>();
 			parameters.Add("DeviceUniqueId", SystemInfo.deviceUniqueIdentifier);
 			onEvent("EffectiveUser", parameters);
-			Log("EffectiveUser:"+parameters);
+			Log("EffectiveUser:"+string.Join(";", parameters));
 		}
 	}
 	
@@ -210,7 +210,7 @@ public class CollectInfoManager : MonoBehaviour
 			parameters1.Add("ItemName", _item.Name);
 			parameters1.Add("Price", _item.Price.ToString());
 			onEvent("UniquePayingUser", parameters1);
-			Log("UniquePayingUser:"+parameters1);
+			Log("UniquePayingUser:"+string.Join(";", parameters1));
 		}
 		
 		//统计--支付成功
@@ -218,7 +218,7 @@ public class CollectInfoManager : MonoBehaviour
 		parameters2.Add("ItemName", _item.Name);
 		parameters2.Add("Price", _item.Price.ToString());
 		onEvent("Finish_RMB_IAP", parameters2);
-		Log("Finish_RMB_IAP:"+parameters2);
+		Log("Finish_RMB_IAP:"+string.Join(";", parameters2));
 		
 		//TD支付成功
 		if(!CheckPlatformIsOK())
@@ -881,7 +881,7 @@ public class CollectInfoManager : MonoBehaviour
 		attributes.Add("DeviceModel", string.Empty + SystemInfo.deviceModel);
 		attributes.Add("DeviceID", string.Empty + SystemInfo.deviceUniqueIdentifier);
 
-		Log("onEvent:"+eventId+", attributes:"+attributes);
+		Log("onEvent:"+eventId+", attributes:"+string.Join(";", attributes));
 		
 		if(!CheckPlatformIsOK())
 			return;

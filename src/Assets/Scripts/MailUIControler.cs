@@ -122,6 +122,7 @@ public class MailUIControler : ServerBaseWin
     {
         mailRoot.DestroyAllChild();
         noMail.gameObject.SetActive(true);
+        RefreshMail();
     }
 
     /// <summary>

@@ -109,8 +109,9 @@ public class ShopBoxItem : MonoBehaviour
         if (_buyData != null)
         {
             GetSuccess();
+            BuyCallback();
         }
-        Debug.Log("CallbackBuyGoldGemSuccess:" + _buyData.ToString());
+        Debug.Log("CallbackBuyGoldGemSuccess:" + _buyData);
     }
 
     protected void OnCanBuyItem()

@@ -108,7 +108,7 @@ public class ShopBoxItem_Weapon : ShopBoxItem
         if (Util.GetOriginalID(mShopData.Type) == (int)Item_Type.WeaponInEndless)
         {
             int _goldSize = GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0);
-            if (priceItem.GoldSize < _goldSize)
+            if (priceItem.GoldSize <= _goldSize)
             {
                 GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), _goldSize - priceItem.GoldSize);
                 GetSuccess();

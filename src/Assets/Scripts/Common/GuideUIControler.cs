@@ -112,7 +112,9 @@ public class GuideUIControler : BaseWin
         }
         catch (Exception)
         {
+            currGuide = null;
             CloseGuide();
+            return false;
         }
 
         return true;
@@ -391,7 +393,7 @@ public class GuideUIControler : BaseWin
                     TransformExtension.SetChildActive(this.GirlSay, string.Empty);
                 }
 
-                for (int i = 0; i < tran.childCount; i++)
+                for (int i = 0; tran != null && i < tran.childCount; i++)
                 {
                     Transform childTran = tran.GetChild(i);
                     if (childTran.name.Equals("GirlText"))
@@ -445,7 +447,10 @@ public class GuideUIControler : BaseWin
                     }
                 }
 
-                tran.localPosition = new Vector3(currGuide.NPCPositionX, currGuide.NPCPositionY);
+                if (tran != null)
+                {
+                    tran.localPosition = new Vector3(currGuide.NPCPositionX, currGuide.NPCPositionY);
+                }
             }
             else
             {

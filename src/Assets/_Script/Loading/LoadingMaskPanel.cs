@@ -12,6 +12,7 @@ public class LoadingMaskPanel : BaseWin {
 
     public override void AddListener() {
         base.AddListener();
+        currentShowTime = 0;
 
         PGIAPManager.OnBillingFinished += OnBillingFinished;
         BroadcastMsg.Instance.AddListener(MSG_HUD.REQUEST_FINISH.ToString(), OnRequestFinished);
@@ -36,7 +37,7 @@ public class LoadingMaskPanel : BaseWin {
 
     void Update() {
         currentShowTime += RealTime.deltaTime;
-        if (currentShowTime > 6000) {
+        if (currentShowTime > 6) {
             currentShowTime = 0;
             CloseOwn();
         }

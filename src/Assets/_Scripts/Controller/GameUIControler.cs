@@ -625,7 +625,7 @@ public class GameUIControler : BaseWin
 		
 		Util.ShowTime("CloseOwn2");
 		HudBase currHud = HudManager.Instance.GetTopLayerHud(false);
-		if(currHud.HudType == HudType.Level_PanelMain)
+		if(currHud != null && currHud.HudType == HudType.Level_PanelMain)
 		{
 			int playerLevel = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(),1);
 			if(guideLastLevel < playerLevel)

@@ -141,6 +141,10 @@ public class PartnerControler
 
     public void SetPartnerEquip(int equipIndex, int heroId)
     {
+        if (GetPartnerEquip(heroId))
+        {
+            return;
+        }
         for (int i = 0; i < GameRunningData.Instance.BattleAllPartners.Count; ++i)
         {
             BattleHeroData curHd = GameRunningData.Instance.BattleAllPartners[i];

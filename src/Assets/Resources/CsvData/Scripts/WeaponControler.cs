@@ -553,7 +553,7 @@ public class WeaponControler
 			}
 		}
 		
-		return null;
+		return tempUpgrades;
 	}
 
 	public float getInheritGold(int weaponId)
@@ -702,7 +702,7 @@ public class WeaponControler
         {
             if (!Util.IsHaveHero(item.Id) || item.FavoriteWeaponID != weaponId)
                 continue;
-            return GameRunningData.Instance.GoldWeaponSkinEquip[item.Id];
+            return GameRunningData.Instance.GoldWeaponSkinEquip.ContainsKey(item.Id) && GameRunningData.Instance.GoldWeaponSkinEquip[item.Id];
         }
         return false;
     }

@@ -164,7 +164,7 @@ public class Gift : BaseWin
     {
         Broadcast.BroadcastMsg.Instance.Broadcast<string>(MSG_HUD.SHOW_GIRL_TIP.ToString(), string.Empty);
 
-        if (BattleScene.Instance != null)
+        if (dialogFlag && BattleScene.Instance != null)
         {
             TimeManager.SetTimeScale(beforeTime);
         }

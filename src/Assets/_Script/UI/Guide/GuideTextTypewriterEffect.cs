@@ -26,7 +26,7 @@ public class GuideTextTypewriterEffect : MonoBehaviour
         mFullText = text;
         mOffset = 0;
         mNextChar = RealTime.time;
-        mActive = true;
+        mActive = !string.IsNullOrEmpty(text);
         mLabel.text = string.Empty;
     }
 

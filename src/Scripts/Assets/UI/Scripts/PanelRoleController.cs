@@ -117,6 +117,10 @@ public class PanelRoleController : BaseWin
         {
             return;
         }
+        if (!GameRunningData.Instance.GoldWeaponSkinEquip.ContainsKey(_heroData.Id))
+        {
+            GameRunningData.Instance.GoldWeaponSkinEquip[_heroData.Id] = false;
+        }
 
         foreach (Transform item in RoleInfos)
         {
@@ -263,6 +267,7 @@ public class PanelRoleController : BaseWin
         _currentShowType = PanelRoleShowType.Weapon;
 
         TipSelected.localPosition = new Vector3(TipSelected.localPosition.x, -147f);
+        BtnTabs.localPosition = new Vector3(0f, BtnTabs.localPosition.y);
         SetLeftTabWidth(4);
         if (_heroData == null)
         {
@@ -857,8 +862,8 @@ public class PanelRoleController : BaseWin
                 CollectInfoManager.WeaponUpgradeSuccess(new string[] { _weaponData.Name, Util.GetLevel(_weaponUpgradeData.ToId).ToString() });
                 AudioManager.PlaySound(AudioManager.EvoultionSuccessFilePath, 0.1f, 1);
                 GameRunningData.Instance.WeaponsUpgradesFlag[_weaponData.Id] = _weaponUpgradeData.ToId;
-                GameRunningData.Save();
                 GameRunningData.Instance.AchievementWeaponUpgrades++;//成就用
+                GameRunningData.Save();
                                                                      
 
                 Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.WEAPON_UPGRADE.ToString(), _weaponData.Id);
@@ -1007,7 +1012,7 @@ public class PanelRoleController : BaseWin
     void CallbackBuySuccess(BuyData _item)
     {   
         int toTopId = WeaponControler.Instance.GetWeaponUpgradeTopId(_weaponUpgradeData.FromId);
-        CollectInfoManager.WeaponUpgradeSuccess(new string[] { _weaponData.Name, Util.GetLevel(_weaponUpgradeData.ToId).ToString() });
+        CollectInfoManager.WeaponUpgradeSuccess(new string[] { _weaponData.Name, Util.GetLevel(toTopId).ToString() });
         AudioManager.PlaySound(AudioManager.EvoultionSuccessFilePath, 0.1f, 1);
         GameRunningData.Instance.WeaponsUpgradesFlag[_weaponData.Id] = toTopId;                             
         GameRunningData.Instance.AchievementWeaponUpgrades+= toTopId - (_weaponUpgradeData.ToId - 1);//成就用        

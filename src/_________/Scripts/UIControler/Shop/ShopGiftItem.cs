@@ -159,7 +159,7 @@ public class ShopGiftItem : MonoBehaviour{
             this.buyCallback();
             this.buyCallback = null;
         }
-        UnityEngine.Debug.Log("CallbackBuyGoldGemSuccess:" + _buyData.ToString());
+        UnityEngine.Debug.Log("CallbackBuyGoldGemSuccess:" + _buyData);
     }
 
     protected virtual void GetGiftSuccess(GiftData _giftData)

@@ -51,7 +51,7 @@ public class MainUnLock : MonoBehaviour
 		switch((Item_Type)tmpPlayerUpgradesData.UnLockType)
 		{
 		case Item_Type.Character:
-			HeroData tmpHeroData  = DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId);
+			HeroData tmpHeroData  = DataManager.GetBaseHeroData(tmpPlayerUpgradesData.ExtraData);
 			Transform tmpHeroTransform = PoolManager.Instance.BorrowResource(tmpHeroData.PrefabHeadPath).transform;
 			tmpTransform.FindChild("Root").DestroyAllChild();
 			tmpTransform.FindChild("Root").AttachChild(tmpHeroTransform);

@@ -98,7 +98,7 @@ public class StreetItem_TJL : MonoBehaviour
             else if (typeChild.name.Equals("Point"))
             {
                 typeChild.SetActive(!locked);
-                typeChild.SetActive(GameRunningData.GetTJLTypeCount(TJLType) > 0);
+                typeChild.SetActive(!locked && GameRunningData.GetTJLTypeCount(TJLType) > 0);
                 if (typeChild.activeSelf)
                 {
                     typeChild.GetComponent<UILabel>().text = GameRunningData.GetTJLTypeCount(TJLType).ToString();

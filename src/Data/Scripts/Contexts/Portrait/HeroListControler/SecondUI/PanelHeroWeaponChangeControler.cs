@@ -80,6 +80,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
         }
 
         weaponUIGrid.DestroyAllChild();
+        weaponIconList.Clear();
 
         for (int i = 0; i < databuff.Count; i++)
         {
