@@ -173,6 +173,17 @@ public class BattleTests
         Player.Run("click AutoButton");
         Assert.True(hero.autoBattle);
         Assert.NotEqual(CharacterState.HERO_CONTROL, hero.currState.stateID);
+
+        // 队友只带一把武器：换上队友时第二个枪的按钮空着（按下不开火），换回队长时又是队长的枪
+        GameRunningData.Instance.LevelId = 2;
+        GameRunningData.Instance.BattleHeroTeam[0] = new BattleHeroData { HeroId = 3, Weapons = new BattleWeapon[3] { new BattleWeapon { WeaponId = 12 }, null, null } };
+        Player.Run("scene Battle");
+        WeaponButton gun2 = BattleUIController.Instance.attackButtons[1];
+        Player.Run("call BattleUIController BattleUIController.SwitchTeammate");
+        Assert.Null(gun2.wd);
+        Player.Run("wait 5");
+        Player.Run("call BattleUIController BattleUIController.SwitchTeammate");
+        Assert.True(gun2.transform.Find("AttackButton").gameObject.activeSelf);
     }
 
     [Fact]

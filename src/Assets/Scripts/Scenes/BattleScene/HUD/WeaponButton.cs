@@ -135,6 +135,7 @@ public class WeaponButton : InputAxisButton
         {
             transform.SetChildActive("Empty");
             weaponRoot.DestroyAllChild();
+            wd = null;
 
             canBreak = false;
             canBreakCoolDown = 0;
