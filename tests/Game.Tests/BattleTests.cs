@@ -219,6 +219,10 @@ public class BattleTests
         // 破甲后按武器按钮：英雄放破甲攻击
         buttons[1].Press();
         Assert.Equal(HeroState.Breaking, scene.GetHero().heroState);
+        // 每一击在 Boss 身上挂一秒击飞特效：连着打时一直挂着
+        Engine.Step();
+        for (int i = 0; i < 45; i++, Engine.Step())
+            Assert.True(boss._ExtraPrefab.TryGetValue(PoolManager.Hit_fly_1_aFilePath, out GameObject hitFly) && hitFly.activeSelf);
     }
 
     [Fact]

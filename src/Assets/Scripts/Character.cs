@@ -60,6 +60,8 @@ public abstract class Character : SceneObject
     float _dieTime;
     float _knockbackLeft;
     float _knockbackDir;
+    //每个挂着的特效最近一次挂上的序号：只有最近一次的时间到了才回收
+    Dictionary<string, int> _extraPrefabRequest = new Dictionary<string, int>();
 
     //死亡动画时长
     protected float dieAnimTime = 1f;
@@ -529,7 +531,7 @@ public abstract class Character : SceneObject
         return effect.transform;
     }
 
-    /// <summary>挂一个持续 duration 秒的特效（同一特效只挂一个），结束时回收并回调</summary>
+    /// <summary>挂一个持续 duration 秒的特效（同一特效只挂一个，再挂时从再挂起算），结束时回收并回调</summary>
     public void AddExtraPrefab(string path, Vector3 localPos, float angle, float duration, Transform parent = null, Action onEnd = null)
     {
         if (_ExtraPrefab == null)
@@ -546,14 +548,17 @@ public abstract class Character : SceneObject
         go.transform.localPosition = localPos;
         go.transform.localEulerAngles = new Vector3(0, 0, angle);
         go.SetActive(true);
-        StartCoroutine(RemoveExtraPrefab(path, go, duration, onEnd));
+        int request;
+        _extraPrefabRequest.TryGetValue(path, out request);
+        _extraPrefabRequest[path] = ++request;
+        StartCoroutine(RemoveExtraPrefab(path, go, duration, onEnd, request));
     }
 
-    IEnumerator RemoveExtraPrefab(string path, GameObject go, float duration, Action onEnd)
+    IEnumerator RemoveExtraPrefab(string path, GameObject go, float duration, Action onEnd, int request)
     {
         yield return new WaitForSeconds(duration);
         GameObject now;
-        if (_ExtraPrefab.TryGetValue(path, out now) && now == go)
+        if (_ExtraPrefab.TryGetValue(path, out now) && now == go && _extraPrefabRequest[path] == request)
         {
             _ExtraPrefab.Remove(path);
             PoolManager.Instance.ReturnResource(path, go);
