@@ -300,7 +300,7 @@ public class BattleTests
         Player.Boot(null);
         PlayerPrefs.DeleteAll();
         // 设计场景：每场打完，结果记进设计目录的 MockFights.csv
-        string file = System.IO.Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");
+        string file = System.IO.Path.GetFullPath(Application.dataPath + "/../../../Design/MockFights.csv");
         if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
         Player.Run("scene MockFights");
         Player.Run("wait 3");

@@ -141,7 +141,7 @@ public class MockFights : MonoBehaviour
 		Debug.Log("HeroLife:" + BattleScene.Instance.GetHero().life);
 		Debug.Log("PlayTime:" + BattleScene.Instance.PlayTime);
 
-		var path = "../../../../Design/MockFights.csv";
+		var path = "/../../../Design/MockFights.csv";
 		var string1 = MemoryTools.ReadFile(Application.dataPath + path);
 		if(string.IsNullOrEmpty(string1))
 		{
