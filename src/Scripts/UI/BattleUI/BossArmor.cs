@@ -39,6 +39,7 @@ public class BossArmor : MonoBehaviour {
                 currBloodList = sixBlood;
                 break;
             default:
+                currBloodList = new List<int>();
                 for (int i = 0; i < _splitNum; i++)
                 {
                     int index = i % 9;
@@ -128,6 +129,7 @@ public class BossArmor : MonoBehaviour {
         }
         if (_splitNum >= 2)
         {
+            lifeSplitCount.gameObject.SetActive(true);
             lifeSplitCount.text = "x" + curNum;
         }
         else

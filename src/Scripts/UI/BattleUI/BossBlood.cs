@@ -58,6 +58,7 @@ public class BossBlood : LifeBar
                 currBloodList = sixBlood;
                 break;
             default:
+                currBloodList = new List<int>();
                 for (int i = 0; i < _splitNum; i++)
                 {
                     int index = i % 9;
@@ -174,6 +175,7 @@ public class BossBlood : LifeBar
         }
         if (_splitNum >= 2)
         {
+            lifeSplitCount.gameObject.SetActive(true);
             lifeSplitCount.text = "x" + curNum;
         }
         else
