@@ -33,7 +33,7 @@ public class Shadow : MonoBehaviour
 
     public void Die()
     {
-		transform.parent = transform;
+		transform.parent = null;
 		transform.localPosition = Vector3.zero;
 		transform.localScale = Vector3.one;
 		transform.localEulerAngles = Vector3.zero;
