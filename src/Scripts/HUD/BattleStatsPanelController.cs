@@ -36,6 +36,7 @@ public class BattleStatsPanelController : BaseWin
         _levelData = BattleScene.Instance.levelData;
 
         score = 0;
+        scores = new bool[3];
         if (isGoldLevel)
         {
             QuestObjective_Gold qg = (QuestObjective_Gold)BattleScene.Instance.quest.objectives;
