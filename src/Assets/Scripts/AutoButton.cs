@@ -68,7 +68,7 @@ public class AutoButton : MonoBehaviour
         if(BattleScene.Instance.GetHero() != null && BattleScene.Instance.GetHero().currState is HeroBreakState)
             return;
 
-        if (BattleScene.Instance.GetHero().Dying)
+        if (BattleScene.Instance.GetHero() == null || BattleScene.Instance.GetHero().Dying)
             return;
 
         AudioManager.PlaySound(AudioManager.Switch1FilePath, 0.1f, 1);
