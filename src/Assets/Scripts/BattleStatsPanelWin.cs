@@ -389,10 +389,16 @@ public class BattleStatsPanelWin : MonoBehaviour
                     break;
                 }
             }
+            if (upgradeExp == 0)//经验超过到 70 级的所有经验：满级
+            {
+                lv = 70;
+                upgradeExp = data.Experience;
+                exp -= belowGradeExp;
+            }
         }
         else
         {
-            upgradeExp = 0;
+            upgradeExp = DataManager.PlayerUpgrades.GetObject(69).Experience;
             lv = 70;
         }
 
