@@ -133,8 +133,8 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
         int showNum = 30;
             var Show_GoldScore = (float)goldscore;
             float Show_Gold = 0;
-            var GoldScoreRatio = -goldscore / showNum;
-            var FinalGoldRatio = gold / showNum;
+            var GoldScoreRatio = -goldscore / (float)showNum;
+            var FinalGoldRatio = gold / (float)showNum;
             while (showNum > 0)
             {
                 Show_GoldScore += GoldScoreRatio;
@@ -158,7 +158,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
             if (finalGold > gold+baseRewardGold)
             {
             showNum = 30;
-            FinalGoldRatio = (finalGold-gold - baseRewardGold) / showNum;
+            FinalGoldRatio = (finalGold-gold - baseRewardGold) / (float)showNum;
             }
 
             while (showNum > 0)
@@ -180,7 +180,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
             yield return new WaitForSeconds(1f);
 
             showNum = 30;
-            FinalGoldRatio = baseRewardGold / showNum;
+            FinalGoldRatio = baseRewardGold / (float)showNum;
             while (showNum > 0)
             {
                 Show_Gold += FinalGoldRatio;
