@@ -96,7 +96,8 @@ public class BattleTests
         Assert.True(Combo.ComboCounter >= 3);
         Assert.Contains(" Combo", GameObject.Find("Combo/comboLabel").GetComponent<UILabel>().text);
 
-        // 走过去捡起掉落的金币，过关时得到
+        // 边打边走过去捡起掉落的金币，过关时得到
+        Player.Run("axis Fire -1");
         Player.Run("axis Horizontal 1");
         Player.Run("wait 4");
         Assert.Empty(scene.enemiesRoot.GetComponentsInChildren<Loot_Gold>());

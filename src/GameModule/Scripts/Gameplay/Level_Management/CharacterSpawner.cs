@@ -82,7 +82,7 @@ public class CharacterSpawner : MonoBehaviour
 
         if (_interval > 0)
         {
-            _interval -= Time.deltaTime;
+            _interval -= Time.deltaTime * 2;//隔一帧才走到这里
             return;
         }
 
