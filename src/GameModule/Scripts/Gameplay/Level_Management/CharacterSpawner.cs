@@ -356,7 +356,7 @@ public class CharacterSpawner : MonoBehaviour
         if (p_ != null)
         {
             p_.id = this.data.ZombieId;
-            p_.Init(PoolManager.Instance._resourcePool[this.data.PrefabPath]);
+            p_.Init(this.data.Capacity > 0 ? _pool : PoolManager.Instance._resourcePool[this.data.PrefabPath]);
             return true;
         }
 
