@@ -96,7 +96,8 @@ public class BattleTests
         Assert.True(Combo.ComboCounter >= 3);
         Assert.Contains(" Combo", GameObject.Find("Combo/comboLabel").GetComponent<UILabel>().text);
 
-        // 走过去捡起掉落的金币，过关时得到
+        // 边打边走过去捡起掉落的金币，过关时得到
+        Player.Run("axis Fire -1");
         Player.Run("axis Horizontal 1");
         Player.Run("wait 4");
         Assert.Empty(scene.enemiesRoot.GetComponentsInChildren<Loot_Gold>());
@@ -173,6 +174,17 @@ public class BattleTests
         Player.Run("click AutoButton");
         Assert.True(hero.autoBattle);
         Assert.NotEqual(CharacterState.HERO_CONTROL, hero.currState.stateID);
+
+        // 队友只带一把武器：换上队友时第二个枪的按钮空着（按下不开火），换回队长时又是队长的枪
+        GameRunningData.Instance.LevelId = 2;
+        GameRunningData.Instance.BattleHeroTeam[0] = new BattleHeroData { HeroId = 3, Weapons = new BattleWeapon[3] { new BattleWeapon { WeaponId = 12 }, null, null } };
+        Player.Run("scene Battle");
+        WeaponButton gun2 = BattleUIController.Instance.attackButtons[1];
+        Player.Run("call BattleUIController BattleUIController.SwitchTeammate");
+        Assert.Null(gun2.wd);
+        Player.Run("wait 5");
+        Player.Run("call BattleUIController BattleUIController.SwitchTeammate");
+        Assert.True(gun2.transform.Find("AttackButton").gameObject.activeSelf);
     }
 
     [Fact]
@@ -208,6 +220,10 @@ public class BattleTests
         // 破甲后按武器按钮：英雄放破甲攻击
         buttons[1].Press();
         Assert.Equal(HeroState.Breaking, scene.GetHero().heroState);
+        // 每一击在 Boss 身上挂一秒击飞特效：连着打时一直挂着
+        Engine.Step();
+        for (int i = 0; i < 45; i++, Engine.Step())
+            Assert.True(boss._ExtraPrefab.TryGetValue(PoolManager.Hit_fly_1_aFilePath, out GameObject hitFly) && hitFly.activeSelf);
     }
 
     [Fact]
@@ -285,7 +301,7 @@ public class BattleTests
         Player.Boot(null);
         PlayerPrefs.DeleteAll();
         // 设计场景：每场打完，结果记进设计目录的 MockFights.csv
-        string file = System.IO.Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");
+        string file = System.IO.Path.GetFullPath(Application.dataPath + "/../../../Design/MockFights.csv");
         if (System.IO.File.Exists(file)) System.IO.File.Delete(file);
         Player.Run("scene MockFights");
         Player.Run("wait 3");

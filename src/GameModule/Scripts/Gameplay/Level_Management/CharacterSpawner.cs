@@ -82,7 +82,7 @@ public class CharacterSpawner : MonoBehaviour
 
         if (_interval > 0)
         {
-            _interval -= Time.deltaTime;
+            _interval -= Time.deltaTime * 2;//隔一帧才走到这里
             return;
         }
 
@@ -356,7 +356,7 @@ public class CharacterSpawner : MonoBehaviour
         if (p_ != null)
         {
             p_.id = this.data.ZombieId;
-            p_.Init(PoolManager.Instance._resourcePool[this.data.PrefabPath]);
+            p_.Init(this.data.Capacity > 0 ? _pool : PoolManager.Instance._resourcePool[this.data.PrefabPath]);
             return true;
         }
 
