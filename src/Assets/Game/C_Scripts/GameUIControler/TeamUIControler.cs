@@ -46,8 +46,7 @@ using Broadcast;
             List<BattleHeroData> data = PartnerControler.Instance.GetPartnerEquiped();
             for (int i = 0; i < data.Count; i++)
             {
-                BattleHeroData temp = (BattleHeroData)data[i];
-                InitCharacter(temp, i);
+                InitCharacter(data[i], i);
             }
         }
 
