@@ -25,7 +25,7 @@ public class UITextAnimation : MonoBehaviour
     
 
     public string[] frames;
-    UILabel mNguiSprite;
+    UILabel mLabel;
     int mIndex = 0;
     float mUpdate = 0f;
 
@@ -95,11 +95,11 @@ public class UITextAnimation : MonoBehaviour
         if (frames == null || frames.Length == 0) enabled = false;
         else if (framerate != 0)
 		{
-			float delta = (ignoreTimeScale ? RealTime.time : Time.time);
+			float time = (ignoreTimeScale ? RealTime.time : Time.time);
 
-			if (mUpdate < delta)
+			if (mUpdate < time)
 			{
-				mUpdate = delta;
+				mUpdate = time;
 				int newIndex = framerate > 0 ? mIndex + 1 : mIndex - 1;
 
 				if (!loop)
@@ -119,22 +119,22 @@ public class UITextAnimation : MonoBehaviour
 
     void UpdateSprite()
     {
-        if (mNguiSprite == null)
+        if (mLabel == null)
         {
-            mNguiSprite = GetComponent<UILabel>();
-            if (mNguiSprite == null) { enabled = false; return; }
+            mLabel = GetComponent<UILabel>();
+            if (mLabel == null) { enabled = false; return; }
         }
 
-        float delta = (ignoreTimeScale ? RealTime.time : Time.time);
+        float time = (ignoreTimeScale ? RealTime.time : Time.time);
 
         if (framerate != 0)
         {
-            mUpdate = delta + Mathf.Abs(1f / framerate);
+            mUpdate = time + Mathf.Abs(1f / framerate);
         }
 
-        if (mNguiSprite != null)
+        if (mLabel != null)
         {
-            mNguiSprite.text =  frames[mIndex];
+            mLabel.text =  frames[mIndex];
         }
     }
 }
