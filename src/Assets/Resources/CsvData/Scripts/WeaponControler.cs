@@ -122,7 +122,7 @@ public class WeaponControler
         foreach (int item in weaponIds)
         {
 			WeaponData wd =  DataManager.Weapons.GetObject(item) ;
-            if (wd.WeaponType == 0)
+            if (wd.WeaponType == (int)WeaponType.Dao)
                 continue;
 
             if (IsWeaponEquip(item) == -1)
@@ -166,7 +166,7 @@ public class WeaponControler
 			return ;
 		}
 
-		if (DataManager.GetBaseWeaponData(weaponID).AttackType == 4)
+		if (DataManager.GetBaseWeaponData(weaponID).AttackType == (int)WeaponAttributeType.HOMING)
             return;
 		
 		RemoveWeapon(weaponID);
@@ -348,7 +348,7 @@ public class WeaponControler
         WeaponUpgrades UD  = GetOwnMaxWeaponOtherData(weaponData.Id);
 		float attNum = Util.ParameterFormula(level, UD.DisplayAttack, SD.DisplayDamage , SD.DamageFixedGrowth , true);
 		
-		if(weaponData.WeaponType == 0 && isGoldWeapon)
+		if(weaponData.WeaponType == (int)WeaponType.Dao && isGoldWeapon)
         {
 			attNum *= 1.15f;
 		}
@@ -362,7 +362,7 @@ public class WeaponControler
 		
 		float attNum = Util.ParameterFormula(level, weaponUpgrades.DisplayAttack , weaponStarData.DisplayDamage , weaponStarData.DamageFixedGrowth , true);
 		
-		if(weaponData.WeaponType == 0 && isGoldWeapon)
+		if(weaponData.WeaponType == (int)WeaponType.Dao && isGoldWeapon)
         {
 			attNum *= 1.15f;
 		}
@@ -385,7 +385,7 @@ public class WeaponControler
 		
 		float attNum = Util.ParameterFormula(level, UD.DisplayOverall , SD.DisplayOverall , SD.OverallFixedGrowth , false);
 		
-		if(DataManager.GetBaseWeaponData(weaponID).WeaponType == 0 && isGoldWeapon)
+		if(DataManager.GetBaseWeaponData(weaponID).WeaponType == (int)WeaponType.Dao && isGoldWeapon)
         {
 			attNum *= 1.15f;
 		}
@@ -434,7 +434,7 @@ public class WeaponControler
 		float attNum = Util.ParameterFormula(level, weaponUpgrades.Damage , SD.Damage , SD.DamageFixedGrowth);
 		
 		
-		if(weaponData.WeaponType == 0 && GameRunningData.Instance.GoldWeaponSkinEquip.ContainsKey(heroId) && 
+		if(weaponData.WeaponType == (int)WeaponType.Dao && GameRunningData.Instance.GoldWeaponSkinEquip.ContainsKey(heroId) && 
 		   GameRunningData.Instance.GoldWeaponSkinEquip[heroId])
         {
 			attNum *= 1.15f;
@@ -654,7 +654,7 @@ public class WeaponControler
     {
 		int loseIndex = 1;
 		
-		if(BattleScene.Instance.GetHero().currWeaponData.WeaponType == 0)
+		if(BattleScene.Instance.GetHero().currWeaponData.WeaponType == (int)WeaponType.Dao)
 		{
 			WeaponButton wb1 = BattleUIController.Instance.attackButtons[0];
 			WeaponButton wb2 = BattleUIController.Instance.attackButtons[1];
@@ -696,7 +696,7 @@ public class WeaponControler
     }
 
     public bool IsGoldWeapon(int weaponId) {
-        List<HeroData> heroDatas = HeroControler.Instance.GetAllHeroDataShouldShow(100);
+        List<HeroData> heroDatas = HeroControler.Instance.GetAllHeroDataShouldShow((int)CharacterType.ZhuJue);
 
         foreach (HeroData item in heroDatas)
         {
