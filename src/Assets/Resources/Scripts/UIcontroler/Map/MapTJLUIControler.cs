@@ -131,7 +131,7 @@ public class MapTJLUIControler:BaseWin
 
 	public void OnButtonClick(int Group,int which)
 	{
-		if (Group != 10) return;
+		if (Group != (int)MainButton.MainButton_Type.MapTJLUIControler) return;
 		if(mLastSwitch == which)	return;
 		
 		mLastSwitch = which;

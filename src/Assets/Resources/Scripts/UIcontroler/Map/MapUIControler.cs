@@ -229,7 +229,7 @@ public class MapUIControler : BaseWin
 	
 	public void OnButtonClick(int Group,int which)
 	{
-		if(Group != 8)
+		if(Group != (int)MainButton.MainButton_Type.MapUIControler)
 			return;
 
 		ChangeTJL((Level_Type)which);

@@ -50,7 +50,7 @@ public class QuestTJLUIControler : BaseWin
 	
 	public void OnButtonClick(int Group,int which)
 	{
-		if (Group != 4) return ;
+		if (Group != (int)Main_Button_Group.GameMode) return ;
 		
 		int level=0;
 		switch(which)
@@ -108,8 +108,8 @@ public class QuestTJLUIControler : BaseWin
 	
 	private void EnterBattle()
 	{
-		int ttj=Util.GetTJLType(m_LevelData.Id);
-        if(GameRunningData.GetTJLTypeCount(ttj) <= 0)
+		int tjlType=Util.GetTJLType(m_LevelData.Id);
+        if(GameRunningData.GetTJLTypeCount(tjlType) <= 0)
 		{
 			(HudManager.Instance.OpenHud(HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips(GlobalText.NotEnoughTimes);
 			return;
