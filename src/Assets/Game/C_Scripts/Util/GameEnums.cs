@@ -13,7 +13,6 @@ public static class LevelType
     public const int Main = (int)Level_Type.Level_normal;
     public const int Normal = (int)Level_Type.Level_normal;
     public const int TJL = (int)Level_Type.Level_TJL;
-    public const int Class3 = (int)Level_Type.Level_TJL;
     public const int Hard = (int)Level_Type.Level_hard;
     public const int HardLevel = (int)Level_Type.Level_hard;
 

@@ -262,7 +262,7 @@ public class PanelGetWeaponControler : BaseWin
                 foreach (LevelRewardData levelRewward in DataManager.LevelRewads.Objects)
                 {
                     LevelData data = DataManager.Levels.GetObject(levelRewward.LevelId);
-                    if (data.Type != (int)LevelType.Class3)
+                    if (data.Type != (int)LevelType.TJL)
                         continue;
                     if (levelRewward.LootWeaponFragment == fragmentId)
                     {
