@@ -137,7 +137,7 @@ public enum Level_Type
 {
     Level_normal = 1,//普通关卡
     Level_TJL = 2,//铜钱帮挑战
-    TJL = Level_TJL,//MapTJLUIControler 用的名字
+    TJL = Level_TJL,//铜钱帮挑战
     Level_hard = 3,//困难关卡
     Level_Endless = 4//无尽
 }

@@ -90,7 +90,6 @@ public static class TransformExtension
     }
 }
 
-/// <summary> EndlessShopControler、ScrollViewIcon_UserInfo 引用的命名空间 </summary>
 namespace GameUtils
 {
 }
