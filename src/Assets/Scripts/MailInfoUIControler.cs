@@ -21,7 +21,7 @@ public class MailInfoUIControler : BaseWin
         title.text = mailBean.Title;
         content.text = mailBean.Content;
 
-        if (mailBean.MultipleItem != null && mailBean.MultipleItem.Length == 1 && mailBean.MultipleItem[0].Type == 16)
+        if (mailBean.MultipleItem != null && mailBean.MultipleItem.Length == 1 && mailBean.MultipleItem[0].Type == (int)Item_Type.Entity)
         {
             entityRoot.SetActive(true);
             picShow.SetChildActive(mailBean.MultipleItem[0].ExtraData.ToString());

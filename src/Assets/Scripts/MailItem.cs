@@ -40,7 +40,7 @@ public class MailItem : MonoBehaviour
             _Title.text = _MailBean.SendID;
             _Content.text = _MailBean.Title;
         }
-		else if(_mailBean.MultipleItem[0].Type == 16)
+		else if(_mailBean.MultipleItem[0].Type == (int)Item_Type.Entity)
 		{//实体邮件
             _Icon.SetChildActive("-1");
             _Title.text = _MailBean.SendID;
@@ -81,7 +81,7 @@ public class MailItem : MonoBehaviour
             MailInfoUIControler mailControler = HudManager.Instance.OpenHud(HudType.PanelMailInfo).BaseWin as MailInfoUIControler;
             mailControler.InitData(_MailBean);
         }
-        else if (_MailBean.MultipleItem[0].Type == 16)
+        else if (_MailBean.MultipleItem[0].Type == (int)Item_Type.Entity)
         {//实体邮件
             GameRunningData.SaveData(Pref_Key.MailIsCheck.ToString() + _MailBean.EmailID, true);
             _New.SetActive(false);
@@ -98,7 +98,7 @@ public class MailItem : MonoBehaviour
     void acceptMailAwardSuccess(string _param)
     {
         Debug.Log(_param);        
-        if (_MailBean.MultipleItem.Length == 1 && _MailBean.MultipleItem[0].Type != 16)
+        if (_MailBean.MultipleItem.Length == 1 && _MailBean.MultipleItem[0].Type != (int)Item_Type.Entity)
         {
             Util.GetItem(_MailBean.MultipleItem[0], isPlayVoice: true, hudBack: HudType.None);        
             CollectInfoManager.GetkMail((Item_Type)_MailBean.MultipleItem[0].Type + "," + _MailBean.MultipleItem[0].ExtraData + "," + _MailBean.MultipleItem[0].Amount);

@@ -102,7 +102,7 @@ public class MailUIControler : ServerBaseWin
 				{
 					_ids += mails[i].EmailID.ToString() + ";";
 				}
-				else if(mails[i].MultipleItem.Length == 1 && mails[i].MultipleItem[0].Type == 16	)
+				else if(mails[i].MultipleItem.Length == 1 && mails[i].MultipleItem[0].Type == (int)Item_Type.Entity	)
 				{
 					_ids += mails[i].EmailID.ToString() + ";";
 				}
@@ -134,7 +134,7 @@ public class MailUIControler : ServerBaseWin
         for (int i = 0; i < mails.Count; i++)
         {
             MailBean _mail = mails[i];
-            if(_mail.MultipleItem != null && _mail.MultipleItem.Length == 1 && _mail.MultipleItem[0].Type != 16)
+            if(_mail.MultipleItem != null && _mail.MultipleItem.Length == 1 && _mail.MultipleItem[0].Type != (int)Item_Type.Entity)
             {
                 _ids += _mail.EmailID.ToString() + ";";
             }
@@ -164,7 +164,7 @@ public class MailUIControler : ServerBaseWin
                     MailBean _mail = mails[j];
                     if (_ids[i] == _mail.EmailID)
                     {
-                        if (_mail.MultipleItem != null && _mail.MultipleItem.Length == 1 && _mail.MultipleItem[0].Type != 16)
+                        if (_mail.MultipleItem != null && _mail.MultipleItem.Length == 1 && _mail.MultipleItem[0].Type != (int)Item_Type.Entity)
                         {
                             Util.GetItem(_mail.MultipleItem[0], isPlayVoice: true, hudBack: HudType.None);
                             CollectInfoManager.GetkMail((Item_Type)_mail.MultipleItem[0].Type + "," + _mail.MultipleItem[0].ExtraData + "," + _mail.MultipleItem[0].Amount);
