@@ -32,7 +32,7 @@ public class QuestUIControler : BaseWin
 			}else if (levelData.Type == 4)
 			{
                 levelCount.gameObject.SetActive(true);
-                levelCount.text = GameRunningData.GetTJLTypeCount(8).ToString();
+                levelCount.text = GameRunningData.GetTJLTypeCount((int)TJLType.ENDLESS).ToString();
 			}
 			else{
                 levelCount.gameObject.SetActive(false);
@@ -82,7 +82,7 @@ public class QuestUIControler : BaseWin
         }
         else if (m_LevelData.Type == 4)
         {
-            if (GameRunningData.GetTJLTypeCount(8) <= 0)
+            if (GameRunningData.GetTJLTypeCount((int)TJLType.ENDLESS) <= 0)
             {
                 SimpleDialog dialog = HudManager.Instance.OpenHud(HudType.PanelSimpleDialog, false, HudType.None, true).BaseWin as SimpleDialog;
                 dialog.ShowTips(GlobalText.NotEnoughTimes);
