@@ -57,7 +57,7 @@ public class DailyAwardsUI : MonoBehaviour
             }
             if (childGo.name.Equals("Count"))
             {
-                if (_slotData.Type == 2 || _slotData.Type == 3)
+                if (_slotData.Type == (int)Item_Type.CharacterFragment || _slotData.Type == (int)Item_Type.WeaponFragment)
                 {
                     childGo.GetComponent<UILabel>().text = "碎片x" + _slotData.Amount;
                 }
