@@ -15,7 +15,7 @@ public class DialogWheelGet : DialogBean {
         go.GetComponent<ItemUIShow>().Init (itemData);
         //礼盒
         if ((Item_Type)itemData.Type == Item_Type.BoxWow) {
-            go.FindChild("Root/"+(int)(itemData.Type)).SetChildActive("Root");
+            go.FindChild("Root/"+itemData.Type).SetChildActive("Root");
         }
         countText.text ="x"+ itemData.Amount;
     }
