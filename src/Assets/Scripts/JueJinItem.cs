@@ -24,11 +24,11 @@ public class JueJinItem : MonoBehaviour
 
         int id = GetComponent<MainButton>().ButtonID;
         JueJinData juejinData = DataManager.JueJinDatas.GetObject(id);
-        int GOLDLEVEL = (int)(juejinData.Gold * jiacheng);
+        int goldAmount = (int)(juejinData.Gold * jiacheng);
 
-        gold.text = GOLDLEVEL.ToString();
-        int GEMLEVEL = (int)(juejinData.Gem * jiacheng);
-        gem.text = GEMLEVEL.ToString();
+        gold.text = goldAmount.ToString();
+        int gemAmount = (int)(juejinData.Gem * jiacheng);
+        gem.text = gemAmount.ToString();
     }
 
 }

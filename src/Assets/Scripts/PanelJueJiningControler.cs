@@ -93,19 +93,19 @@ public class PanelJueJiningControler : BaseWin
                 float progress = (DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime(false)) / 1000L - startTime) * 1f / juejin.NuggetsTime;
                 progress = Mathf.Clamp(progress, 0, 1f);
 
-				int GOLDLEVEL = (int)(juejin.Gold * progress * jiacheng);
-                Gold.text = GOLDLEVEL.ToString();
-                int GEMLEVEL = (int)(juejin.Gem * progress * jiacheng);
-                Gem.text = GEMLEVEL.ToString();
+				int goldAmount = (int)(juejin.Gold * progress * jiacheng);
+                Gold.text = goldAmount.ToString();
+                int gemAmount = (int)(juejin.Gem * progress * jiacheng);
+                Gem.text = gemAmount.ToString();
                 anim.Play("JueJin");
             }
             else
             {
                 
-                int GOLDLEVEL = (int)(juejin.Gold * jiacheng);
-                Gold.text = GOLDLEVEL.ToString();
-                int GEMLEVEL = (int)(juejin.Gem * jiacheng);
-                Gem.text = GEMLEVEL.ToString();
+                int goldAmount = (int)(juejin.Gold * jiacheng);
+                Gold.text = goldAmount.ToString();
+                int gemAmount = (int)(juejin.Gem * jiacheng);
+                Gem.text = gemAmount.ToString();
 
                 ing.SetActive(false);
                 over.SetActive(true);
