@@ -304,8 +304,8 @@ public class LevelMainUIController : BaseWin
         m_MailPromot.SetActive(count > 0);
         //转盘
         int times = GameRunningData.LoadData(Pref_Key.BigWheelTimes.ToString(), 0);
-        int isLoterry = GameRunningData.LoadData(Pref_Key.BigWheelLottery.ToString(), 1);
-        bool active = times > 0 && isLoterry > 0;
+        int lottery = GameRunningData.LoadData(Pref_Key.BigWheelLottery.ToString(), 1);
+        bool active = times > 0 && lottery > 0;
         m_wheelPrompt.gameObject.SetActive(active);
         m_wheelPrompt.text = string.Format(GlobalText.LevelText, times, 5);
         //乐透幸运转盘
