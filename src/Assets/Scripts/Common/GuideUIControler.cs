@@ -966,24 +966,24 @@ public class GuideUIControler : BaseWin
             return;
         string[] _split = clientScript.Split(":".ToCharArray());
         object[] _params = null;
-        string[] funa = _split[0].Split(".".ToCharArray());
-        if (funa.Length != 2)
+        string[] _typeAndMethod = _split[0].Split(".".ToCharArray());
+        if (_typeAndMethod.Length != 2)
             return;
         if (_split.Length >= 2)
         {
             _params = _split[1].Split(",".ToCharArray());
         }
-        Type t = Type.GetType(funa[0]);
+        Type t = Type.GetType(_typeAndMethod[0]);
         if (t != null)
         {
             MethodInfo _method = null;
             if (_params == null)
             {
-                _method = t.GetMethod(funa[1]);
+                _method = t.GetMethod(_typeAndMethod[1]);
             }
             else
             {
-                _method = t.GetMethod(funa[1], new Type[] { typeof(string) });
+                _method = t.GetMethod(_typeAndMethod[1], new Type[] { typeof(string) });
             }
             if (_method != null)
             {
