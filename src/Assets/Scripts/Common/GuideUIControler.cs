@@ -607,7 +607,7 @@ public class GuideUIControler : BaseWin
         _srcButton.gameObject.SetActive(true);
         srcButton.Add(_srcButton);
 
-        Transform _cloneButton = Instantiate(_srcButton) as Transform;
+        Transform _cloneButton = Instantiate(_srcButton);
         CopyButton.AttachChild(_cloneButton);
         _cloneButton.position = _srcButton.position;
         _cloneButton.rotation = _srcButton.rotation;
