@@ -51,14 +51,14 @@ public class DailyAwardsItem : ItemUIData
                 break;
         }
 
-        Transform rank_Transform = item_Transform.SetChildActive(type);
+        Transform type_Transform = item_Transform.SetChildActive(type);
         switch (Type)
         {
             case Item_Type.CharacterFragment:
                 int ID = FragmentUtils.GetFragmentBaseID(ExtraData);
                 HeroData hd = DataManager.GetBaseHeroData(ID);
                 GameObject headMask = PoolManager.Instance.BorrowResource(hd.PrefabHeadPath);
-                rank_Transform.FindChild("Root").AttachChild(headMask.transform);
+                type_Transform.FindChild("Root").AttachChild(headMask.transform);
                 headMask.transform.localScale = Vector3.one;
                 UI2DSprite[] occ = headMask.GetComponentsInChildren<UI2DSprite>();
                 foreach (UI2DSprite item in occ)
@@ -70,7 +70,7 @@ public class DailyAwardsItem : ItemUIData
                 int WID = FragmentUtils.GetFragmentBaseID(ExtraData);
                 WeaponData wd = DataManager.GetBaseWeaponData(WID);
                 GameObject weaponMask = PoolManager.Instance.BorrowResource(wd.IconPrefab);
-                rank_Transform.FindChild("Root").AttachChild(weaponMask.transform);
+                type_Transform.FindChild("Root").AttachChild(weaponMask.transform);
                 weaponMask.GetComponent<Weapon>().updateUI(wd);
                 UI2DSprite[] occ1 = weaponMask.GetComponentsInChildren<UI2DSprite>();
                 foreach (UI2DSprite item in occ1)
@@ -81,7 +81,7 @@ public class DailyAwardsItem : ItemUIData
             case Item_Type.Character:
                 HeroData hdc = DataManager.GetBaseHeroData(ExtraData);
                 GameObject headMaskc = PoolManager.Instance.BorrowResource(hdc.PrefabHeadPath);
-                rank_Transform.FindChild("Root").AttachChild(headMaskc.transform);
+                type_Transform.FindChild("Root").AttachChild(headMaskc.transform);
                 headMaskc.transform.localScale = Vector3.one;
                 UI2DSprite[] occc = headMaskc.GetComponentsInChildren<UI2DSprite>();
                 foreach (UI2DSprite item in occc)
@@ -92,7 +92,7 @@ public class DailyAwardsItem : ItemUIData
             case Item_Type.Weapon:
                 WeaponData wdc = DataManager.GetBaseWeaponData(ExtraData);
                 GameObject weaponMaskc = PoolManager.Instance.BorrowResource(wdc.IconPrefab);
-                rank_Transform.FindChild("Root").AttachChild(weaponMaskc.transform);
+                type_Transform.FindChild("Root").AttachChild(weaponMaskc.transform);
                 weaponMaskc.GetComponent<Weapon>().updateUI(wdc);
                 UI2DSprite[] occ1c = weaponMaskc.GetComponentsInChildren<UI2DSprite>();
                 foreach (UI2DSprite item in occ1c)
