@@ -45,26 +45,26 @@ public class SlotButton : MonoBehaviour
     private void OnClick()
     {
         int result = UnityEngine.Random.Range(1, 4);
-        string temp = string.Empty;
+        string attributes = string.Empty;
         switch (result)
         {
             case 1:
                 slot1.StartScroll(2, Circle);
                 slot2.StartScroll(3, Circle);
-                temp = "2,3";
+                attributes = "2,3";
                 break;
             case 2:
                 slot1.StartScroll(1, Circle);
                 slot2.StartScroll(3, Circle);
-                temp = "1,3";
+                attributes = "1,3";
                 break;
             case 3:
                 slot1.StartScroll(1, Circle);
                 slot2.StartScroll(2, Circle);
-                temp = "1,2";
+                attributes = "1,2";
                 break;
         }
-        GameRunningData.SaveData(Pref_Key.EndlessAttributes.ToString(), temp);
+        GameRunningData.SaveData(Pref_Key.EndlessAttributes.ToString(), attributes);
     }
 
     public void SetSlotPos()
