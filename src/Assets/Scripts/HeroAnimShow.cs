@@ -66,11 +66,11 @@ public class HeroAnimShow : MonoBehaviour
 
     void OnClick()
     { 
-        string[] ss = Util.GetStringArrayFromString(mHero.heroData.ShowClickSounds, ',');
-        if (ss != null && ss.Length > 0)
+        string[] sounds = Util.GetStringArrayFromString(mHero.heroData.ShowClickSounds, ',');
+        if (sounds != null && sounds.Length > 0)
         {
-            int i = Random.Range(0, ss.Length);
-            AudioManager.PlaySound(ss[i]);
+            int i = Random.Range(0, sounds.Length);
+            AudioManager.PlaySound(sounds[i]);
         }
         LevelUpAnim();
     }
