@@ -101,7 +101,7 @@ public class PanelVipControler : BaseWin
                 _Model.SetActive(true);
 
                 weaponStars.SetChildActiveForStar(_data.DefaultStar);
-                ownWeaponData _own = WeaponControler.Instance.GetOwnMaxWeaponOtherData(_data.Id, false);
+                WeaponUpgrades _own = WeaponControler.Instance.GetOwnMaxWeaponOtherData(_data.Id, false);
 				weaponFighting.text = _own.DisplayOverall.ToString();
 				AttributeRestraint.SetChildActive(_data.AttackType.ToString());
             }
