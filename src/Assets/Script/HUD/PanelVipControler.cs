@@ -76,7 +76,7 @@ public class PanelVipControler : BaseWin
 
 		aloneRoot.SetChildActive((mCurVipData.Type % 100).ToString());
 
-        if (mCurVipData.Gift1Type == 7 || mCurVipData.Gift1Type == 19)
+        if (mCurVipData.Gift1Type == (int)Item_Type.Weapon || mCurVipData.Gift1Type == (int)Item_Type.VipWeaponOwn)
         {
             WeaponData _data = DataManager.GetBaseWeaponData(mCurVipData.Gift1ExtraData);
             if (_data != null && !string.IsNullOrEmpty(_data.IconPrefab))
@@ -172,7 +172,7 @@ public class PanelVipControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != 6)
+        if (Group != (int)MainButton.MainButton_Type.PanelVipControler)
         { 
             return ;
         }
