@@ -58,7 +58,7 @@ public class ShopBoxItem_Fragment : ShopBoxItem
                     WeaponData _data = DataManager.GetBaseWeaponData(mShopData.Gift1ExtraData);
                     mForeName = _data.Name;
                 }
-                else if (mShopData.Gift1Type == 2)
+                else if (mShopData.Gift1Type == (int)Item_Type.CharacterFragment)
                 {
                     HeroData _data = DataManager.GetBaseHeroData(mShopData.Gift1ExtraData);
                     mForeName = _data.Name;
@@ -96,7 +96,7 @@ public class ShopBoxItem_Fragment : ShopBoxItem
             else if (_go.name.Equals("HeroRoot"))
             {
                 _go.transform.DestroyAllChild();
-                if (mShopData.Gift1Type == 2)
+                if (mShopData.Gift1Type == (int)Item_Type.CharacterFragment)
                 {
                     HeroData _data = DataManager.GetBaseHeroData(mShopData.Gift1ExtraData);
                     if (!string.IsNullOrEmpty(_data.PrefabHeadPath))
