@@ -396,10 +396,10 @@ public class PanelGetHeroControler : BaseWin
                 //当前第几天登陆
                 int loginDay = GameRunningData.LoadData(Pref_Key.LoginDay.ToString(), 1);
                 loginDay = ((loginDay - 1) % 7) + 1;
-                int type = 400 + loginDay;
+                int type = (int)Item_Type.Gift + loginDay;
                 foreach (ShopData data in shopDatas)
                 {
-                    if (data.Type == type && data.Gift1Type == 2 && data.Gift1ExtraData == (int)fragmentId)
+                    if (data.Type == type && data.Gift1Type == 2 && data.Gift1ExtraData == fragmentId)
                     {
                         hasCrystailShop = true;
                     }
@@ -431,7 +431,7 @@ public class PanelGetHeroControler : BaseWin
                 List<SlotData> slotDatas = new List<SlotData>();
                 foreach (var slotData in DataManager.SlotDatas.Objects)
                 {
-                    if (slotData.Type == 2 && slotData.ExtraData == (int) fragmentId)
+                    if (slotData.Type == 2 && slotData.ExtraData == fragmentId)
                     {
                         slotDatas.Add(slotData);
                     }
