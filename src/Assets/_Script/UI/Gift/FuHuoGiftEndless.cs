@@ -19,16 +19,14 @@ public class FuHuoGiftEndless : FuHuoGift
             GameObject go = trans.GetChild(i).gameObject;
             if (go.name.Equals("Text1") && _giftData.Text1.Contains("{0}"))
             {
-                string text1 = string.Format("马上过关了，复活需{0}水晶，是否花费{1}元购买{2}水晶，复活后",_giftData.PriceGem,buydata.Price,buydata.Gem);
-                go.GetComponent<UILabel>().text = text1;
+                go.GetComponent<UILabel>().text = string.Format("马上过关了，复活需{0}水晶，是否花费{1}元购买{2}水晶，复活后",_giftData.PriceGem,buydata.Price,buydata.Gem);
             }
             else if (go.name.Equals("Ok"))
             {
                 List<EventDelegate> onClick = go.GetComponent<UIButton>().onClick;
                 onClick.Clear();
                 string title = GlobalText.LijiGouMai;
-                string priceText = null;
-                priceText = string.Format(GlobalText.BuyPrice, buydata.Price);
+                string priceText = string.Format(GlobalText.BuyPrice, buydata.Price);
 
                 EventDelegate.Add(onClick, delegate()
                 {
