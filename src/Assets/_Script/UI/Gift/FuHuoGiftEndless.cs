@@ -45,11 +45,11 @@ public class FuHuoGiftEndless : FuHuoGift
 
     protected override void CallbackBuyGiftSuccess(BuyData _item)
     {
-        BuyData obj = DataManager.GetBuyDataByID(_item.Id);
-        if (obj != null)
+        BuyData boughtData = DataManager.GetBuyDataByID(_item.Id);
+        if (boughtData != null)
         {
-            Util.GetItem(Item_Type.Gem, 0, obj.Gem,true,HudType.None,true);
-            Util.GetItem(Item_Type.Gold, 0, obj.Gold,true,HudType.None,true);
+            Util.GetItem(Item_Type.Gem, 0, boughtData.Gem,true,HudType.None,true);
+            Util.GetItem(Item_Type.Gold, 0, boughtData.Gold,true,HudType.None,true);
         }
         OnCanBuyGift(_giftData);
     }

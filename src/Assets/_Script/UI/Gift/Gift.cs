@@ -219,26 +219,26 @@ public class Gift : BaseWin
 
     protected virtual void CallbackBuyGiftSuccess(BuyData _item)
     {   
-        GiftData obj = null;
+        GiftData boughtGift = null;
         if (_item.Id == 12)
         {
-            obj = DataManager.GiftDatas.GetObject(1);
+            boughtGift = DataManager.GiftDatas.GetObject(1);
             GameRunningData.Instance.LuckyGiftIsBuy = true;
         }
         else if (_item.Id == 10)
         {
             GameRunningData.Instance.FuHuoGiftIsBuy = true;
-            obj = DataManager.GiftDatas.GetObject(4);
+            boughtGift = DataManager.GiftDatas.GetObject(4);
         }
         else if (_item.Id == 14)
         {
             GameRunningData.Instance.ShouChongGiftIsBuy = true;
-            obj = DataManager.GiftDatas.GetObject(5);
+            boughtGift = DataManager.GiftDatas.GetObject(5);
         }
         else if (_item.Id == 27)
         {
             GameRunningData.Instance.BanjiaGiftIsBuy = true;
-            obj = DataManager.GiftDatas.GetObject(32);
+            boughtGift = DataManager.GiftDatas.GetObject(32);
         }
         else if (_item.Id == 23)
         {
@@ -248,7 +248,7 @@ public class Gift : BaseWin
             {
                 GameRunningData.Instance.GoldWeaponSkinEquip[hero.Id] = true;
             }
-            obj = DataManager.GiftDatas.GetObject(29);
+            boughtGift = DataManager.GiftDatas.GetObject(29);
             Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_FIGHTING.ToString());
         }
         else
@@ -257,20 +257,20 @@ public class Gift : BaseWin
             {
                 if (_item.Id == giftData.BuyID)
                 {
-                    obj = giftData;
+                    boughtGift = giftData;
                     break;
                 }
             }
         }
 
-        if (obj == null)
+        if (boughtGift == null)
         {
             return;
         }
 
         closeCallback = null;
         CloseOwn();
-        GetGiftSuccess(obj);
+        GetGiftSuccess(boughtGift);
         if (sucessCallback != null)
         {
             sucessCallback();
