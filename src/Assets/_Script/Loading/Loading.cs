@@ -249,7 +249,7 @@ public class Loading : BaseWin {
             }
 
             int tLevelId = tLevelData.Type == 3 ? Util.GeHardLevelSpawnID(tLevelData.Id) : tLevelData.Id;
-            string tstring = string.Empty;
+            string tZombiePrefabPath = string.Empty;
             ZombieData tZombieData;
             GameObject weaponLoot;
             foreach (LevelSpawnerData levelSpawnerData in DataManager.GetLevelSpawners(tLevelId).Objects)
@@ -257,7 +257,7 @@ public class Loading : BaseWin {
                 if (levelSpawnerData.ZombieId != 0)
                 {
                     tZombieData = DataManager.Zombies.GetObject(levelSpawnerData.ZombieId);
-                    tstring = tZombieData.PrefabPath;
+                    tZombiePrefabPath = tZombieData.PrefabPath;
                     AddDontDestroySoundPath(tZombieData.StartChastSoundPath);
                     AddDontDestroySoundPath(tZombieData.AttackSoundPath);
                     AddDontDestroySoundPath(tZombieData.DieSoundPath);
@@ -275,7 +275,7 @@ public class Loading : BaseWin {
                         AddDontDestroyPrefabPath(tZombieData2.PrefabPath);
                     }
 
-                    if (tstring.Contains("Portal"))
+                    if (tZombiePrefabPath.Contains("Portal"))
                     {
                         foreach (StaticStreetData tData in DataManager.StaticStreetData.Objects)
                         {
@@ -290,7 +290,7 @@ public class Loading : BaseWin {
                         }
                     }
                 }
-                AddDontDestroyPrefabPath(tstring);
+                AddDontDestroyPrefabPath(tZombiePrefabPath);
 
                 if (!string.IsNullOrEmpty(levelSpawnerData.LootPrefabPath))
                 {
