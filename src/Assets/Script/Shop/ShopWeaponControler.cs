@@ -5,7 +5,7 @@ public class ShopWeaponControler : MonoBehaviour {
 
     public Transform boxTrans;
     private int mcol = 2;
-    private Vector2 mItemDeltaPos_Fragment = new Vector2(278f, -160f);
+    private Vector2 mItemDeltaPos_Weapon = new Vector2(278f, -160f);
     private string ItemPrefab = "Prefab/UI/BuyBox_Weapon";
 
 	public void RefreshUIGrid()
@@ -28,7 +28,7 @@ public class ShopWeaponControler : MonoBehaviour {
         {
             Transform child = PoolManager.Instance.BorrowResource(ItemPrefab).transform;
             boxTrans.AttachChild(child, true);
-            child.localPosition = new Vector3(mItemDeltaPos_Fragment.x * (count % mcol), mItemDeltaPos_Fragment.y * (count / mcol), 0f);
+            child.localPosition = new Vector3(mItemDeltaPos_Weapon.x * (count % mcol), mItemDeltaPos_Weapon.y * (count / mcol), 0f);
             ++count;
             child.GetComponent<ShopBoxItem>().InitData(d, null, null);
         }
