@@ -29,7 +29,7 @@ public class HeroControler
 
 
     //获取英雄界面应该显示的英雄列表
-    public List<HeroData> GetAllHeroDataShouldShow( int _heroType = 100)
+    public List<HeroData> GetAllHeroDataShouldShow( int _heroType = HeroData.TYPE_HERO)
     {
         List<HeroData> resu = new List<HeroData>();
         foreach (HeroData heroData in DataManager.Heroes.Objects)
@@ -44,7 +44,7 @@ public class HeroControler
     }
 
     //从当前显示的英雄列表获取我拥有的英雄列表
-    public List<HeroData> GetAllBuyHeroData(int _heroType = 100)
+    public List<HeroData> GetAllBuyHeroData(int _heroType = HeroData.TYPE_HERO)
     {
         List<HeroData> resu = new List<HeroData>();
         List<HeroData> tCurshowHeros = Instance.GetAllHeroDataShouldShow(_heroType);
@@ -60,13 +60,13 @@ public class HeroControler
     }
 
     //获取是否显示红点 （全局属性）
-    public bool GetPrompt_Level(int _heroType = 100)
+    public bool GetPrompt_Level(int _heroType = HeroData.TYPE_HERO)
     {
-        if (_heroType == 100 && GameRunningData.Instance.CurrLevel < -1)
+        if (_heroType == HeroData.TYPE_HERO && GameRunningData.Instance.CurrLevel < -1)
         {
             return false;
         }
-        if (_heroType == 200 && GameRunningData.Instance.CurrLevel < 200)//外星人
+        if (_heroType == HeroData.TYPE_TEAMMATE && GameRunningData.Instance.CurrLevel < 200)//外星人
         {
             return false;
         }
@@ -82,13 +82,13 @@ public class HeroControler
        return false;
     }
 
-    public bool GetPrompt_Star(int _heroType = 100)
+    public bool GetPrompt_Star(int _heroType = HeroData.TYPE_HERO)
     {
-        if (_heroType == 100 && GameRunningData.Instance.CurrLevel < -1)
+        if (_heroType == HeroData.TYPE_HERO && GameRunningData.Instance.CurrLevel < -1)
         {
             return false;
         }
-        if (_heroType == 200 && GameRunningData.Instance.CurrLevel < 200)//外星人
+        if (_heroType == HeroData.TYPE_TEAMMATE && GameRunningData.Instance.CurrLevel < 200)//外星人
         {
             return false;
         }

@@ -139,7 +139,7 @@ public class GiftControler
     public GiftData ShowHeroGift(int heroType = -1, Action _sucessCallback = null, Action _closeCallback = null)
     {
         GiftData gift = null;
-        if (heroType == 100)
+        if (heroType == HeroData.TYPE_HERO)
         {
             gift = DataManager.GiftDatas.GetObject((int)Gifting.Jianshi);
         }

@@ -929,7 +929,7 @@ public class PanelRoleController : BaseWin
     public void OnClickOpenRoles()
     {
 
-        (HudManager.Instance.OpenHud(HudType.PanelHero, true,HudType.PanelRole) .BaseWin as PanelHeroSelControler).InitHeros(100);
+        (HudManager.Instance.OpenHud(HudType.PanelHero, true,HudType.PanelRole) .BaseWin as PanelHeroSelControler).InitHeros(HeroData.TYPE_HERO);
       
     }
     #endregion
@@ -1034,7 +1034,7 @@ public class PanelRoleController : BaseWin
     void CheckHeroArrow()
     {
         int position = 0;
-        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(100);
+        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(HeroData.TYPE_HERO);
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].Id == _heroData.Id)
@@ -1051,7 +1051,7 @@ public class PanelRoleController : BaseWin
     public void PreHero()
     {
         int position = -1;
-        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(100);
+        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(HeroData.TYPE_HERO);
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].Id == _heroData.Id)
@@ -1071,7 +1071,7 @@ public class PanelRoleController : BaseWin
     public void NextHero()
     {
         int position = -1;
-        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(100);
+        List<HeroData> list = HeroControler.Instance.GetAllBuyHeroData(HeroData.TYPE_HERO);
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].Id == _heroData.Id)

@@ -184,7 +184,7 @@ public class HeroIconScript : MonoBehaviour
         {
             if (!mEquip)
             {
-                if (mCharacterData.Type == 100)
+                if (mCharacterData.Type == HeroData.TYPE_HERO)
                 {
                     AudioManager.PlaySound(AudioManager.CharacterOnFilePath, 0.1f);
                     AudioManager.PlaySound(mCharacterData.SetBattleSound, 0.1f);
@@ -204,7 +204,7 @@ public class HeroIconScript : MonoBehaviour
 
                     BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_PLAY_EXPERIENCE.ToString());
                 }
-                else if (mCharacterData.Type == 200)
+                else if (mCharacterData.Type == HeroData.TYPE_TEAMMATE)
                 {
                     PartnerControler.Instance.SetPartnerEquip(true, heroID);
                 }
@@ -212,10 +212,10 @@ public class HeroIconScript : MonoBehaviour
             }
             else
             {
-                if (mCharacterData.Type == 100)
+                if (mCharacterData.Type == HeroData.TYPE_HERO)
                 {
                 }
-                else if (mCharacterData.Type == 200)
+                else if (mCharacterData.Type == HeroData.TYPE_TEAMMATE)
                 {
                     PartnerControler.Instance.SetPartnerEquip(false, heroID);
                 }

@@ -40,7 +40,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
         {
             WeaponData allweaponData = temp[i];
             int allweaponID = Util.GetOriginalID(allweaponData.Id);
-            if (heroData.Type == 200)
+            if (heroData.Type == HeroData.TYPE_TEAMMATE)
             {
                 if (Util.IsHaveWeapon(allweaponID) && allweaponData.WeaponType == weaponFavType)
                 {
@@ -109,7 +109,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
     /// </summary>
     public void RefreshEquipeWeapon(WeaponData weaponData)
     {
-        if (200 == heroData.Type)
+        if (HeroData.TYPE_TEAMMATE == heroData.Type)
         {
             PartnerControler.Instance.SetPartnerChangeWeapon(heroData.Id, weaponData.Id);
         }else

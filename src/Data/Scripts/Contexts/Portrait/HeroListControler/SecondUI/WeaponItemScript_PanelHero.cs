@@ -127,7 +127,7 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
             return;
         }
 
-        if (heroData.Type == 200)
+        if (heroData.Type == HeroData.TYPE_TEAMMATE)
         {
                     ((HudManager.Instance.OpenHud(HudType.PanelChangeWeapon, false, HudType.None, true).BaseWin) as PanelHeroWeaponChangeControler).InitUI(mWeaponIndex, heroData);
         }
@@ -152,7 +152,7 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
             return;
         }
         // 如果宠物的喜爱武器，则只能替换喜爱武器
-        if (heroData.Type == 200)
+        if (heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             if(mWeaponData.WeaponType != DataManager.GetBaseWeaponData(heroData.FavoriteWeaponID).WeaponType)
             {
