@@ -79,7 +79,7 @@ public class PanelHeroInfoControler : BaseWin
 		}
 		else
 		{
-			OnButtonClick(2, _lastWith);
+			OnButtonClick((int)PaneInfoButtonGroup.TopButtonGroup, _lastWith);
 		}
 		
 		RefreshEquip();

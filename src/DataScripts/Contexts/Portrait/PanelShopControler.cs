@@ -136,7 +136,7 @@ public class PanelShopControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != 5)
+        if (Group != (int)MainButton.MainButton_Type.PanelShopControler)
         {
             return;
         }

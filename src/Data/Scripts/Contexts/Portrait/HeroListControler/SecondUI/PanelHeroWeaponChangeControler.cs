@@ -98,7 +98,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != 9) return;
+        if (Group != (int)MainButton.MainButton_Type.PanelHeroWeaponChangeControler) return;
         if (_lastWitch == which) return;
         RefreshUI(which);
         _lastWitch = which;
