@@ -245,12 +245,12 @@ public class GiftControler
             Gift gf = HudManager.Instance.OpenHud(HudType.GiftShouChong, false, HudType.None).BaseWin as Gift;
             gf.Show(giftData, _sucessCallback, _closeCallback);
         }
-        else if (giftData.Id == 29)
+        else if (giftData.Id == (int)Gifting.Wuqi)
         {
             Gift gf = HudManager.Instance.OpenHud(HudType.GiftWeapon, false, HudType.None).BaseWin as Gift;
             gf.Show(giftData, _sucessCallback, _closeCallback);
         }
-        else if (giftData.Id == 11)
+        else if (giftData.Id == (int)Gifting.Jianshi)
         {
             Gift gf = HudManager.Instance.OpenHud(HudType.GiftJueSe, false, HudType.None).BaseWin as Gift;
             gf.Show(giftData, _sucessCallback, _closeCallback);
