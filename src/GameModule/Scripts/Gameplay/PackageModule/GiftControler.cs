@@ -284,11 +284,11 @@ public class GiftControler
             LevelData ldata = DataManager.Levels.GetObject(GameRunningData.Instance.CurrLevel);
             if (ldata == null)
                 return false;
-            int ziorneId = ldata.ZoneId;
+            int zoneId = ldata.ZoneId;
 
             foreach (GiftPopData gp in DataManager.GiftPopDatas.Objects)
             {
-                if (gp.Type == (int)Ornament.Shop && ziorneId == gp.LevelZone)
+                if (gp.Type == (int)Ornament.Shop && zoneId == gp.LevelZone)
                 {
                     giftPops.Add(gp);
                     weaponTotal += gp.Probability;
@@ -341,11 +341,11 @@ public class GiftControler
             LevelData ldata = DataManager.Levels.GetObject(GameRunningData.Instance.CurrLevel);
             if (ldata == null)
                 return false;
-            int ziorneId = ldata.ZoneId;
+            int zoneId = ldata.ZoneId;
 
             foreach (GiftPopData gp in DataManager.GiftPopDatas.Objects)
             {
-                if (gp.Type == (int)OrnamentEquip.Shop && ziorneId == gp.LevelZone)
+                if (gp.Type == (int)OrnamentEquip.Shop && zoneId == gp.LevelZone)
                 {
                     giftPops.Add(gp);
                     weaponTotal += gp.Probability;
