@@ -146,7 +146,7 @@ public class MedalControler
             DailyData d = DataManager.DailyDatas.GetObject(dailyPair.Key);
             int tTarget = 0;
              
-            if (d.Category == 1)
+            if (d.Category == (int)DailyData_Type.WeaponUpgrades)
             {
                 tTarget = (GameRunningData.Instance.AchievementHeroUpgrades +
                            GameRunningData.Instance.AchievementWeaponUpgrades) - dailyPair.Value;
@@ -189,10 +189,10 @@ public class MedalControler
     //刷新关卡数量相关的每日任务
     public static void RefreshLevelCountDailyTask(LevelData leveltype)
     {
-        if (leveltype.Type == 1)
+        if (leveltype.Type == LevelData.TYPE_NORMAL)
         {
 
-            RefreshCountDailyTask(3, 1);
+            RefreshCountDailyTask((int)DailyData_Type.Level, 1);
 
         }
     }
