@@ -187,9 +187,9 @@ public class MedalControler
     }
 
     //刷新关卡数量相关的每日任务
-    public static void RefreshLevelCountDailyTask(LevelData leveltype)
+    public static void RefreshLevelCountDailyTask(LevelData levelData)
     {
-        if (leveltype.Type == LevelData.TYPE_NORMAL)
+        if (levelData.Type == LevelData.TYPE_NORMAL)
         {
 
             RefreshCountDailyTask((int)DailyData_Type.Level, 1);
