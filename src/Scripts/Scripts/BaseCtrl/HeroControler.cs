@@ -160,7 +160,7 @@ public class HeroControler
             return false;
         }
         HeroData data = DataManager.GetBaseHeroData(heroId);
-        int tHeroSData = Util.GetLevel(Util.GetCurrMaxID(false, heroId));
+        int tHeroLevel = Util.GetLevel(Util.GetCurrMaxID(false, heroId));
 
         bool tWeapon0 = false;
         WeaponUpgrades d0 = WeaponControler.Instance.GetOwnMaxWeaponOtherData(data.FavoriteWeaponID, true);
@@ -177,7 +177,7 @@ public class HeroControler
         }
 
         bool tWeapon2 = false;
-        if (tHeroSData >= data.Weapon2OpenLevel)
+        if (tHeroLevel >= data.Weapon2OpenLevel)
         {
             WeaponUpgrades d2 = WeaponControler.Instance.GetOwnMaxWeaponOtherData(data.Weapon2ID, true);
             if (d2 != null && GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1) > Util.GetLevel(d2.FromId))
@@ -187,7 +187,7 @@ public class HeroControler
         }
 
         bool tWeapon3 = false;
-        if (tHeroSData >= data.UniqueSkillOpenLevel)
+        if (tHeroLevel >= data.UniqueSkillOpenLevel)
         {
             WeaponUpgrades d3 = WeaponControler.Instance.GetOwnMaxWeaponOtherData(data.UniqueSkillWeaponID, true);
             if (d3 != null && GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1) > Util.GetLevel(d3.FromId))
@@ -207,7 +207,7 @@ public class HeroControler
             return false;
         }
         HeroData data = DataManager.GetBaseHeroData(heroId);
-        int tHeroSData = Util.GetLevel(Util.GetCurrMaxID(false, heroId));
+        int tHeroLevel = Util.GetLevel(Util.GetCurrMaxID(false, heroId));
         bool tWeapon0 = false;
         int tMaxStarId0 = Util.GetCurMaxStarID(true, data.FavoriteWeaponID);
         if (Util.GetLevel(tMaxStarId0) < Util.GetMaxStar(true, data.FavoriteWeaponID))
@@ -231,7 +231,7 @@ public class HeroControler
         }
 
         bool tWeapon2 = false;
-        if (tHeroSData >= data.Weapon2OpenLevel)
+        if (tHeroLevel >= data.Weapon2OpenLevel)
         {
             int tMaxStarId2 = Util.GetCurMaxStarID(true, data.Weapon2ID);
             if (Util.GetLevel(tMaxStarId2) < Util.GetMaxStar(true, data.Weapon2ID))
@@ -245,7 +245,7 @@ public class HeroControler
         }
 
         bool tWeapon3 = false;
-        if (tHeroSData >= data.UniqueSkillOpenLevel)
+        if (tHeroLevel >= data.UniqueSkillOpenLevel)
         {
             int tMaxStarId3 = Util.GetCurMaxStarID(true, data.UniqueSkillWeaponID);
             if (Util.GetLevel(tMaxStarId3) < Util.GetMaxStar(true, data.UniqueSkillWeaponID))
