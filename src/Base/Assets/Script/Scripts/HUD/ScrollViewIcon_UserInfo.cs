@@ -49,8 +49,8 @@ public class ScrollViewIcon_UserInfo : ItemUIShow
         switch ((Item_Type)slotData.Type)
         {
             case Item_Type.Character:
-                HeroData heroDate = DataManager.GetBaseHeroData(slotData.ExtraData);
-                GameObject heroIcon = PoolManager.Instance.BorrowResource(heroDate.PrefabSlotIconPath);
+                HeroData heroData = DataManager.GetBaseHeroData(slotData.ExtraData);
+                GameObject heroIcon = PoolManager.Instance.BorrowResource(heroData.PrefabSlotIconPath);
                 root.AttachChild(heroIcon.transform);
                 heroIcon.transform.localScale = Vector3.one;
 
