@@ -30,15 +30,15 @@ public class PanelHeroStarControler : MonoBehaviour
 	{
         this._heroData = _heroData;
 
-        var currStarLevel = Util.GetCurMaxStarID(false, _heroData.Id);
+        var currStarId = Util.GetCurMaxStarID(false, _heroData.Id);
         
-        if (Util.GetLevel(currStarLevel) >= Util.GetMaxStar( false, _heroData.Id))
+        if (Util.GetLevel(currStarId) >= Util.GetMaxStar( false, _heroData.Id))
         {
             _heroStarUpgradData = null;
         }
         else
         {
-            _heroStarUpgradData = DataManager.HeroStarUpgrades.GetObject(currStarLevel);
+            _heroStarUpgradData = DataManager.HeroStarUpgrades.GetObject(currStarId);
         }
         RefreshParameter();
 	}
