@@ -143,8 +143,8 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
         // 如果panelTeam 界面退出，不允许替换武器
         if (((HudManager.Instance.GetHud(HudType.PanelWeaponSelect).BaseWin) as TeamUIControler).closeFlag) return;
 
-        WeaponData mWeaponData = ((HudManager.Instance.GetHud(HudType.PanelWeaponInfo).BaseWin) as PanelWeaponInfoControler)._weaponData;
-        if (mWeaponData == null || mWeaponData.AttackType == (int)WeaponAttributeType.HOMING) return;
+        WeaponData newWeaponData = ((HudManager.Instance.GetHud(HudType.PanelWeaponInfo).BaseWin) as PanelWeaponInfoControler)._weaponData;
+        if (newWeaponData == null || newWeaponData.AttackType == (int)WeaponAttributeType.HOMING) return;
         // 自带武器不允许替换
         if (this.mWeaponData != null && this.mWeaponData.WeaponType == 0)
         {
@@ -154,23 +154,23 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
         // 如果宠物的喜爱武器，则只能替换喜爱武器
         if (heroData.Type == HeroData.TYPE_TEAMMATE)
         {
-            if(mWeaponData.WeaponType != DataManager.GetBaseWeaponData(heroData.FavoriteWeaponID).WeaponType)
+            if(newWeaponData.WeaponType != DataManager.GetBaseWeaponData(heroData.FavoriteWeaponID).WeaponType)
             {
                 ((HudManager.Instance.OpenHud(HudType.PanelSimpleDialog, false, HudType.None, true).BaseWin) as SimpleDialog).ShowTips(GlobalText.NotFavoriteWeapon);
                 return;
             }
-            PartnerControler.Instance.SetPartnerChangeWeapon(heroData.Id, mWeaponData.Id);
-            Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), mWeaponData.Id);
+            PartnerControler.Instance.SetPartnerChangeWeapon(heroData.Id, newWeaponData.Id);
+            Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), newWeaponData.Id);
         }
         else
         {
-            GameRunningData.Instance.BattleHero.Weapons[mWeaponIndex] = new BattleWeapon() {WeaponId = mWeaponData.Id};
-            Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), mWeaponData.Id);
+            GameRunningData.Instance.BattleHero.Weapons[mWeaponIndex] = new BattleWeapon() {WeaponId = newWeaponData.Id};
+            Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.WEAPON_CHANGE_SUCCESS.ToString(), newWeaponData.Id);
         }
 
         AudioManager.PlaySound(AudioManager.ChangeWeaponFilePath, 0.1f);
 
-        RefreshUI(mWeaponData.Id);
+        RefreshUI(newWeaponData.Id);
         HudManager.Instance.GetHud(HudType.PanelWeaponSelect).BaseWin.Invoke("CloseOwn",0.5f);
     ((HudManager.Instance.GetHud(HudType.PanelWeaponSelect).BaseWin) as TeamUIControler).closeFlag = true;
     }
