@@ -178,8 +178,7 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
 
     private void RefreshUI( int  weaponID)
     {
-        WeaponData temp1 = DataManager.GetBaseWeaponData(weaponID);
-        Init(temp1, mWeaponIndex,heroData);
+        Init(DataManager.GetBaseWeaponData(weaponID), mWeaponIndex,heroData);
     }
 
     public void Invoke_UpgradeWeapon()
