@@ -12,7 +12,7 @@ public class MedalControler
     public static List<AchievementData> GetAllAchievementDataShouldShow()
     {
         List<AchievementData> resu = new List<AchievementData>();
-        List<AchievementData> finishResu = new List<AchievementData>();
+        List<AchievementData> unfinishedResu = new List<AchievementData>();
         List<AchievementData> tmpList = DataManager.Achievements.Objects;
         int preCategory = -1;
         bool addFlag = false;
@@ -75,7 +75,7 @@ public class MedalControler
             {
                 tData.Progress = tTarget;
                 addFlag = true;
-                finishResu.Add(tData);
+                unfinishedResu.Add(tData);
             }
             else
             {
@@ -84,9 +84,9 @@ public class MedalControler
             }
         }
 
-        for (int i = 0; i < finishResu.Count; i++)
+        for (int i = 0; i < unfinishedResu.Count; i++)
         {
-            resu.Add(finishResu[i]);
+            resu.Add(unfinishedResu[i]);
         }
 
         return resu;
@@ -128,7 +128,7 @@ public class MedalControler
     public static List<DailyData> GetAllDailyDataShouldShow()
     {
         List<DailyData> resu = new List<DailyData>();
-        List<DailyData> finishResu = new List<DailyData>();
+        List<DailyData> unfinishedResu = new List<DailyData>();
         List<DailyData> lockList = new List<DailyData>();
         Dictionary<int, int> tDailys = GameRunningData.Load<Dictionary<int, int>>(Pref_Key.DailyTask_New.ToString(), null);
         if (tDailys == null || tDailys.Count <= 0)
@@ -165,7 +165,7 @@ public class MedalControler
                 }
                 else
                 {
-                    finishResu.Add(d);
+                    unfinishedResu.Add(d);
                 }
             }
             else
@@ -175,10 +175,10 @@ public class MedalControler
 
             }
         }
-        finishResu.AddRange(lockList);
-        for (int i = 0; i < finishResu.Count; i++)
+        unfinishedResu.AddRange(lockList);
+        for (int i = 0; i < unfinishedResu.Count; i++)
         {
-            resu.Add(finishResu[i]);
+            resu.Add(unfinishedResu[i]);
             
         }
 
