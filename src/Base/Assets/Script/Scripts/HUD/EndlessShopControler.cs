@@ -70,16 +70,16 @@ public class EndlessShopControler : BaseWin
         int i = 0;
         foreach (ShopData item in shopData)
         {
-            Transform obj = PoolManager.Instance.BorrowResource(ItemPrefab).transform;
-            boxTrans.AttachChild(obj);
+            Transform boxItem = PoolManager.Instance.BorrowResource(ItemPrefab).transform;
+            boxTrans.AttachChild(boxItem);
 
-            obj.localPosition = new Vector3(
+            boxItem.localPosition = new Vector3(
                 mItemDeltaPos_Fragment.x * (i % mcol),
                 mItemDeltaPos_Fragment.y * (i / mcol),
                 0f);
             i++;
 
-            obj.GetComponent<ShopBoxItem>().InitData(item, null, null);
+            boxItem.GetComponent<ShopBoxItem>().InitData(item, null, null);
         }
     }
 }
