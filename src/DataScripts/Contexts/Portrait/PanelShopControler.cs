@@ -39,7 +39,7 @@ public class PanelShopControler : BaseWin
                 bool flag = HXController.Instance.CheckFuncIsActive(HXController.HxFuncType.GiftBanJia.GetDescription(), HXController.GiftFuncType.IsOpen);
                 if (flag)
                 {
-                    GiftData gift = DataManager.GiftDatas.GetObject(32);
+                    GiftData gift = DataManager.GiftDatas.GetObject((int)Gifting.Banjia);
                     ((HudManager.Instance.OpenHud(HudType.GiftBanJia, false, HudType.None, true).BaseWin) as Gift).Show(gift);
                 }
             }
@@ -48,7 +48,7 @@ public class PanelShopControler : BaseWin
                 bool flag = HXController.Instance.CheckFuncIsActive(HXController.HxFuncType.GiftExp.GetDescription(), HXController.GiftFuncType.IsOpen);
                 if (flag)
                 {
-                    GiftData gift = DataManager.GiftDatas.GetObject(19);
+                    GiftData gift = DataManager.GiftDatas.GetObject((int)Gifting.ExpH);
                     ((HudManager.Instance.OpenHud(HudType.GiftExp, false, HudType.None, true).BaseWin) as Gift).Show(gift);
                 }
             }
