@@ -32,7 +32,7 @@ public class TalkingDataGA
 
     public static void OnEvent(string actionId, Dictionary<string, string> parameters)
     {
-        Record("TalkingDataGA.OnEvent", new object[] { actionId }.Concat(parameters.Select(p => (object)(p.Key + "=" + p.Value))).ToArray());
+        Record("TalkingDataGA.OnEvent", new object[] { actionId }.Concat(parameters.Select(p => p.Key + "=" + p.Value)).ToArray());
     }
 }
 

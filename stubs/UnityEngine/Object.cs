@@ -82,7 +82,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
-                Object copy = (Object)original.MemberwiseCloneObject();
+                Object copy = original.MemberwiseCloneObject();
                 copy.objectName = original.name + "(Clone)";
                 return copy;
             }
@@ -92,7 +92,7 @@ namespace UnityEngine
             return clone.components[index];
         }
 
-        internal object MemberwiseCloneObject()
+        internal Object MemberwiseCloneObject()
         {
             Object copy = (Object)MemberwiseClone();
             typeof(Object).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, ++nextId);
