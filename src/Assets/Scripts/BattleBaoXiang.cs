@@ -20,8 +20,8 @@ public class BattleBaoXiang : MonoBehaviour
             BattleScene.Instance.quest.objectives_stage.lootCount++;
         }
 
-		int _ObjectivesType = BattleScene.Instance.quest.objectives_stage.lootCount;
-        BattleUIController.Instance.lootRewardBag.FindChild(_ObjectivesType.ToString()).gameObject.SetActive(true);
+		int lootCount = BattleScene.Instance.quest.objectives_stage.lootCount;
+        BattleUIController.Instance.lootRewardBag.FindChild(lootCount.ToString()).gameObject.SetActive(true);
     }
 
     public virtual void OnMyDestroy()
