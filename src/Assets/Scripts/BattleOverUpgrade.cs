@@ -46,13 +46,13 @@ public class BattleOverUpgrade : BaseWin
         heroRoot.AttachChild(item.transform);
         item.GetComponent<BattleOverUpgradeItem>().InitData(false, heroData.HeroId);
         HeroData _HeroData = DataManager.GetBaseHeroData(heroData.HeroId);
-        int _lv2 = Util.GetLevel(Util.GetCurrMaxID(false,_HeroData.Id));
+        int _heroLevel = Util.GetLevel(Util.GetCurrMaxID(false,_HeroData.Id));
         int _index = 0;
         for (int i = 0; i < 3; i++)
         {
             BattleWeapon _BattleWeapon = heroData.Weapons[i];
 
-            if (_BattleWeapon != null && _BattleWeapon.WeaponId == _HeroData.Weapon2ID && _lv2 < _HeroData.Weapon2OpenLevel)
+            if (_BattleWeapon != null && _BattleWeapon.WeaponId == _HeroData.Weapon2ID && _heroLevel < _HeroData.Weapon2OpenLevel)
             {
                 continue;
             }
@@ -76,13 +76,13 @@ public class BattleOverUpgrade : BaseWin
             heroRoot0.AttachChild(item0.transform);
             item0.GetComponent<BattleOverUpgradeItem>().InitData(false, heroData0.HeroId);
             HeroData _HeroData0 = DataManager.GetBaseHeroData(heroData0.HeroId);
-            int _lv3 = Util.GetLevel(Util.GetCurrMaxID(false, _HeroData0.Id));
+            int _heroLevel0 = Util.GetLevel(Util.GetCurrMaxID(false, _HeroData0.Id));
             int _index0 = 0;
             for (int i = 0; i < 3; i++)
             {
                 BattleWeapon _BattleWeapon0 = heroData0.Weapons[i];
 
-                if (_BattleWeapon0 != null && _BattleWeapon0.WeaponId == _HeroData0.Weapon2ID && _lv3 < _HeroData0.Weapon2OpenLevel)
+                if (_BattleWeapon0 != null && _BattleWeapon0.WeaponId == _HeroData0.Weapon2ID && _heroLevel0 < _HeroData0.Weapon2OpenLevel)
                 {
                     continue;
                 }
