@@ -192,12 +192,12 @@ public class Hero : Character
 	{
 		base.AttachWeapon(weaponData);
 		if(BattleUIController.Instance!=null){
-			int num=0;
+			int weaponCount=0;
 			foreach (var wpn in weapons)
 			{
 				if (wpn == null || wpn.WeaponId == 0) {
 				} else {
-					num++;
+					weaponCount++;
 				}
 			}
 		}
