@@ -142,24 +142,24 @@ public class MockFights : MonoBehaviour
 		Debug.Log("PlayTime:" + BattleScene.Instance.PlayTime);
 
 		var path = "/../../../Design/MockFights.csv";
-		var string1 = MemoryTools.ReadFile(Application.dataPath + path);
-		if(string.IsNullOrEmpty(string1))
+		var csv = MemoryTools.ReadFile(Application.dataPath + path);
+		if(string.IsNullOrEmpty(csv))
 		{
-			string1 = "LevelID,HeroLife,HeroDieTime,PartnerLife,PlayTime\n";
+			csv = "LevelID,HeroLife,HeroDieTime,PartnerLife,PlayTime\n";
 		}
 
-		var string2 = string.Empty;
+		var partnerLives = string.Empty;
 		foreach(var character in BattleScene.Instance.partner)
 		{
-			string2 += character.life + ";";
+			partnerLives += character.life + ";";
 		}
 
-		string1 += mMockFightData.LevelID + "," 
+		csv += mMockFightData.LevelID + "," 
 					+ BattleScene.Instance.GetHero().life + ","
 					+ heroDieTime + ","
-					+ string2 + ","
+					+ partnerLives + ","
 					+ BattleScene.Instance.PlayTime + "\n";
 
-		MemoryTools.WriteFile(Application.dataPath + path, string1, true);
+		MemoryTools.WriteFile(Application.dataPath + path, csv, true);
 	}
 }
