@@ -427,16 +427,16 @@ public class HeroBreakState : CharacterState
     /// <summary>破甲火焰的攻击框：英雄前方 3x1</summary>
     void AddBreakCollider(Hero hero)
     {
-        Transform heroRoot = BattleScene.Instance.otherObjectRoot;
+        Transform otherRoot = BattleScene.Instance.otherObjectRoot;
         Transform fire = null;
-        for (int i = 0; i < heroRoot.childCount && fire == null; i++)
+        for (int i = 0; i < otherRoot.childCount && fire == null; i++)
         {
-            Transform root = heroRoot.GetChild(i);
-            if (root.name != hero.name)
+            Transform heroRoot = otherRoot.GetChild(i);
+            if (heroRoot.name != hero.name)
                 continue;
-            for (int j = 0; j < root.childCount; j++)
-                if (root.GetChild(j).name == "Break_" + hero.currWeaponData.Id)
-                    fire = root.GetChild(j);
+            for (int j = 0; j < heroRoot.childCount; j++)
+                if (heroRoot.GetChild(j).name == "Break_" + hero.currWeaponData.Id)
+                    fire = heroRoot.GetChild(j);
         }
         if (fire == null || fire.GetComponentsInChildren<Weapon_ColliderForBreak>(true).Length > 0)
             return;
