@@ -148,7 +148,7 @@ public class Hero : Character
             AudioManager.PlaySound(weaponData.EquipSoundPath);
 
         if (weaponMountLeft != null){
-			if (weaponData.WeaponType == 0) {
+			if (weaponData.WeaponType == (int)Robot.WEAPON_TYPE.DAO) {
 				weaponMountLeft.SetAllChildActive ();
 			} else
                 weaponMountLeft.SetChildActive(string.Empty);
