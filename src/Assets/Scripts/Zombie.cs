@@ -9,7 +9,7 @@ using Broadcast;
 public class Zombie : Character
 {
     //没有配置掉落时的默认掉落
-    public static string lootPrefabPath = "Prefab/Loot/Gold";
+    public static string lootPrefabPath = PoolManager.GoldFilePath;
 
     //破甲后晕住的时间
     public const float BreakDuration = 5f;
