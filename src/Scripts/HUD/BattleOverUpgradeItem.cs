@@ -151,7 +151,7 @@ public class BattleOverUpgradeItem : MonoBehaviour
             }
             else
             {
-                GiftData g = GiftControler.Instance.ShowHeroGift(200, delegate() { Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_PLAY_EXPERIENCE.ToString()); });
+                GiftData g = GiftControler.Instance.ShowHeroGift((int)CharacterType.HuoBan, delegate() { Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_PLAY_EXPERIENCE.ToString()); });
                 if (g == null)
                 {
                     (HudManager.Instance.OpenHud(HudType.PanelSimpleDialog).BaseWin as SimpleDialog).ShowTips(GlobalText.NoGift);

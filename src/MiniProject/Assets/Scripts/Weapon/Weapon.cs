@@ -79,7 +79,7 @@ public class Weapon : MonoBehaviour
 		//mute surround fire
 		float volume = 1;
 		if (hero is Hero)
-			volume = (hero as Hero).type == 200 ? 0.4f : 1;
+			volume = (hero as Hero).type == (int)CharacterType.HuoBan ? 0.4f : 1;
 
 		AudioManager.PlaySound(weaponData.FireSoundPath, 0.1f, volume);
 
@@ -105,7 +105,7 @@ public class Weapon : MonoBehaviour
 
 			if (hero is Hero)
 			{
-				if ((hero as Hero).type == 100)
+				if ((hero as Hero).type == (int)CharacterType.ZhuJue)
 				{
 					Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
 				}

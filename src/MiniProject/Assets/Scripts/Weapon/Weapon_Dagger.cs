@@ -99,7 +99,7 @@ public class Weapon_Dagger : Weapon_Hero
         }
         c.TakeDamage(attackDamage * BattleScene.Instance.comboDamageScale, this.weaponData.AttackType, hero);
 
-        if(hero is Hero && hero.type == 100)
+        if(hero is Hero && hero.type == (int)CharacterType.ZhuJue)
         {
             Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
         }
@@ -172,11 +172,11 @@ public class Weapon_Dagger : Weapon_Hero
                 break;
         }
 
-        if (heroData.Type == 100)
+        if (heroData.Type == HeroData.TYPE_HERO)
         {
             initDamage *= ((hero as Hero).resurrectionDamageScale);
         }
-        else if (heroData.Type == 200)
+        else if (heroData.Type == HeroData.TYPE_TEAMMATE)
         {
             initDamage *= heroData.WeaponBuff;
         }

@@ -111,11 +111,11 @@ public class Weapon_Hero : Weapon {
 				break;
 		}
 
-		if (heroData.Type == 100)
+		if (heroData.Type == HeroData.TYPE_HERO)
 		{
 			initDamage *= ((hero as Hero).resurrectionDamageScale);
 		}
-		else if (heroData.Type == 200)
+		else if (heroData.Type == HeroData.TYPE_TEAMMATE)
 		{
 			initDamage *= heroData.WeaponBuff;
 		}
@@ -126,7 +126,7 @@ public class Weapon_Hero : Weapon {
 	{
 		base.AddWeaponFire();
 
-		if (firePos == null || BattleScene.Instance == null || hero == null || hero.type == 200)
+		if (firePos == null || BattleScene.Instance == null || hero == null || hero.type == (int)CharacterType.HuoBan)
 			return;
 		
 		if(breakFireAnimator == null)
