@@ -562,7 +562,7 @@ public class BattleScene : MonoBehaviour
             _slowEffectCounter = 0;
             CameraManager.Instance.SlowAndZoomIn(.2f, param.transform.position, 1.5f, 2f);
         }
-        else if (param.type == 4 || param.type == 8)
+        else if (param.type == (int)CharacterType.BossZombie || param.type == (int)CharacterType.EliteZombie)
         {
             _slowEffectTimer = 0;
             _slowEffectCounter = 0;
@@ -572,7 +572,7 @@ public class BattleScene : MonoBehaviour
         if (param.IsZombie())
         {
             GameRunningData.Instance.AchievementKill++;
-            if (param.type == 4)
+            if (param.type == (int)CharacterType.BossZombie)
             {
                 GameRunningData.Instance.AchievementBoss++;
             }
