@@ -193,7 +193,7 @@ public class BattleUIController : BaseWin
             hero.ChangeStateToAuto(0);
         }
         //放大招时屏蔽操作
-        if (hero.currState.stateID == 2020)
+        if (hero.currState.stateID == CharacterState.HERO_UNIQUE_SKILL)
         {
             return;
         }
@@ -340,7 +340,7 @@ public class BattleUIController : BaseWin
         //大招期间，不能放
         if (hero.currState != null)
         {
-            if (hero.currState.stateID == 2020)
+            if (hero.currState.stateID == CharacterState.HERO_UNIQUE_SKILL)
             {
                 return;
             }
