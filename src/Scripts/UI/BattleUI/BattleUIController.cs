@@ -310,7 +310,7 @@ public class BattleUIController : BaseWin
         int AmmoCapacity = hero.currWeaponData.AmmoCapacity;
         int AmmoOwned = hero.weapons[hero.weaponIndex].Ammo;
         //启动上下摆动动画
-        int ammoWeaponId = hero.weaponIndex;
+        int ammoWeaponIndex = hero.weaponIndex;
 
         AudioManager.PlaySound(AudioManager.changeWeaponAmmoSound, 0.1f, 1f);
         hero.changeWeaponAmmo = true;
@@ -320,9 +320,9 @@ public class BattleUIController : BaseWin
             //动画结束后赋值
 				hero.changeWeaponAmmo = false;
 
-            hero.weapons[ammoWeaponId].Ammo = AmmoCapacity;
-            AmmoOwned = hero.weapons[ammoWeaponId].Ammo;
-            if (ammoWeaponId == hero.weaponIndex)
+            hero.weapons[ammoWeaponIndex].Ammo = AmmoCapacity;
+            AmmoOwned = hero.weapons[ammoWeaponIndex].Ammo;
+            if (ammoWeaponIndex == hero.weaponIndex)
             {
                 AmmoText.text = AmmoOwned.ToString() + "/" + AmmoCapacity;
             }	
