@@ -176,7 +176,7 @@ public class BattleScene : MonoBehaviour
 
     private void LoadLevel()
     {
-        levelData = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId) as LevelData;
+        levelData = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId);
         //主角移动范围
         moveRangeYMin = levelData.MoveRangeYMin;
         moveRangeYMax = levelData.MoveRangeYMax;
@@ -380,7 +380,7 @@ public class BattleScene : MonoBehaviour
         HeroData heroData = DataManager.GetBaseHeroData(heroId);
         Hero hero_ = this.hero as Hero;
         hero_.lifeBar.subsidiaryLifebar = BattleUIController.Instance.lifeBar;
-        hero_.lifeBar.subsidiaryLifebar.Init(hero_.defenceType, (float)hero_.life / (float)hero_.lifeMax);
+        hero_.lifeBar.subsidiaryLifebar.Init(hero_.defenceType, hero_.life / hero_.lifeMax);
         Transform head = PoolManager.Instance.BorrowResource(heroData.PrefabHeadPath).transform;
         BattleUIController.Instance.avatar.DestroyAllChild();
         BattleUIController.Instance.avatar.AttachChild(head, true);
@@ -515,7 +515,7 @@ public class BattleScene : MonoBehaviour
             return;
         }
 
-        GameObject _go = (hero as Component).gameObject;
+        GameObject _go = hero.gameObject;
         Camera cam = NGUITools.FindCameraForLayer(_go.layer);
         Vector3 pos = cam.WorldToScreenPoint(_go.transform.position);
 
@@ -536,7 +536,7 @@ public class BattleScene : MonoBehaviour
             return;
         }
 
-        GameObject _go = (hero as Component).gameObject;
+        GameObject _go = hero.gameObject;
         Camera cam = NGUITools.FindCameraForLayer(_go.layer);
         Vector3 pos = cam.WorldToScreenPoint(_go.transform.position);
 
@@ -849,8 +849,7 @@ public class BattleScene : MonoBehaviour
 
     public Hero GetHero()
     {
-        Hero hero_ = hero as Hero;
-        return hero_;
+        return hero as Hero;
 
     }
 }
