@@ -222,10 +222,10 @@ public class BattleScene : MonoBehaviour
             questObjective_stage = gameObject.AddComponent<QuestObjective_Stage>();
         }
         quest.objectives = questObjective;
-        int[] cameraRangeXArray = Util.GetIntArrayFromString(levelData.StageQuestObjectiveTarget, ',');
+        int[] stageTargets = Util.GetIntArrayFromString(levelData.StageQuestObjectiveTarget, ',');
         int[] cameraRangeX = Util.GetIntArrayFromString(levelData.CameraRangeX, ',');
         float countDown = questObjective is QuestObjective_Survive ? 3f : 0;
-        questObjective_stage.Init(cameraRangeXArray, cameraRangeX, countDown);
+        questObjective_stage.Init(stageTargets, cameraRangeX, countDown);
         quest.objectives_stage = questObjective_stage;
     }
     private void InitTeam()
@@ -672,9 +672,9 @@ public class BattleScene : MonoBehaviour
         float yy = 0;
         if (!isYZero)
         {
-            float a = hero.moveRange.yMax - hero.transform.position.y;
-            float b = hero.transform.position.y - hero.moveRange.yMin;
-            yy = a > b ? hero.moveRange.yMax : hero.moveRange.yMin + .8f;
+            float spaceAbove = hero.moveRange.yMax - hero.transform.position.y;
+            float spaceBelow = hero.transform.position.y - hero.moveRange.yMin;
+            yy = spaceAbove > spaceBelow ? hero.moveRange.yMax : hero.moveRange.yMin + .8f;
         }
         oldPlane = PoolManager.Instance.BorrowResource(str).transform;
         oldPlane.name = name;
