@@ -34,7 +34,6 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
 
         LevelRewardData levelRewardData = null;
 
-        levelRewardData = null;
         foreach (var item in DataManager.LevelRewads.Objects)
         {
             if (item.LevelId == levelData.Id)
@@ -78,7 +77,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
                 break;
         }
 
-        finalGold = (int)Mathf.Clamp(finalGold,0,levelRewardData.Gold);
+        finalGold = Mathf.Clamp(finalGold,0,levelRewardData.Gold);
 
         Dictionary<int, int> goldLevelRecord = GameRunningData.Load<Dictionary<int, int>>(Pref_Key.GoldLevel_Record.ToString());
         
