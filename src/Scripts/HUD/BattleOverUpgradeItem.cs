@@ -55,9 +55,9 @@ public class BattleOverUpgradeItem : MonoBehaviour
                 tWeapon = PoolManager.Instance.BorrowResource(weaponData.IconPrefab).transform;
                 tWeapon.GetComponent<Weapon>().updateUI(weaponData, weaponUpgrades);
 
-                int del = Util.GetLevel(weaponUpgrades.FromId);
-                currLevel.text = del.ToString();
-                level.value = del * 1f / maxLevel;
+                int itemLevel = Util.GetLevel(weaponUpgrades.FromId);
+                currLevel.text = itemLevel.ToString();
+                level.value = itemLevel * 1f / maxLevel;
 
                 if (weaponUpgrades.ToId == 0)
                 {
@@ -79,9 +79,9 @@ public class BattleOverUpgradeItem : MonoBehaviour
                 heroUpgrades = HeroControler.Instance.GetOwnMaxHeroOtherData(id, true);
                 tWeapon = PoolManager.Instance.BorrowResource(heroData.PrefabSlotIconPath).transform;
 
-                int del = Util.GetLevel(heroUpgrades.FromId);
-                currLevel.text = del.ToString();
-                level.value = del * 1f / maxLevel;
+                int itemLevel = Util.GetLevel(heroUpgrades.FromId);
+                currLevel.text = itemLevel.ToString();
+                level.value = itemLevel * 1f / maxLevel;
 
                 if (heroUpgrades.ToId == 0)
                 {
