@@ -162,9 +162,9 @@ public class BattleStatsPanelController : BaseWin
                             bool isOpen = HXController.Instance.CheckFuncIsActive(HXController.HxFuncType.GiftFirst.GetDescription(), HXController.GiftFuncType.IsOpen);
                             if (isOpen)
                             {
-                                var r = DataManager.GiftDatas.GetObject(1);
+                                var giftData = DataManager.GiftDatas.GetObject(1);
 
-                                (HudManager.Instance.OpenHud(HudType.GiftFirst).BaseWin as Gift).Show(r, ShowGiftEnd, this.ShowGiftEnd);
+                                (HudManager.Instance.OpenHud(HudType.GiftFirst).BaseWin as Gift).Show(giftData, ShowGiftEnd, this.ShowGiftEnd);
                             }
                             else
                             {

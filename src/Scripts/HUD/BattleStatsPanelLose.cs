@@ -39,16 +39,16 @@ public class BattleStatsPanelLose : MonoBehaviour {
 
     public void GiftWeaponShow()
     {
-        var r = DataManager.GiftDatas.GetObject(29);
+        var giftData = DataManager.GiftDatas.GetObject(29);
 
-        (HudManager.Instance.OpenHud(HudType.GiftWeapon).BaseWin as Gift).Show(r, Recommend);
+        (HudManager.Instance.OpenHud(HudType.GiftWeapon).BaseWin as Gift).Show(giftData, Recommend);
     }
 
     public void GiftRoleShow()
     {
-        var r = DataManager.GiftDatas.GetObject(11);
+        var giftData = DataManager.GiftDatas.GetObject(11);
 
-        (HudManager.Instance.OpenHud(HudType.GiftJueSe).BaseWin as Gift).Show(r, Recommend);
+        (HudManager.Instance.OpenHud(HudType.GiftJueSe).BaseWin as Gift).Show(giftData, Recommend);
     }
 
 
