@@ -272,12 +272,12 @@ public class CharacterSpawner : MonoBehaviour
                     foreach (LootUnit lu in lr.finalLoot)
                     {
                         string str = "Prefab/Loot/" + lu.lootObj.name;
-                        GameObject value_prefab = PoolManager.Instance.InitResource(str)._prefab;
-                        int value_value = lu.lootValue;
-                        int value_count = lu.lootCount;
-                        LootUnit loot_value = new LootUnit { lootObj = value_prefab, lootValue = value_value, lootCount = value_count };
-                        c.lootUnits.Add(loot_value);
-                        Loot loot = value_prefab.GetComponent<Loot>();
+                        GameObject prefab = PoolManager.Instance.InitResource(str)._prefab;
+                        int value = lu.lootValue;
+                        int count = lu.lootCount;
+                        LootUnit unit = new LootUnit { lootObj = prefab, lootValue = value, lootCount = count };
+                        c.lootUnits.Add(unit);
+                        Loot loot = prefab.GetComponent<Loot>();
                         loot.resourcePath = str;
                     }
                     lr.MyDestroy();
