@@ -88,14 +88,14 @@ public class Weapon_Dagger : Weapon_Hero
     /// <summary>
     /// 近战武器攻击
     /// </summary>
-    public void ColliderAttack(Character c,float _DaoDamage,float _breakTime,float _Knockback,string hit)
+    public void ColliderAttack(Character c,float _DaoDamageScale,float _breakTime,float _Knockback,string hit)
     {
         float attackDamage = 0;
         if(BattleScene.Instance.GetHero().heroState == HeroState.DaoSkill){
-            attackDamage =  (UniqueSkillDamageCorrection()* _DaoDamage );
+            attackDamage =  (UniqueSkillDamageCorrection()* _DaoDamageScale );
 
         }else{
-            attackDamage =  (DamageCorrection() * _DaoDamage );
+            attackDamage =  (DamageCorrection() * _DaoDamageScale );
         }
         c.TakeDamage(attackDamage * BattleScene.Instance.comboDamageScale, this.weaponData.AttackType, hero);
 
