@@ -148,7 +148,7 @@ public class Hero : Character
             AudioManager.PlaySound(weaponData.EquipSoundPath);
 
         if (weaponMountLeft != null){
-			if (weaponData.WeaponType == 0) {
+			if (weaponData.WeaponType == (int)Robot.WEAPON_TYPE.DAO) {
 				weaponMountLeft.SetAllChildActive ();
 			} else
                 weaponMountLeft.SetChildActive(string.Empty);
@@ -192,12 +192,12 @@ public class Hero : Character
 	{
 		base.AttachWeapon(weaponData);
 		if(BattleUIController.Instance!=null){
-			int num=0;
+			int weaponCount=0;
 			foreach (var wpn in weapons)
 			{
 				if (wpn == null || wpn.WeaponId == 0) {
 				} else {
-					num++;
+					weaponCount++;
 				}
 			}
 		}

@@ -176,7 +176,7 @@ public class BattleScene : MonoBehaviour
 
     private void LoadLevel()
     {
-        levelData = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId) as LevelData;
+        levelData = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId);
         //主角移动范围
         moveRangeYMin = levelData.MoveRangeYMin;
         moveRangeYMax = levelData.MoveRangeYMax;
@@ -222,10 +222,10 @@ public class BattleScene : MonoBehaviour
             questObjective_stage = gameObject.AddComponent<QuestObjective_Stage>();
         }
         quest.objectives = questObjective;
-        int[] cameraRangeXArray = Util.GetIntArrayFromString(levelData.StageQuestObjectiveTarget, ',');
+        int[] stageTargets = Util.GetIntArrayFromString(levelData.StageQuestObjectiveTarget, ',');
         int[] cameraRangeX = Util.GetIntArrayFromString(levelData.CameraRangeX, ',');
         float countDown = questObjective is QuestObjective_Survive ? 3f : 0;
-        questObjective_stage.Init(cameraRangeXArray, cameraRangeX, countDown);
+        questObjective_stage.Init(stageTargets, cameraRangeX, countDown);
         quest.objectives_stage = questObjective_stage;
     }
     private void InitTeam()
@@ -380,7 +380,7 @@ public class BattleScene : MonoBehaviour
         HeroData heroData = DataManager.GetBaseHeroData(heroId);
         Hero hero_ = this.hero as Hero;
         hero_.lifeBar.subsidiaryLifebar = BattleUIController.Instance.lifeBar;
-        hero_.lifeBar.subsidiaryLifebar.Init(hero_.defenceType, (float)hero_.life / (float)hero_.lifeMax);
+        hero_.lifeBar.subsidiaryLifebar.Init(hero_.defenceType, hero_.life / hero_.lifeMax);
         Transform head = PoolManager.Instance.BorrowResource(heroData.PrefabHeadPath).transform;
         BattleUIController.Instance.avatar.DestroyAllChild();
         BattleUIController.Instance.avatar.AttachChild(head, true);
@@ -515,7 +515,7 @@ public class BattleScene : MonoBehaviour
             return;
         }
 
-        GameObject _go = (hero as Component).gameObject;
+        GameObject _go = hero.gameObject;
         Camera cam = NGUITools.FindCameraForLayer(_go.layer);
         Vector3 pos = cam.WorldToScreenPoint(_go.transform.position);
 
@@ -536,7 +536,7 @@ public class BattleScene : MonoBehaviour
             return;
         }
 
-        GameObject _go = (hero as Component).gameObject;
+        GameObject _go = hero.gameObject;
         Camera cam = NGUITools.FindCameraForLayer(_go.layer);
         Vector3 pos = cam.WorldToScreenPoint(_go.transform.position);
 
@@ -562,7 +562,7 @@ public class BattleScene : MonoBehaviour
             _slowEffectCounter = 0;
             CameraManager.Instance.SlowAndZoomIn(.2f, param.transform.position, 1.5f, 2f);
         }
-        else if (param.type == 4 || param.type == 8)
+        else if (param.type == (int)CharacterType.BossZombie || param.type == (int)CharacterType.EliteZombie)
         {
             _slowEffectTimer = 0;
             _slowEffectCounter = 0;
@@ -572,7 +572,7 @@ public class BattleScene : MonoBehaviour
         if (param.IsZombie())
         {
             GameRunningData.Instance.AchievementKill++;
-            if (param.type == 4)
+            if (param.type == (int)CharacterType.BossZombie)
             {
                 GameRunningData.Instance.AchievementBoss++;
             }
@@ -672,9 +672,9 @@ public class BattleScene : MonoBehaviour
         float yy = 0;
         if (!isYZero)
         {
-            float a = hero.moveRange.yMax - hero.transform.position.y;
-            float b = hero.transform.position.y - hero.moveRange.yMin;
-            yy = a > b ? hero.moveRange.yMax : hero.moveRange.yMin + .8f;
+            float spaceAbove = hero.moveRange.yMax - hero.transform.position.y;
+            float spaceBelow = hero.transform.position.y - hero.moveRange.yMin;
+            yy = spaceAbove > spaceBelow ? hero.moveRange.yMax : hero.moveRange.yMin + .8f;
         }
         oldPlane = PoolManager.Instance.BorrowResource(str).transform;
         oldPlane.name = name;
@@ -849,8 +849,7 @@ public class BattleScene : MonoBehaviour
 
     public Hero GetHero()
     {
-        Hero hero_ = hero as Hero;
-        return hero_;
+        return hero as Hero;
 
     }
 }
